@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+
+
+namespace BRIVANIA.Entity
+{
+    public class ListContainer : PropertyChangeBase
+    {
+        private List<Child> _children = new List<Child>();
+        public List<Child> children
+        {
+            get { return _children; }
+            set { SetProperty(ref _children, value); }
+        }
+
+        public void Clear()
+        {
+            // Replaces the list instead of clearing it, so a list handed out earlier keeps its
+            // items.
+            SetProperty(ref _children, new List<Child>());
+        }
+
+        public void Add(Child temp)
+        {
+            // Locks the list object that is about to be replaced, so a caller that read the field
+            // after the swap locks a different object. A copy is built and swapped in so that
+            // SetProperty sees a new reference and raises change.
+            lock (_children)
+            {
+                List<Child> abc = new List<Child>();
+                if (_children != null)
+                    abc.AddRange(_children);
+                abc.Add(temp);
+                SetProperty(ref _children, abc);
+            }
+        }
+
+
+        public void Add(List<Child> temp)
+        {
+            lock (_children)
+            {
+                List<Child> abc = new List<Child>();
+                if (_children != null)
+                    abc.AddRange(_children);
+                abc.AddRange(temp);
+                SetProperty(ref _children, abc);
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace DLDPHSTS
+{
+    public partial class App : Application
+    {
+    }
+}

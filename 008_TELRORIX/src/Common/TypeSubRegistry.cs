@@ -1,0 +1,11 @@
+namespace TELRORIX.Common
+{
+    public enum TypeSubRegistry
+    {
+        /// <summary>
+        /// SubKey is 0 and is the default.
+        /// </summary>
+        SubKey = 0,
+        SubValue
+    }
+}

@@ -1,0 +1,14 @@
+namespace TELRORIX
+{
+    public enum Platform
+    {
+        /// <summary>
+        /// Values follow declaration order, with Unknown last at 4.
+        /// </summary>
+        x86 = 0,
+        ARM,
+        x64,
+        IA64,
+        Unknown
+    }
+}
