@@ -1,0 +1,9 @@
+#!/bin/bash
+# Builds every native stand-in in stubs/: each sub-folder with C files becomes lib<folder>.so beside them.
+set -euo pipefail
+cd "$(dirname "$0")"
+for dir in */; do
+  dir=${dir%/}
+  ls "$dir"/*.c >/dev/null 2>&1 || continue
+  gcc -shared -fPIC -O2 -o "$dir/lib$dir.so" "$dir"/*.c
+done
