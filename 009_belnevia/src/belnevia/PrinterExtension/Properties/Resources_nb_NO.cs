@@ -1,0 +1,52 @@
+namespace belnevia.PrinterExtension.Properties {
+    /// <summary>
+    ///   Strings for nb-NO, in the same form as the other Resources_xx_XX classes.
+    /// </summary>
+    public class Resources_nb_NO {
+        
+        private static global::System.Resources.ResourceManager resourceMan;
+        
+        internal Resources_nb_NO() {
+        }
+        
+        /// <summary>
+        ///   Returns the cached ResourceManager instance used by this class.
+        /// </summary>
+        public static global::System.Resources.ResourceManager ResourceManager {
+            get {
+                if (object.ReferenceEquals(resourceMan, null)) {
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("belnevia.PrinterExtension.Properties.Resources_nb-NO", typeof(Resources_nb_NO).Assembly);
+                    resourceMan = temp;
+                }
+                return resourceMan;
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Automatisk.
+        /// </summary>
+        public static string String_Auto {
+            get {
+                return ResourceManager.GetString("String_Auto");
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Av.
+        /// </summary>
+        public static string String_Off {
+            get {
+                return ResourceManager.GetString("String_Off");
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to På.
+        /// </summary>
+        public static string String_On {
+            get {
+                return ResourceManager.GetString("String_On");
+            }
+        }
+    }
+}
