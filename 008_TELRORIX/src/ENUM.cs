@@ -93,7 +93,12 @@ namespace TELRORIX
         /// <summary>
         /// The RENVELIN
         /// </summary>
-        RENVELIN
+        RENVELIN,
+
+        /// <summary>
+        /// Proxy (Proxy.ini)
+        /// </summary>
+        PROXY
     }
 
     /// <summary>

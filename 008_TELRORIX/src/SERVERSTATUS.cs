@@ -20,6 +20,8 @@ namespace TELRORIX
         DISCONNECTED = 11,
         CLIENT_ERROR = 12,
         SERVER_ERROR = 13,
-        PROXY_AUTHENTICATION_REQUIRED = 14
+        PROXY_AUTHENTICATION_REQUIRED = 14,
+        TIMEOUT = 15,
+        PROXY_ERROR = 16
     }
 }

@@ -1,6 +1,5 @@
 namespace TELRORIX.Common
 {
-    using TELRORIX.BRATEVEXTrace;
     using TELRORIX.Entity;
     using Microsoft.Win32;
     using System;

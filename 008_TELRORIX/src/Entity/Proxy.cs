@@ -24,6 +24,11 @@ namespace TELRORIX.Entity
         public string PassWord { get; set; }
 
         public string ProxyRemember { get; set; }
+
+        /// <summary>
+        /// "1" when the service asks the user to enter the proxy account (Proxy.ini).
+        /// </summary>
+        public string ServiceRequest { get; set; }
  
     }
 }

@@ -11,6 +11,7 @@ using TELRORIX.Common;
 using TELRORIX.Communicate;
 using TELRORIX.Entity;
 using TELRORIX.ProxyEx;
+using Version = System.Version;
 #endregion
 
 namespace TELRORIX.UpdateSW

@@ -6,8 +6,8 @@ using TELRORIX.AsemblyLoader;
 using TELRORIX.Common;
 using TELRORIX.Communicate;
 using TELRORIX.Entity;
+using Version = System.Version;
 using IF;
-using XmlServer;
 
 namespace TELRORIX.XmlHelper
 {

@@ -7,6 +7,7 @@ using TELRORIX.Entity;
 using System.IO;
 using System.Net.NetworkInformation;
 using TELRORIX.ProxyEx;
+using Utility = TELRORIX.XmlHelper;
 
 namespace TELRORIX.XmlHelper
 {
