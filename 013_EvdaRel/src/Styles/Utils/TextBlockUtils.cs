@@ -163,5 +163,25 @@ namespace EvdaRel.Styles.Utils
             }
             return null;
         }
+
+        /// <summary>
+        /// Shows the whole text as a tooltip only while it is wider than the block.
+        /// </summary>
+        private static void ShowToolTips(TextBlock textBlock)
+        {
+            if (textBlock == null)
+            {
+                return;
+            }
+
+            if (CheckWidthSymb(textBlock.Text) > textBlock.ActualWidth)
+            {
+                ToolTipService.SetToolTip(textBlock, textBlock.Text);
+            }
+            else
+            {
+                ToolTipService.SetToolTip(textBlock, null);
+            }
+        }
     }
 }
