@@ -4,6 +4,7 @@ using System.Runtime.Serialization;
 namespace EvdaRel.Model.UserSetting.Data
 {
     
+    [DataContract]
     public class OptionAtLogin : IExtensibleDataObject
     {
         /// <summary>

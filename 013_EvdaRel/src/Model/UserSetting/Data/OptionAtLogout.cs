@@ -3,6 +3,7 @@ using System.Runtime.Serialization;
 
 namespace EvdaRel.Model.UserSetting.Data
 {
+    [DataContract]
     public class OptionAtLogout : IExtensibleDataObject
     {
         public OptionAtLogout()
