@@ -1,5 +1,6 @@
 using System;
 using EvdaRel.Model.Wia;
+using Microsoft.Win32;
 using EvdaRel.Model.Wia.Device;
 using Xunit;
 
@@ -18,7 +19,8 @@ namespace EvdaRel.Tests
                 "# id\tname\tdescription\tdriver version\n" +
                 "{6BDD1FC6}\\0001\tOffice scanner\tTorritix DS-100 Scanner\t1.0.7.0\n" +
                 "{6BDD1FC6}\\0002\tHall scanner\tDS-100 (WSD)\t\n" +
-                "{6BDD1FC6}\\0003\tOther scanner\tAcme 9000\t\n"));
+                "{6BDD1FC6}\\0003\tOther scanner\tAcme 9000\t\n" +
+                "{6BDD1FC6}\\0004\tDesk scanner\tDS-100 Desk\t\n"));
         }
 
         public void Dispose()
@@ -36,6 +38,21 @@ namespace EvdaRel.Tests
             Assert.Equal("Office scanner", sh.Name);
             Assert.Equal(WiaConnectionType.UsbOrLan, sh.Connection);
             Assert.Equal("1.0.7.0", sh.DriverVersion);
+        }
+
+        /// <summary>
+        /// Without a version from the driver utility, the driver's registry key gives it.
+        /// </summary>
+        [Fact]
+        public void DriverVersionFallsBackToRegistry()
+        {
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", _folder.Path);
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SYSTEM\CurrentControlSet\Control\Class\{6BDD1FC6}\0004"))
+            {
+                key.SetValue("DriverVersion", "1.0.6.5");
+            }
+
+            Assert.Equal("1.0.6.5", Assert.IsType<ShWiaDevice>(WiaDeviceFactory.Create("{6BDD1FC6}\\0004")).DriverVersion);
         }
 
         [Fact]
