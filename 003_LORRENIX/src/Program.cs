@@ -4,6 +4,8 @@ using Windows.Devices.Enumeration;
 using Windows.Storage;
 using System.Threading.Tasks;
 using Windows.Storage.Streams;
+using TELRORIX.Common;
+using Utility = TELRORIX.Common.BRATEVEXUtility;
 
 namespace LORRENIX
 {
