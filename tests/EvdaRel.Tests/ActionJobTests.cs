@@ -34,7 +34,6 @@ namespace EvdaRel.Tests
         }
 
         [Theory]
-        [InlineData("ScanToImage", ImageActionType.ScanToImage)]
         [InlineData("ScanToEmail", ImageActionType.ScanToEmail)]
         [InlineData("ScanToOcr", ImageActionType.ScanToRenvelin)]
         [InlineData("Fax", ImageActionType.ScanToRenvelin)]

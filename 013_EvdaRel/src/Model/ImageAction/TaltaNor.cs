@@ -27,5 +27,10 @@ namespace EvdaRel.Model.ImageAction
         /// Scan to ocr.
         /// </summary>
         ScanToOcr ,
+
+        /// <summary>
+        /// Scan to photo.
+        /// </summary>
+        ScanToPhoto,
     }
 }
