@@ -36,8 +36,6 @@ namespace EvdaRel.Model.ImageAction.Actions
 
         public override string DisplayName => EvdaRel.Multilingual.Resources.UID_SAVEOPT_SAVEDOC;
 
-        public ScanToRenvelinSettingBase Setting => _setting;
-
         public UserControl SettingUi
         {
             get
