@@ -1,0 +1,88 @@
+using System.IO;
+using System.Linq;
+using TELRORIX.Communicate;
+using TELRORIX.Entity;
+using TELRORIX.XmlHelper;
+using Xunit;
+
+namespace TELRORIX.Tests
+{
+    /// <summary>Update check and download against the update server stub, as the update service runs them.</summary>
+    [Collection("TELRORIX")]
+    public class UpdateTests
+    {
+        private readonly Suite m_suite;
+
+        public UpdateTests(Suite suite)
+        {
+            m_suite = suite;
+            m_suite.WriteSettings(m_suite.Server.Url + "top.xml", "1.0.0.0");
+        }
+
+        [Fact]
+        public void CheckFindsTheNewerModuleOnTheServer()
+        {
+            var files = ReadXmlServer.ReadAll();
+            var updates = Download.CheckSoftware(files);
+
+            SoftwareINI update = Assert.Single(updates);
+            Assert.Equal(Suite.ModuleId, update.ModuleID);
+            Assert.Equal("1.0.0.0", update.CurrentVersion);
+            Assert.Equal("2.0.0.0", update.LastestVersion);
+            Assert.Equal(m_suite.Server.Url + "common/", update.Http);
+            Assert.Equal("setup.exe", update.File);
+        }
+
+        [Fact]
+        public void CheckFindsNoneWhenTheVersionsAreEqual()
+        {
+            m_suite.WriteSettings(m_suite.Server.Url + "top.xml", "2.0.0.0");
+
+            Assert.Empty(Download.CheckSoftware(ReadXmlServer.ReadAll()));
+        }
+
+        [Fact]
+        public void DownloadFetchesTheFileTheServerNames()
+        {
+            SoftwareINI update = Download.CheckSoftware(ReadXmlServer.ReadAll()).Single();
+
+            Assert.True(new UpdateSW.UpdateSW().DownloadInstallerFile(ref update));
+
+            string file = Path.Combine(m_suite.Root, "AllUsers", "Printer Hub", "RENVELINUpdate", "2.0.0.0", "setup.exe");
+            Assert.Equal(update.Verify, new FileInfo(file).Length.ToString());
+        }
+
+        [Fact]
+        public void DownloadFailsWhenTheServerLacksTheFile()
+        {
+            SoftwareINI update = Download.CheckSoftware(ReadXmlServer.ReadAll()).Single();
+            update.File = "missing.exe";
+
+            Assert.False(new UpdateSW.UpdateSW().DownloadInstallerFile(ref update));
+        }
+
+        [Fact]
+        public void CheckFindsNothingWhenTheServerIsDown()
+        {
+            m_suite.WriteSettings("http://127.0.0.1:" + LocalServer.FreePort() + "/top.xml", "1.0.0.0");
+
+            Assert.Empty(ReadXmlServer.ReadAll());
+        }
+
+        [Fact]
+        public void MalformedXmlFromTheServerGivesNoFiles()
+        {
+            Assert.Null(ReadXmlServer.ReadFile(new System.Collections.Generic.List<IF.SwList.sw>(), m_suite.Server.Url + "broken.xml"));
+        }
+
+        [Theory]
+        [InlineData("1.0.0.0", "2.0.0.0", true)]
+        [InlineData("2.0.0.0", "2.0.0.0", false)]
+        [InlineData("10.0.0.0", "9.0.0.0", false)]
+        [InlineData("1.0.0.0", "not a version", false)]
+        public void VersionComparisonNeedsAStrictlyNewerServerVersion(string current, string server, bool needed)
+        {
+            Assert.Equal(needed, Download.IsNeedUpdate(current, server));
+        }
+    }
+}
