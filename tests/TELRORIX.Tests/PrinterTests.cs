@@ -5,7 +5,7 @@ using Xunit;
 
 namespace TELRORIX.Tests
 {
-    /// <summary>Printer helpers that need no Windows API.</summary>
+    /// <summary>Printer helpers that need no Windows API, and the texts they show.</summary>
     [Collection("TELRORIX")]
     public class PrinterTests
     {
@@ -22,6 +22,15 @@ namespace TELRORIX.Tests
             AlertCodeString alert = Assert.Single(alerts);
             Assert.Equal("Tray 1 is empty [024-950]", alert.AlertString);
             Assert.False(alert.IsWarning);
+        }
+
+        [Fact]
+        public void TextsComeFromTheLanguageFileBesideTheProgram()
+        {
+            Assert.True(new TELRORIX.Common.LocalizeHelper().Initialize());
+
+            Assert.Equal("Offline", TELRORIX.Common.LocalizeHelper.Content(LocalizeID.IDS_E_OFFLINE));
+            Assert.Equal(string.Empty, TELRORIX.Common.LocalizeHelper.Content("IDS_NOT_A_KEY"));
         }
 
         [Theory]

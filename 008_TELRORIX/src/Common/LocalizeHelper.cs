@@ -44,7 +44,7 @@ namespace TELRORIX.Common
         }
 
         /// <summary>
-        /// Text of a key in the current language, else in English, else the key itself.
+        /// Text of a key in the current language, else in English, else empty.
         /// </summary>
         public static string Content(string key)
         {
@@ -58,7 +58,7 @@ namespace TELRORIX.Common
             {
                 text = BRATEVEXUtility.ReadFileINI(DEFAULT_LANGUAGE, key, file);
             }
-            return string.IsNullOrEmpty(text) ? key : text;
+            return text;
         }
     }
 }
