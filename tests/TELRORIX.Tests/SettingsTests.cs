@@ -84,6 +84,25 @@ namespace TELRORIX.Tests
         }
 
         [Fact]
+        public void RememberedProxyAccountIsKeptInTheCredentialStore()
+        {
+            var proxy = new ProxyUtility();
+            Proxy.Instance.ProxyRemember = "1";
+            Proxy.Instance.UserName = "proxy-user";
+            Proxy.Instance.PassWord = "proxy-pass";
+            Assert.True(proxy.SaveProxyToCredential());
+            Proxy.Instance.UserName = Proxy.Instance.PassWord = string.Empty;
+
+            Assert.True(proxy.ReadProxy());
+            Assert.Equal("proxy-user", Proxy.Instance.UserName);
+            Assert.Equal("proxy-pass", Proxy.Instance.PassWord);
+
+            Assert.True(proxy.DeleteProxy());
+            Assert.True(proxy.ReadProxy());
+            Assert.Equal(string.Empty, Proxy.Instance.UserName);
+        }
+
+        [Fact]
         public void ProxySignInAskedByTheServerIsReported()
         {
             Assert.Equal(SERVERSTATUS.PROXY_AUTHENTICATION_REQUIRED, new ProxyUtility().CheckProxyFromServer(m_suite.Server.Url + "proxy/top.xml"));
