@@ -19,7 +19,10 @@ namespace TELRORIX.Common
         /// <summary>
         /// Temp folder of the program (ends with a separator, so a file name can follow).
         /// </summary>
-        public static string m_pathTempFolder = BRATEVEXUtility.GetUserPath() + BRATEVEXUtility.GetFolderTemp(Constant.DATA_TEMP_FOLDER);
+        public static string m_pathTempFolder
+        {
+            get { return BRATEVEXUtility.GetUserPath() + BRATEVEXUtility.GetFolderTemp(Constant.DATA_TEMP_FOLDER); }
+        }
 
         /// <summary>
         /// Starts the log of one program: later lines go to its file of today, the files of earlier days are deleted.

@@ -8,11 +8,6 @@ namespace IF
     public class IFApi
     {
         /// <summary>Writes the list of vendor software (SwList XML) to outSwListFileName.</summary>
-        public virtual bool SiGetSwList(ref string outSwListFileName, string inType)
-        {
-            return false;
-        }
-
         public virtual bool SiGetSwList(ref string outSwListFileName, string inType, string inName)
         {
             return false;

@@ -189,7 +189,7 @@ namespace TELRORIX.XmlHelper
             {
                 var urlSWList = BRATEVEXUtility.GetAllUserPath("Temp\\SWList" + DateTime.Now.ToString("yyyyMMdd.hhMMss.fff") + ".xml");
                 // call api get list SW
-                bool check = SoftwareVendorAPI.Current.SiGetSwList(ref urlSWList, "All");
+                bool check = SoftwareVendorAPI.Current.SiGetSwList(ref urlSWList, "All", string.Empty);
                 if (!check)
                 {
                     return lstSw;
