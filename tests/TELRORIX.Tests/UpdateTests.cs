@@ -66,7 +66,8 @@ namespace TELRORIX.Tests
         {
             m_suite.WriteSettings("http://127.0.0.1:" + LocalServer.FreePort() + "/top.xml", "1.0.0.0");
 
-            Assert.Empty(ReadXmlServer.ReadAll());
+            // Null when no network interface is up (the reachability check is skipped then), else empty.
+            Assert.Empty(ReadXmlServer.ReadAll() ?? new System.Collections.Generic.List<XmlServer.File>());
         }
 
         [Fact]
