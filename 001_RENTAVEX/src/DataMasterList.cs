@@ -1,9 +1,7 @@
 using RENTAVEX.Controller.DocHubManager;
 using RENTAVEX.Entity;
-using RENTAVEX.Utility.ScanWiaNoDialog;
 using TELRORIX;
 using TELRORIX.Common;
-using IF = RENTAVEX.Utility.Interface;
 
 namespace RENTAVEX
 {

@@ -8,7 +8,6 @@ using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Media;
 using System.Threading;
-using RENTAVEX.Common.CDir;
 using System.Drawing;
 using System.Net.NetworkInformation;
 using RENTAVEX.Entity;

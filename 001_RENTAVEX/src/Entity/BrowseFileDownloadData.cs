@@ -1,5 +1,3 @@
-using RENTAVEX.UI;
-using RENTAVEX.UtilityAdmin;
 using TELRORIX;
 using System;
 using System.Collections.Generic;

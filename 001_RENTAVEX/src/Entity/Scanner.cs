@@ -1,4 +1,3 @@
-using WIA;
 using System.Windows.Media.Imaging;
 
 namespace RENTAVEX.Entity

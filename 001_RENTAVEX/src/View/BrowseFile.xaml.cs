@@ -19,7 +19,7 @@ using System.Windows.Shapes;
 using System.Windows.Threading;
 using RENTAVEX.Controller.DocHubManager;
 using System.Net.NetworkInformation;
-using RENTAVEX.Controller.MyAction.AdjustScanner;
+using static RENTAVEX.Controller.MyAction.AdjustScanner;
 using System.Diagnostics;
 using MahApps.Metro.Controls;
 using System.IO;

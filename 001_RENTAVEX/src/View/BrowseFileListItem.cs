@@ -16,7 +16,6 @@ namespace RENTAVEX.View
     using RENTAVEX.Entity;
     using TELRORIX;
     using TELRORIX.Common;
-    using TELRORIX.server;
     using System.IO;
     using System.Windows.Threading;
     using IF;

@@ -22,32 +22,6 @@ namespace RENTAVEX.View
     {
         #region Members
 
-        // Logout.
-        private static LogOut qb = null;
-
-        // Controller.
-        private RENTAVEX.Controller.MyAction.DefaultScanCtrl defaultScanCtrl = null;
-
-        // Change event value Red, Green, Blue. Save slider setting
-        private bool m_RGBValueChange = false;
-
-        private string LocalPath;
-
-        // Fixed bug #8115.
-        private string Status;
-
-        // v1.0.5 display button expand blank when B&W is ON
-        private ControlTemplate DisableExpand, EnabelExpand;
-        private bool m_EnhanceIsBlackAndWhite = false;
-        // Get memeber main information
-        private MainInfo m_Infor;
-
-        // Thread StartScan
-        private Thread m_threadMain;
-
-        // check load form with model Vcard 
-        private bool IsLoadForm = false;
-
         #endregion
 
         #region Event load
@@ -280,11 +254,11 @@ namespace RENTAVEX.View
                     SwitchPage.Current.SwitchMain();                    
 
                     // Call Original funtion
-                    if (qb != null)
+                    if (EventLogOut != null)
                     {
                         // The logout delegate runs last, only after the page has already switched
                         // to main and all shared state has been reset.
-                        qb();
+                        EventLogOut();
                     }
                 }
             }

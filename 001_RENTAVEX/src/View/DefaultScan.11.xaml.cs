@@ -11,15 +11,12 @@ using System.Windows.Media.Imaging;
 using RENTAVEX.Common;
 using RENTAVEX.Controller.MyAction;
 using RENTAVEX.Entity;
-using RENTAVEX.Modules;
-using RENTAVEX.SharingData;
 using DLDPHIF;
 using TELRORIX;
 using TELRORIX.Common;
 using IF;
 
 using System.Windows.Markup;
-using RENTAVEX.Controller.Common;
 namespace RENTAVEX.View
 {
     public partial class DefaultScan : Page, IDash7
@@ -405,16 +402,16 @@ namespace RENTAVEX.View
         {
             if (CheckEnableClickLogin())
             {
-                // pz(true) is signalled before the dialog opens. Every path that does not start
-                // the sign-in thread signals pz(false) below.
-                if (pz != null)
+                // ShowOrHIdeOverlayUI(true) is signalled before the dialog opens. Every path that does not start
+                // the sign-in thread signals ShowOrHIdeOverlayUI(false) below.
+                if (ShowOrHIdeOverlayUI != null)
                 {
-                    pz(true);
+                    ShowOrHIdeOverlayUI(true);
                 }
 
                 logIn = new DlgLogIn();
                 bool? dialogResult = logIn.ShowDialog();
-                // Only a confirmed dialog proceeds; cancel or close falls through to pz(false).
+                // Only a confirmed dialog proceeds; cancel or close falls through to ShowOrHIdeOverlayUI(false).
                 if (dialogResult.GetValueOrDefault() && dialogResult.HasValue)
                 {
                     if (!Utility.ValidateEmailAndPassword(logIn.m_Email, logIn.m_Password))
@@ -431,7 +428,7 @@ namespace RENTAVEX.View
                         ScanUtils.m_ScanUtilsData.SetIsRevert(false);
 
                         // The sign-in runs on its own STA thread so the UI stays responsive. The
-                        // early return leaves pz unreset; that is left to the thread's work.
+                        // early return leaves ShowOrHIdeOverlayUI unreset; that is left to the thread's work.
                         m_threadMain = new Thread(new ThreadStart(() => CheckBypassProxy(logIn.m_Email, logIn.m_Password, logIn.m_KeepLogin)));
                         m_threadMain.Name = "DefaultScan/ThreadCheckBypassProxy";
                         m_threadMain.SetApartmentState(ApartmentState.STA);
@@ -440,9 +437,9 @@ namespace RENTAVEX.View
                     }
                 }
 
-                if (pz != null)
+                if (ShowOrHIdeOverlayUI != null)
                 {
-                    pz(false);
+                    ShowOrHIdeOverlayUI(false);
                 }
             }
         }

@@ -13,8 +13,6 @@ using IF;
 using System.Windows.Input;
 using System.Threading;
 using System.Web.Script.Serialization;
-using RENTAVEX.Service;
-using RENTAVEX.Controller.Main;
 using System.Windows.Threading;
 using System.Windows.Media.Effects;
 using System.Windows.Interop;
@@ -174,13 +172,13 @@ namespace RENTAVEX.View
                 {
                     if (alertSave != null)
                     {
-                        // Closing the save alert also hides the overlay through pz; alertSave is
+                        // Closing the save alert also hides the overlay through ShowOrHIdeOverlayUI; alertSave is
                         // nulled so a later completion does not close it twice.
                         alertSave.Close();
                         alertSave = null;
-                        if (pz != null)
+                        if (ShowOrHIdeOverlayUI != null)
                         {
-                            pz(false);
+                            ShowOrHIdeOverlayUI(false);
                             LogCtrl.WritelogInfo("Hide Overlay when upload Vcard image complete");
                         }
                     }

@@ -9,9 +9,7 @@ using RENTAVEX.Controller.MyAction;
 using RENTAVEX.Entity;
 using TELRORIX;
 using TELRORIX.Common;
-using TELRORIX.Common.Custom;
 using TELRORIX.Entity;
-using MahApps.Metro.Controls.Dialogs;
 
 namespace RENTAVEX.View
 {

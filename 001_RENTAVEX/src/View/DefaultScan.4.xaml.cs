@@ -9,15 +9,10 @@ using RENTAVEX.Entity;
 using RENTAVEX.Controller.MyAction;
 using TELRORIX.Common;
 using System.Windows.Controls.Primitives;
-using IF.Arch.Entities;
 using System.Windows.Input;
 using System.Windows.Threading;
 using MahApps.Metro.Controls;
 using System.IO;
-using IF.Arch.ExtendActions.ExtendedAnnotation.Enum;
-using IF.Arch.ExtendActions.ExtendedAnnotation.Entity;
-using IF.Arch.Action;
-using System.ServiceProcess;
 using RENTAVEX.Common;
 
 namespace RENTAVEX.View

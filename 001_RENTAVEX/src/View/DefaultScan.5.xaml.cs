@@ -23,10 +23,6 @@ namespace RENTAVEX.View
     /// </summary>
     public partial class DefaultScan : Page, IDash7
     {
-        public delegate void ShowOverlay(bool IsShow);
-
-        public delegate void AddNewFavoriteComplete();
-
         /// <summary>
         /// Resets the controls to the business-card defaults (A4 or the first size for the source,
         /// 300 dpi or the lowest resolution, first colour and source, brightness and contrast 0)
@@ -299,9 +295,9 @@ namespace RENTAVEX.View
             {
                 try
                 {
-                    if (pz != null)
+                    if (ShowOrHIdeOverlayUI != null)
                     {
-                        pz(true);
+                        ShowOrHIdeOverlayUI(true);
                         LogCtrl.WritelogInfo("Show Overlay when click btn SaveAsCustom");
                     }
 
@@ -331,9 +327,9 @@ namespace RENTAVEX.View
                         if (saveCustomScan.DialogResult == true)
                         {
                             ReloadDisplayWhenSaveFavorite(settings);
-                            if (qa != null)
+                            if (AddNewFavoritecomplete != null)
                             {
-                                qa();
+                                AddNewFavoritecomplete();
                             }
                         }
                     }
@@ -349,9 +345,9 @@ namespace RENTAVEX.View
             }
             finally
             {
-                if (pz != null)
+                if (ShowOrHIdeOverlayUI != null)
                 {
-                    pz(false);
+                    ShowOrHIdeOverlayUI(false);
                     LogCtrl.WritelogInfo("Hide Overlay when click btn SaveAsCustom");
                 }
             }

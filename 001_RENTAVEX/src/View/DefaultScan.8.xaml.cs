@@ -14,9 +14,7 @@ namespace RENTAVEX.View
     using RENTAVEX.Common;
     using RENTAVEX.Controller;
     using RENTAVEX.Controller.MyAction;
-    using RENTAVEX.DisplayMessage;
     using RENTAVEX.Entity;
-    using RENTAVEX.Entity.DocHub;
     using System.IO;
     using TELRORIX;
     using TELRORIX.Common;
@@ -195,9 +193,9 @@ namespace RENTAVEX.View
                 {
                     // The overlay is hidden only when the alert dialog exists, since the overlay
                     // was shown together with it.
-                    if (pz != null)
+                    if (ShowOrHIdeOverlayUI != null)
                     {
-                        pz(false);
+                        ShowOrHIdeOverlayUI(false);
                         TELRORIX.Common.LogCtrl.WritelogInfo("Hide Overlay when Save scan image");
                     }
 
@@ -420,9 +418,9 @@ namespace RENTAVEX.View
                         while (!Utility.CheckAccessControlType(new DirectoryInfo(dlg.SelectedPath), FileSystemRights.Write))
                         {
                             MessageUtils.ShowMessage(MessageUtils.MessageType.OK, MessageID.MSG_HEADER_NOT_HAVE_PERMISSION_SAVE, MessageID.MSG_NOT_HAVE_PERMISSION_SAVE, Convert.ToDouble(this.m_Infor.widthWin));
-                            if (pz != null)
+                            if (ShowOrHIdeOverlayUI != null)
                             {
-                                pz(true);
+                                ShowOrHIdeOverlayUI(true);
                                 TELRORIX.Common.LogCtrl.WritelogInfo("Show Overlay when open dialog select folder in local");
                             }
 
@@ -515,9 +513,9 @@ namespace RENTAVEX.View
         /// </summary>
         private void OpenDialogSelectFolder(BrowseFilePage browseFile)
         {
-            if (pz != null)
+            if (ShowOrHIdeOverlayUI != null)
             {
-                pz(true);
+                ShowOrHIdeOverlayUI(true);
                 TELRORIX.Common.LogCtrl.WritelogInfo("Show Overlay when open dialog select folder");
             }
 
@@ -530,9 +528,9 @@ namespace RENTAVEX.View
                 this.OpenDialogSelectFolderInService(browseFile);
             }
 
-            if (pz != null)
+            if (ShowOrHIdeOverlayUI != null)
             {
-                pz(false);
+                ShowOrHIdeOverlayUI(false);
                 TELRORIX.Common.LogCtrl.WritelogInfo("Hide Overlay when open dialog select folder");
             }
         }
@@ -569,18 +567,18 @@ namespace RENTAVEX.View
                     }
                     else
                     {
-                        if (pz != null)
+                        if (ShowOrHIdeOverlayUI != null)
                         {
-                            pz(true);
+                            ShowOrHIdeOverlayUI(true);
                             TELRORIX.Common.LogCtrl.WritelogInfo("Show Overlay after click checkbox Service");
                         }
 
                         var dialog = new DlgEmailMe() { Owner = SwitchPage.Current.mainWindow, ShowInTaskbar = false };
 
                         dialog.ShowDialog();
-                        if (pz != null)
+                        if (ShowOrHIdeOverlayUI != null)
                         {
-                            pz(false);
+                            ShowOrHIdeOverlayUI(false);
                             TELRORIX.Common.LogCtrl.WritelogInfo("Hide Overlay after click checkbox Service");
                         }
                     }
@@ -721,9 +719,9 @@ namespace RENTAVEX.View
                         this.txtUser.Text = ClouldContext.Current.UserName;
                     }));
 
-                    if (qd != null)
+                    if (LoginCompleted != null)
                     {
-                        qd();
+                        LoginCompleted();
                     }
                 }
                 else
@@ -795,9 +793,9 @@ namespace RENTAVEX.View
 
         private void CheckBypassProxy(string user, string pass, bool keepLogin)
         {
-            if (pz != null)
+            if (ShowOrHIdeOverlayUI != null)
             {
-                pz(false);
+                ShowOrHIdeOverlayUI(false);
             }
             // A width of zero falls back to 950 for the dialogs shown below.
             this.m_Infor.widthWin = this.m_Infor.widthWin == 0 ? 950 : this.m_Infor.widthWin;
@@ -846,13 +844,13 @@ namespace RENTAVEX.View
                     this.Dispatcher.BeginInvoke(new ThreadStart(() =>
                          {
                              SwitchPage.Current.mainPage.Dp_AlertProxy.Visibility = Visibility.Collapsed;
-                             qe();
+                             EventReloadHeightContent();
                          }));
                 }
 
-                if (qc != null)
+                if (EventCheckProxyCompleted != null)
                 {
-                    qc(user, pass, keepLogin);
+                    EventCheckProxyCompleted(user, pass, keepLogin);
                 }
             }
         }

@@ -1,15 +1,9 @@
 using RENTAVEX.Controller;
 using RENTAVEX.Controller.MyAction;
-using RENTAVEX.Controller.UserProcess;
 using RENTAVEX.Entity;
-using RENTAVEX.ImageAdjust;
-using RENTAVEX.LogInterface;
-using RENTAVEX.OCR;
 using DLDPHIF;
 using TELRORIX;
 using TELRORIX.Common;
-using TELRORIX.DataCollection;
-using TELRORIX.Properties;
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -38,22 +32,16 @@ namespace RENTAVEX.View
         /// Handlers subscribed to static events last as long as the application unless they are
         /// removed.
         /// </summary>
-        public delegate void ShowOverlay(bool isEnabled);
         public static event ShowOverlay ShowOrHIdeOverlayUI;
 
-        public delegate void AddNewFavoriteComplete(ListFavoriteScanSettingRecord list);
         public event AddNewFavoriteComplete AddNewFavoritecomplete;
 
-        public delegate void LogOut(string userName, bool isSucceeded);
         public static event LogOut EventLogOut;
 
-        public delegate void EventCheckProxy();
         public event EventCheckProxy EventCheckProxyCompleted;
 
-        public delegate void EventLoadDocumentHub(object sender, ScanDataMode scanDataMode);
         public static event EventLoadDocumentHub LoginCompleted;
 
-        public delegate void ReloadHeightContent(double height);
         public static event ReloadHeightContent EventReloadHeightContent;
 
         bool m_RGBValueChange = false;

@@ -9,7 +9,6 @@ namespace RENTAVEX.View
     using TELRORIX.Common;
     using Microsoft.Win32;
     using TELRORIX;
-    using DLDPHIF.Printer;
 
     /// <summary>
     /// Interaction logic for DlgEmailMe.xaml

@@ -9,8 +9,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using TELRORIX.Command;
-using RENTAVEX.Class;
 
 
 namespace RENTAVEX.View

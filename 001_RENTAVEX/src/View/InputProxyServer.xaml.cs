@@ -11,7 +11,6 @@ namespace RENTAVEX.View
     using System.Windows.Threading;
     using System.Windows.Forms;
     using System.Resources;
-    using DLDPHIF.Printer;
     using MessageResult = RENTAVEX.Common.MessageUtils.MessageResult;
     using MessageType = RENTAVEX.Common.MessageUtils.MessageType;
     using TELRORIX;

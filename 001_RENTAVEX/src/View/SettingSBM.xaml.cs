@@ -12,11 +12,6 @@ namespace RENTAVEX.View
     using System.ComponentModel.Composition.Hosting;
     using System.Threading;
     using TELRORIX.Common;
-    using System.ServiceProcess;
-    using DLDPHIF.Printer;
-    using RENTAVEX.PropertiesModel;
-    using RENTAVEX.Plugin;
-    using TELRORIX.ValueUnits;
     using Forms = System.Windows.Forms;
 
 

@@ -1,6 +1,5 @@
 using RENTAVEX.Controller;
 using TELRORIX;
-using TELRORIX.DAOManager;
 using TELRORIX.Common;
 using TELRORIX.Entity;
 using TELRORIX.PrinterController;

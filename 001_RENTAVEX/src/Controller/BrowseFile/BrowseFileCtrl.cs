@@ -14,7 +14,6 @@ using RENTAVEX.View;
 using System.Windows.Threading;
 using System.Windows.Media.Imaging;
 using System.Security.Cryptography;
-using DLDPHIF.Common;
 using static RENTAVEX.Controller.DocHubManager.DocHubManagerCtrl;
 
 namespace RENTAVEX.Controller.BrowseFile

@@ -10,14 +10,10 @@ using System.Net.NetworkInformation;
 using RENTAVEX.Entity;
 using RENTAVEX.Common;
 using IF;
-using IF.Controller;
-using IF.Common;
-using IF.Entity;
 using System.Runtime.InteropServices;
 using TELRORIX;
 using TELRORIX.Common;
 using TELRORIX.Entity;
-using RENTAVEX.CYMERELFavorite.DataModel;
 
 namespace RENTAVEX.Controller.DocHubManager
 {

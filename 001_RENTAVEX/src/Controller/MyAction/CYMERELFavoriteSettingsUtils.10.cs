@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Timers;
-using RENTAVEX.Business;
 using RENTAVEX.Common;
 using DLDPHIF;
 using System.Windows.Media.Animation;

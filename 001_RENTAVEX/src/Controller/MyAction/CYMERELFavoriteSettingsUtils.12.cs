@@ -9,7 +9,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using RENTAVEX.Common;
 using RENTAVEX.Controller.DocHubManager;
-using RENTAVEX.Controller.MyAppData;
+using RENTAVEX.Model.MyObject;
 using RENTAVEX.Entity;
 using TELRORIX.Common;
 using TELRORIX.Entity;
@@ -19,16 +19,6 @@ namespace RENTAVEX.Controller.MyAction
     public partial class CYMERELFavoriteSettingsUtils
     {
         #region --- Member ---
-
-        /// <summary>
-        /// Value in Favorite Settings when add or  edit.
-        /// </summary>
-        public ScanFavortiteItem ScanFavortiteItemSynData;
-
-        /// <summary>
-        /// the UserProfile that is writen to the cloud.
-        /// </summary>
-        public UserProfile DHUserProfile;
 
         #endregion
 
@@ -73,7 +63,7 @@ namespace RENTAVEX.Controller.MyAction
         /// Add new Favorite
         /// </summary>
         /// <param name="profileData">profile Data change</param>       
-        private bool AddNewFavorite(TELRORIX.Entity.ProfileData profileData)
+        private bool AddNewFavorite(ProfileData profileData)
         {
             bool result = false;
 
@@ -148,7 +138,7 @@ namespace RENTAVEX.Controller.MyAction
             try
             {
                 TELRORIX.Common.LogCtrl.WritelogInfo("CYMERELFavoriteSettingsUtils/AddFirstFavorite: Create new CYMEREL favorite settings DHDeviceName=" + TELRORIX.Constant.CYMEREL_FAVORITE_DH_DEVICE_NAME);
-                TELRORIX.Entity.ProfileData cymerelProfileData = new ProfileData();
+                ProfileData cymerelProfileData = new ProfileData();
                 cymerelProfileData.DHDeviceName = TELRORIX.Constant.CYMEREL_FAVORITE_DH_DEVICE_NAME;
                 cymerelProfileData.DHData = TELRORIX.Constant.CYMEREL_FAVORITE_SETTINGS_ROOT_DATA;
 

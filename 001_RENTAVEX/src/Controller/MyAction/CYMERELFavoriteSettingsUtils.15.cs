@@ -1,13 +1,7 @@
 using System;
 using System.Collections.Generic;
 using RENTAVEX.Controller.MyAction;
-using DLDPHIF.Common;
-using DLDPHIF.View;
 
-using DLDPHIF.Model;
-using TELRORIX.Define;
-using TELRORIX.Setting;
-using DLDPHIF.Define;
 using RENTAVEX.View;
 using TELRORIX.Common;
 

@@ -3,9 +3,7 @@ using System.Web;
 
 using TELRORIX;
 using TELRORIX.Common;
-using TELRORIX.DLDPHEX;
 using DLDPHIF;
-using DLDPHIF.Constants;
 
 namespace RENTAVEX.Controller.MyAction
 {

@@ -1,5 +1,6 @@
 using RENTAVEX.Common;
 using RENTAVEX.Controller.DocHubManager;
+using RENTAVEX.Model.MyObject;
 using TELRORIX;
 using TELRORIX.Common;
 using System;

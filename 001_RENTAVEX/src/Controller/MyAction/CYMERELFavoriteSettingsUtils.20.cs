@@ -3,7 +3,6 @@ using System.Xml.Serialization;
 using System.Windows;
 using System.Security.Cryptography;
 using RENTAVEX.Model.MyObject;
-using RENTAVEX.Controller.MyEvent;
 using Microsoft.CSharp.RuntimeBinder;
 using System.Runtime.CompilerServices;
 using System.Dynamic;

@@ -92,9 +92,9 @@ namespace RENTAVEX.Controller.MyAction
             {
                 // This runs on every path, even when the method was busy on entry or threw. A null
                 // payload tells the interface that a favorite update has started.
-                if (jw != null)
+                if (EventSynDHUserProfile != null)
                 {
-                    jw(SYN_DHUSER_PROFILE.UPDATING_FAVORITE, null);
+                    EventSynDHUserProfile(SYN_DHUSER_PROFILE.UPDATING_FAVORITE, null);
                 }
                 // Blocks the caller, polling every 500 ms, until IsBusy clears, so the method
                 // never returns while a sync is still running.
@@ -120,11 +120,11 @@ namespace RENTAVEX.Controller.MyAction
                 if (!IsBusy)
                 {
                     LogCtrl.WritelogInfo("CYMERELFavoriteSettingsUtils/InsertOrUpdateProfile: start");
-                    if (jw != null)
+                    if (EventSynDHUserProfile != null)
                     {
                         // Notifies the interface first, with a null payload, then waits below
                         // until it finishes syncing, so the profile is read only after that sync.
-                        jw(SYN_DHUSER_PROFILE.UPDATING_FAVORITE, null);
+                        EventSynDHUserProfile(SYN_DHUSER_PROFILE.UPDATING_FAVORITE, null);
                     }
                     LogCtrl.WritelogInfo("CYMERELFavoriteSettingsUtils/InsertOrUpdateProfile: wait sybc data UI");
                     while (IsBusy)
@@ -144,11 +144,11 @@ namespace RENTAVEX.Controller.MyAction
                         else 
                         {
                             state = USER_PROFILES_STATE.SYNC_SUCESS;
-                            if (jw != null)
+                            if (EventSynDHUserProfile != null)
                             {
                                 // Passing the synced item tells the interface the update finished
                                 // and which preset changed.
-                                jw(SYN_DHUSER_PROFILE.UPDATING_FAVORITE, ScanFavortiteItemSynData);
+                                EventSynDHUserProfile(SYN_DHUSER_PROFILE.UPDATING_FAVORITE, ScanFavortiteItemSynData);
                             }
                         }
                     }
@@ -173,9 +173,9 @@ namespace RENTAVEX.Controller.MyAction
                                 else
                                 {
                                     state = USER_PROFILES_STATE.SYNC_SUCESS;
-                                    if (jw != null)
+                                    if (EventSynDHUserProfile != null)
                                     {
-                                        jw(SYN_DHUSER_PROFILE.UPDATING_FAVORITE, ScanFavortiteItemSynData);
+                                        EventSynDHUserProfile(SYN_DHUSER_PROFILE.UPDATING_FAVORITE, ScanFavortiteItemSynData);
                                     }
                                 }
                             }
@@ -199,9 +199,9 @@ namespace RENTAVEX.Controller.MyAction
                             else
                             {
                                 state = USER_PROFILES_STATE.SYNC_SUCESS;
-                                if (jw != null)
+                                if (EventSynDHUserProfile != null)
                                 {
-                                    jw(SYN_DHUSER_PROFILE.UPDATING_FAVORITE, ScanFavortiteItemSynData);
+                                    EventSynDHUserProfile(SYN_DHUSER_PROFILE.UPDATING_FAVORITE, ScanFavortiteItemSynData);
                                 }
                             }
                         }

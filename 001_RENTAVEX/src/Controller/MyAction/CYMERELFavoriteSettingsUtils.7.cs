@@ -1,21 +1,10 @@
 using System;
 using System.Collections.Generic;
 using RENTAVEX.Common;
-using RENTAVEX.Common.Ini;
-using RENTAVEX.Controller.Action;
-using RENTAVEX.Controller.Action.Function;
-using RENTAVEX.DisplayManage;
-using RENTAVEX.Models;
-using RENTAVEX.Utils;
-using TELRORIX.Utils;
 using TELRORIX.Common;
 using MahApps.Metro.Controls;
 using System.Windows;
 using System.Windows.Controls;
-using DLDPHIF.Common.IniMng;
-using DLDPHIF.Controller.Action.Function;
-using DLDPHIF.Controller.MyAction;
-using TELRORIX.Controller.MyAction;
 
 namespace RENTAVEX.Controller.MyAction
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using RENTAVEX.Common;
-using TELRORIX.ModelMgt;
 using TELRORIX;
 using DLDPHIF;
 
@@ -9,8 +8,6 @@ namespace RENTAVEX.Controller.MyAction
 {
     public partial class CYMERELFavoriteSettingsUtils
     {
-        public ScanFavortiteItem ScanFavortiteItemSynData;
-
         /// <summary>
         /// Copies the favourite's input source onto dataParam. dataParam is dynamic, so member
         /// lookups resolve at run time, and any exception is only logged, which can leave dataParam

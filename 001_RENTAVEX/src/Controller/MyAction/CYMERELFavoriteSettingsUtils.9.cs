@@ -2,16 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
 using RENTAVEX.Common;
-using RENTAVEX.ViewModel.Behaviors.TheHelpper;
-using RENTAVEX.Views;
-using RENTAVEX.Model.WebApi;
-using RENTAVEX.ViewModel.DeviceCommon;
-using RENTAVEX.ViewModel.Enums;
-using RENTAVEX.Extension;
 using TELRORIX;
 using TELRORIX.Common;
-using RENTAVEX.ViewModel.ScanUtil;
-using RENTAVEX.ViewModel;
 using RENTAVEX.Model;
 
 namespace RENTAVEX.Controller.MyAction

@@ -1,14 +1,11 @@
 using System;
-using System.ServiceProcess;
 using System.Timers;
 using System.Windows;
 using RENTAVEX.Common;
-using RENTAVEX.Controller.DHService;
 using RENTAVEX.Entity;
-using RENTAVEX.HTTPCommon;
+using RENTAVEX.Model.MyObject;
 using TELRORIX;
 using TELRORIX.Common;
-using RENTAVEX.UserInterface.Tabs.XMLForm;
 
 namespace RENTAVEX.Controller.MyAction
 {
@@ -17,8 +14,6 @@ namespace RENTAVEX.Controller.MyAction
         public ScanFavortiteItem ScanFavortiteItemSynData;
 
         private static CYMERELFavoriteSettingsUtils m_instance;
-
-        public delegate void EventSynDHUserProfileComplete();
 
         public event EventSynDHUserProfileComplete EventSynDHUserProfile;
 

@@ -1,7 +1,6 @@
 namespace RENTAVEX.Controller.MyAction
 {
     using RENTAVEX.Common;
-    using RENTAVEX.Controller.ImageEdit;
     using RENTAVEX.Entity;
     using TELRORIX;
     using TELRORIX.Common;

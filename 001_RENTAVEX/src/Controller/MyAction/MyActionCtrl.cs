@@ -5,16 +5,13 @@ using System.Text;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using System.ServiceProcess;
 using System.Threading;
 using System.IO;
 
-using TWAIN;
 
 using DLDPHIF;
 
 using RENTAVEX.Common;
-using RENTAVEX.Model.Queuing;
 using RENTAVEX.Entity;
 
 using TELRORIX;

@@ -37,7 +37,7 @@ namespace RENTAVEX.Controller.MyAction
             }
         }
 
-        public object GetDHDataObject()
+        public dynamic GetDHDataObject()
         {
             return dhDataObject;
         }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
+using RENTAVEX.Controller.MyAction;
 
 namespace RENTAVEX.Model.MyObject
 {
