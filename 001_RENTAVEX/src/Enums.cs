@@ -36,6 +36,7 @@ namespace RENTAVEX
     {
         THUMBNAIL = 0,
         TITLE = 1,
+        LIST = 2,
     }
 
     /// <summary>
@@ -64,12 +65,18 @@ namespace RENTAVEX
         OUT_OF_MEMORY = -18,
         ERROR_NO_MORE_ITEMS = 259,
         OTHER = 260,
+        NO_ERROR = 0,
+        Success = 0,
+        UNABLE_DETERMINE_SERVICE = -19,
     }
 
     public enum BROWSEFILETYPE
     {
         LOCAL = 0,
         CSBSERVICE = 1,
+        LOCALSERVICE = 2,
+        ALL = 3,
+        CONTAINER = 4,
     }
 
     /// <summary>
@@ -84,6 +91,7 @@ namespace RENTAVEX
         TIMEOUT_ERROR = -2,
         USER_PASS_INCORRECT = -3,
         NO_SUCH_RESOURCE = -4,
+        CYMEREL_SUCCESS = 0,
     }
 
     /// <summary>
@@ -104,6 +112,7 @@ namespace RENTAVEX
         DEFAULT_SCAN = 0,
         FAVORITE_SCAN = 1,
         BROWSE_FILE = 2,
+        DEFAULT = 0,
     }
 
     public enum DEFAULT_SCAN_SETTINGS
@@ -144,6 +153,7 @@ namespace RENTAVEX
         AUTHORIZED = -5,
         NO_SUCH_RESOURCE = -6,
         EMAIL_ERROR = -7,
+        NO_ERROR = 0,
     }
 
     /// <summary>
@@ -212,6 +222,10 @@ namespace RENTAVEX
         FAVORITES_CHANGE = 0,
         SCANNER_CHANGE = 1,
         ACTION_CHANGE = 2,
+        ADD_NEW_FAVOURITE_ITEM = 3,
+        ADD_NEW_FAVORITE_ITEM_COMPLETE = 4,
+        CREATE_NEW_SCANCATION = 5,
+        GET_SCANNER_COMPLETE = 6,
     }
 
     internal enum PIXELFORMAT
@@ -249,6 +263,9 @@ namespace RENTAVEX
         LOCALOCR_UPLOAD_ERROR = 9,
         OUT_OF_MEMORY = 10,
         OTHER = 11,
+        OK = 0,
+        SAVE_SCAN_SUCCES = 0,
+        RETURN_CODE = 12,
     }
 
     /// <summary>
@@ -270,6 +287,8 @@ namespace RENTAVEX
         WIA_PAPER_EXIST = 120,
         WIA_DETECT_ERROR = 121,
         MSG_CANT_SCAN_NOW = 122,
+        MSG_EN_SUCCESS = 1,
+        SCANNER_OK = 1,
     }
 
     /// <summary>

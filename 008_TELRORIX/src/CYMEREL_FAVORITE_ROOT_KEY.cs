@@ -8,6 +8,10 @@ namespace TELRORIX
         SCAN = 0,
         OCRSCAN,
         EMAIL,
-        VCARD
+        VCARD,
+        // used by 001
+        OCR_SCAN = OCRSCAN,
+        EMAIL_ME = EMAIL,
+        OCR = 4,
     }
 }

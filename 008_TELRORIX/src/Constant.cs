@@ -164,5 +164,278 @@ namespace TELRORIX
             { "es", "es" }, { "nl", "nl" }, { "br", "pt" }, { "dk", "da" }, { "se", "sv" }, { "no", "no" }, { "jp", "ja" }
         };
         #endregion
+
+        // used by 001
+        #region Dashboard (001)
+        /// <summary>Log name of the dashboard.</summary>
+        public static readonly string LOG_DASH = "RENTAVEX";
+        public static readonly string LOG_NEW_LINE = "\n";
+        public static readonly double WIDTH_SPLASH = 400;
+        /// <summary>Language folder of the FAQ pages beside the program ({0}: language and location).</summary>
+        public static readonly string FORMART_RESOURCE_PATH = "FAQ\\{0}\\index.html";
+        public static readonly string FORMART_PATH_PDF = "Manual\\{0}.pdf";
+        public static readonly string CULTRURE_US = "en-us";
+        public static readonly string IMG_MINI = "pack://application:,,,/Image/mini.png";
+        public static readonly string IMG_MINIBLUE = "pack://application:,,,/Image/mini_blue.png";
+        public static readonly string IMG_MAXI = "pack://application:,,,/Image/maxi.png";
+        public static readonly string IMG_MAXIBLUE = "pack://application:,,,/Image/maxi_blue.png";
+        public static readonly string IMG_MAXINORM = "pack://application:,,,/Image/maxinorm.png";
+        public static readonly string IMG_MAXINORMBLUE = "pack://application:,,,/Image/maxinorm_blue.png";
+        public static readonly string IMG_CLOSE = "pack://application:,,,/Image/close.png";
+        public static readonly string IMG_CLOSEBLUE = "pack://application:,,,/Image/close_blue.png";
+        public static readonly string IMG_DEFAULT_ICON = "pack://application:,,,/Image/ico_file.png";
+        public static readonly string IMG_DEFAULT_FOLDER = "pack://application:,,,/Image/ico_folder.png";
+        public static readonly string IMAGE_NAME_BLACKWHITE = "imageEnhanceBlackWhite";
+        /// <summary>Temp folders (under the user or AllUsers data folder).</summary>
+        public static readonly string FOLDER_TEMP_SCAN = "TempScan";
+        public static readonly string FOLDER_TEMP_EMAIL = "TempEmail";
+        public static readonly string DATA_TEMP_FOLDER_DPM_UPDATE = "DPMUpdate";
+        public static readonly string DEFAULT_DOCHUB_DOC = "DocHubDocument";
+        public static readonly string ICO = "ico";
+        public static readonly string DATA_TEMP_FILE_SAVED = "FileSaved.xml";
+        public static readonly string FILE_NAME_TEMP = "_temp";
+        public static readonly string DEFAULT_DOWNLOAD = "Downloads";
+        public static readonly string DEFAULT_FOLDER = "Scan";
+        public static readonly string DEFAULT_SCAN_SETTINGS_FILE = "DefaultScanSetting.xml";
+        public static readonly string VCARD_FILE = "vcard.tiff";
+        public static readonly string VALUE_SCAN = "Scan";
+        public static readonly string TEMP_FILE_NAME_ENHANCE = "{0}_enhance{1}.tiff";
+        public static readonly string TEMP_FILE_NAME_ENHANCE_RBG = "{0}_rgb.tiff";
+        public static readonly string REGEX_RULE_ORIGINAL = "^\\d+\\.tiff$";
+        public static readonly string REGEX_RULE_TEMP = "_temp";
+        public static readonly string REGEX_RULE_ENHANCE = "_enhance\\d*\\.tiff$";
+        public static readonly string REGEX_RULE_RBG = "_rgb\\.tiff$";
+        public static readonly int FILENAME_MAX_CHARACTERS = 255;
+        public static readonly int FAVORITE_NAME_MAX_CHARACTERS = 32;
+        public static readonly string FAVORITE_NAME_DEFAULT = "Scan";
+        public static readonly string CHARACTER_SPACE = " ";
+        public static readonly string BACKSLASH_1 = "\\\"";
+        public static readonly string BACKSLASH_2 = "\\";
+        public static readonly string BACKSLASH_3 = "\"";
+        public static readonly string HYPERLINK_START = "<a>";
+        public static readonly string HYPERLINK_END = "</a>";
+        public static readonly string URL_START = "<url>";
+        public static readonly string URL_END = "</url>";
+        public static readonly string PDF_START = "<pdf>";
+        public static readonly string PDF_END = "</pdf>";
+        public static readonly string MYACTION_TYFILE_PDF = ".pdf";
+        public static readonly int MYACTION_SCROLL_VIEWER_HEIGHT = 120;
+        public static readonly double MIN_CROP_WIDTH = 50;
+        public static readonly double MIN_CROP_HEIGHT = 50;
+        /// <summary>Text ids.</summary>
+        public static readonly string IDS_LOGIN_SIGNUP_SKIP = "IDS_LOGIN_SIGNUP_SKIP";
+        public static readonly string IDS_TEXT_PRV1 = "IDS_DEFAULTSCAN_TEXT_PREV1";
+        public static readonly string IDS_TEXT_PRV2 = "IDS_DEFAULTSCAN_TEXT_PREV2";
+        public static readonly string MYACTION_NO_ITEM_FAVORITE = "IDS_MYACTION_NO_ITEM_FAVORITE";
+        public static readonly string MYACTION_NO_SCANNER_INSTALL = "IDS_MYACTION_NO_SCANNER_INSTALL";
+        public static readonly string MAINPAGE_CRITICAL_ERROR = "IDS_MAINPAGE_CRITICAL_ERROR";
+        public static readonly string SETTING_SERVICE_BUSY = "IDS_SETTING_SERVICE_BUSY";
+        /// <summary>Thread names.</summary>
+        public static readonly string THREAD_LOG_IN = "ThreadLogIn";
+        public static readonly string THREAD_DONWLOAD_OCR = "ThreadDownloadOCR";
+        public static readonly string THREAD_OPEN_PDF = "ThreadOpenPDF";
+        public static readonly string SETTING_THREAD_MULTI_UPDATE = "ThreadMultiUpdate";
+        /// <summary>Vendor modules whose update belongs to a printer model.</summary>
+        public static readonly List<string> ListModuleForModel = new List<string> { "FW", "PSM" };
+        #endregion
+
+        #region Scan settings (001)
+        public static readonly string ON = "ON";
+        public static readonly string OFF = "OFF";
+        public static readonly string AUTO = "Auto";
+        public static readonly string PDF = "PDF";
+        public static readonly string TIFF = "TIFF";
+        public static readonly string PDF_OCR_SEARCHABLE = "PDF (Searchable)";
+        public static readonly string PDF_OCR_SERCURED = "PDF (Secured)";
+        public static readonly string Dpi_300 = "300";
+        public static readonly string VALUE_ZERO = "0";
+        public static readonly string ORIGINAL = "Original";
+        public static readonly string PAGESIZE_A3 = "A3";
+        public static readonly string PAGESIZE_A4 = "A4";
+        public static readonly string PAGESIZE_A5 = "A5";
+        public static readonly string PAGESIZE_A6 = "A6";
+        public static readonly string PAGESIZE_B4 = "B4";
+        public static readonly string PAGESIZE_B5 = "B5";
+        public static readonly string PAGESIZE_B6 = "B6";
+        public static readonly string PAGESIZE_LETTER = "Letter";
+        public static readonly string PAGESIZE_LEGAL = "Legal";
+        public static readonly string PAGESIZE_LEGAL_14 = "Legal 14";
+        /// <summary>WIA data types: colour, greyscale, black and white.</summary>
+        public static readonly int DEFAULT_SCAN_PROPER_COLOR = 3;
+        public static readonly int DEFAULT_SCAN_PROPER_GRAYSCALE = 2;
+        public static readonly int DEFAULT_SCAN_PROPER_MONOCHROME = 0;
+        public static readonly string DEFAULT_SCAN_PROPER_STRING_COLOR = "Color";
+        public static readonly string DEFAULT_SCAN_PROPER_STRING_GRAYSCALE = "Grayscale";
+        public static readonly string DEFAULT_SCAN_PROPER_STRING_MONOCHROME = "Black and White";
+        public static readonly int DEFAULT_SCAN_PROPER_BRIGHTNESS = 0;
+        public static readonly int DEFAULT_SCAN_PROPER_CONTRAST = 0;
+        public static readonly string SCAN_PROPERTY_COLOR_VALUE = "Color";
+        public static readonly string DEFAULT_SCAN_STATUS_NO_SCAN = "NoScan";
+        public static readonly string DEFAULT_SCAN_STATUS_SCANNING = "Scanning";
+        public static readonly string DEFAULT_SCAN_STATUS_SCAN_COMPLETE = "ScanComplete";
+        public static readonly string DEFAULT_SCAN_STATUS_STOPPED = "Stopped";
+        public static readonly string DEFAULT_SCAN_STATUS_UPLOADING = "Uploading";
+        public static readonly string DEFAULT_SCAN_DOUBLE_S = "//";
+        /// <summary>Scanner error codes that end a scan.</summary>
+        public static readonly List<int> ARR_ERRORS = new List<int> { -1, -2, -3, -4, -5, -6, -7, -8, -9, -10, -11, -12 };
+        /// <summary>File types offered for a scan.</summary>
+        public static readonly List<string> TYPES = new List<string> { "PDF", "TIFF", "JPEG", "PNG", "BMP" };
+        public static readonly string OCR_LANGUAGE_AUTO = "auto";
+        public static readonly string OCR_LANGUAGE_ENG = "eng";
+        public static readonly string OCR_LANGUAGE_FRE = "fre";
+        public static readonly string OCR_LANGUAGE_GER = "ger";
+        public static readonly string OCR_LANGUAGE_ITA = "ita";
+        public static readonly string OCR_LANGUAGE_SPA = "spa";
+        public static readonly string OCR_LANGUAGE_DUT = "dut";
+        public static readonly string OCR_LANGUAGE_DAN = "dan";
+        public static readonly string OCR_LANGUAGE_NOR = "nor";
+        public static readonly string OCR_LANGUAGE_SWE = "swe";
+        /// <summary>OCR output type and the file extension it gives.</summary>
+        public static readonly Dictionary<string, string> OCRMAPPING = new Dictionary<string, string>
+        {
+            { "PDF (Searchable)", "pdf" }, { "PDF (Secured)", "pdf" }, { "Word", "docx" }, { "Excel", "xlsx" },
+            { "PowerPoint", "pptx" }, { "Text", "txt" }, { "RTF", "rtf" }, { "vCard", "vcf" }
+        };
+        #endregion
+
+        #region Document hub (001)
+        /// <summary>Paths of the document hub's REST API under the setting BaseClouldPath.</summary>
+        public static readonly string URL_VALIDATION_USER = "/api/user/validate";
+        public static readonly string URL_GET_SERVICES = "/api/services";
+        public static readonly string URL_GET_CONTAINER = "/api/containers";
+        public static readonly string URL_SEARCH_DOCUMENTS = "/api/documents/search";
+        public static readonly string URL_GET_DOCUMENT_ATTR = "/api/documents/attributes";
+        public static readonly string URL_GET_DOCUMENT_TASKS = "/api/documents/tasks";
+        public static readonly int SET_CLOUD_TIMEOUT = 30;
+        public static readonly string METHOD_POST = "POST";
+        public static readonly string ACCEPT_ALL = "*/*";
+        public static readonly string APP_JSON = "application/json";
+        public static readonly string CONTENT_TYPE_OCTET_STREAM = "application/octet-stream";
+        public static readonly string MULTIPART_BOUDARY = "multipart/form-data; boundary=";
+        public static readonly string BOUNDARY = "----RentavexBoundary";
+        public static readonly string DOUBLE_HYPHEN = "--";
+        public static readonly string DOUBLE_HYPEN = "--";
+        public static readonly string BREAK_LINE = "\r\n";
+        public static readonly string CONTENT_DISPOSITION = "Content-Disposition: form-data; name=\"";
+        public static readonly string CONTENT_TYPE = "Content-Type: ";
+        public static readonly string CONTENT_TYPE_APP_JSON = "Content-Type: application/json\r\n\r\n";
+        public static readonly string CONTENT_TYPE_APPLICATION_JSON = "Content-Type: application/json\r\n\r\n";
+        public static readonly string DEFAULT_SORT = "name";
+        public static readonly string TOKEN_EXPIRED = "TOKEN_EXPIRED";
+        public static readonly string UNAUTHORIZED_USER = "UNAUTHORIZED_USER";
+        public static readonly string SERVICE_NOT_RESPONDING = "SERVICE_NOT_RESPONDING";
+        public static readonly string NO_SUCH_RESOURCE = "NO_SUCH_RESOURCE";
+        public static readonly string USER_PASS_INCORRECT = "USER_PASS_INCORRECT";
+        public static readonly string STATUS_RETRIEVING = "RETRIEVING";
+        public static readonly string STATUS_STORING = "STORING";
+        public static readonly string STATUS_COMPLETE = "COMPLETE";
+        public static readonly string STATUS_DOCUMENT_PROCESSING = "DOCUMENT_PROCESSING";
+        public static readonly string STATUS_DOCUMENT_READY = "DOCUMENT_READY";
+        public static readonly string BROWSE_FILE_CONTAINER = "container";
+        public static readonly string BROWSE_FILE_DOCUMENT = "document";
+        public static readonly string BROWSE_FILE_DEFAULT_FILE_TYPE = "default";
+        public static readonly string BROWSE_FILE_DEFAULT_COLOR = "#FF000000";
+        public static readonly string BROWSE_FILE_SEARCH_COLOR = "#FF0078D7";
+        public static readonly string SERVICE_LOCAL = "Local";
+        public static readonly string SERVER_NAME_EMAIL_ME = "EmailMe";
+        public static readonly string DEVICEID = "RENTAVEX_";
+        public static readonly string IS_SUPPORTED = "IsSupported";
+        public static readonly string STR_TRUE = "true";
+        public static readonly string CLICK_LOGIN = "ClickLogin";
+        public static readonly string CYMEREL_LINK_PARAM = "{0}";
+        public static readonly string LOGIN_PATTERN = "^[^@\\s]+@[^@\\s]+\\.[^@\\s]+$";
+        public static readonly int LOGIN_EMAIL_MINLENGTH = 6;
+        public static readonly int LOGIN_EMAIL_MAXLENGTH = 254;
+        public static readonly int LOGIN_PASSWORD_MINLENGTH = 1;
+        public static readonly int LOGIN_PASSWORD_MAXLENGTH = 64;
+        /// <summary>Names of the process parameters and document attributes.</summary>
+        public static readonly string OCR = "ocr";
+        public static readonly string LANGUAGE = "language";
+        public static readonly string OUTPUT_FORMAT = "outputFormat";
+        public static readonly string PASSWORD = "password";
+        public static readonly string CORRECT_ORIENTATION = "correctOrientation";
+        public static readonly string CORRECT_SKEW = "correctSkew";
+        public static readonly string REMOVE_BLANK_PAGE = "removeBlankPage";
+        public static readonly string FILENAME = "fileName";
+        public static readonly string MEDIA_TYPE = "mediaType";
+        public static readonly string SUBJECT_EMAIL = "subject";
+        public static readonly string VCARD_MEDIA_TYPE = "text/vcard";
+        public static readonly string STR_TXT_EXTENSION = ".txt";
+        public static readonly string STR_RTF_EXTENSION = ".rtf";
+        /// <summary>File extension and its media type.</summary>
+        public static readonly Dictionary<string, string> MAPPINGEXTENSION = new Dictionary<string, string>
+        {
+            { ".pdf", "application/pdf" }, { ".tif", "image/tiff" }, { ".tiff", "image/tiff" }, { ".jpg", "image/jpeg" },
+            { ".jpeg", "image/jpeg" }, { ".png", "image/png" }, { ".bmp", "image/bmp" }, { ".txt", "text/plain" },
+            { ".rtf", "application/rtf" }, { ".vcf", "text/vcard" },
+            { ".docx", "application/vnd.openxmlformats-officedocument.wordprocessingml.document" },
+            { ".xlsx", "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet" },
+            { ".pptx", "application/vnd.openxmlformats-officedocument.presentationml.presentation" }
+        };
+        /// <summary>Media type and the file extension it gives.</summary>
+        public static readonly Dictionary<string, string> MAPPINGTYPE = new Dictionary<string, string>
+        {
+            { "application/pdf", ".pdf" }, { "image/tiff", ".tiff" }, { "image/jpeg", ".jpg" }, { "image/png", ".png" },
+            { "image/bmp", ".bmp" }, { "text/plain", ".txt" }, { "application/rtf", ".rtf" }, { "text/vcard", ".vcf" },
+            { "application/vnd.openxmlformats-officedocument.wordprocessingml.document", ".docx" },
+            { "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", ".xlsx" },
+            { "application/vnd.openxmlformats-officedocument.presentationml.presentation", ".pptx" }
+        };
+        /// <summary>Sort key of each column of the file list (name, update, size, type).</summary>
+        public static readonly string[] MAPPING_COLUMN = { "name", "updated", "size", "type" };
+        public static readonly string[] MAPPING_COLUMN_HEADER = { "IDS_COL_NAME", "IDS_COL_UPDATE", "IDS_COL_SIZE", "IDS_COL_TYPE" };
+        /// <summary>Language of the dashboard and the language tag of the document hub.</summary>
+        public static readonly Dictionary<string, string> MAPPING_LANGUAGES = new Dictionary<string, string>
+        {
+            { "en", "en-US" }, { "fr", "fr-FR" }, { "de", "de-DE" }, { "it", "it-IT" }, { "es", "es-ES" }, { "nl", "nl-NL" },
+            { "pt", "pt-BR" }, { "da", "da-DK" }, { "sv", "sv-SE" }, { "no", "nb-NO" }, { "fi", "fi-FI" }, { "ja", "ja-JP" }
+        };
+        #endregion
+
+        #region Favourites in the document hub's user profile (001)
+        public static readonly string CYMEREL_FAVORITE_DH_DEVICE_NAME = "RENTAVEX_FAVORITE";
+        public static readonly string CYMEREL_FAVORITE_DH_DEVICE_NAME_PREFIX = "RENTAVEX";
+        public static readonly string CYMEREL_FAVORITE_SETTINGS_ROOT_DATA = "{}";
+        public static readonly string CYMEREL_FAVORITE_SETTINGS_ROOT_SCAN = "scan";
+        public static readonly string CYMEREL_FAVORITE_SETTINGS_ROOT_OCR_SCAN = "ocrScan";
+        public static readonly string CYMEREL_FAVORITE_SETTINGS_ROOT_EMAIL_ME = "emailMe";
+        public static readonly string CYMEREL_FAVORITE_SETTINGS_ROOT_VCARD = "vcard";
+        /// <summary>File format of the profile and the dashboard's file type.</summary>
+        public static readonly Dictionary<string, string> CYMEREL_FAVORITE_SETTINGS_FILE_FORMAT = new Dictionary<string, string>
+        {
+            { "pdf", "PDF" }, { "tiff", "TIFF" }, { "jpeg", "JPEG" }, { "png", "PNG" }, { "bmp", "BMP" }
+        };
+        /// <summary>File type of the dashboard and the file format of the profile.</summary>
+        public static readonly Dictionary<string, string> CYMEREL_FAVORITE_SETTINGS_MAPPING_FILE_FORMAT = new Dictionary<string, string>
+        {
+            { "PDF", "pdf" }, { "TIFF", "tiff" }, { "JPEG", "jpeg" }, { "PNG", "png" }, { "BMP", "bmp" }
+        };
+        public static readonly string STR_NAME = "name";
+        public static readonly string STR_PARAM = "param";
+        public static readonly string STR_VALUE = "value";
+        public static readonly string STR_VALUE_ON = "on";
+        public static readonly string STR_VALUE_OFF = "off";
+        public static readonly string STR_SAVE_TO = "saveTo";
+        public static readonly string STR_CYMEREL = "cymerel";
+        public static readonly string STR_SERVICE_ID = "serviceId";
+        public static readonly string STR_CLOUD_NAME = "cloudName";
+        public static readonly string STR_CONTAINER_ID = "containerId";
+        public static readonly string STR_CONTAINER_PATH = "containerPath";
+        public static readonly string STR_LOCATION = "location";
+        public static readonly string STR_FILE_PATH = "filePath";
+        public static readonly string STR_SUBJECT = "subject";
+        public static readonly string STR_COLOR_MODE = "colorMode";
+        public static readonly string STR_RESOLUTION = "resolution";
+        public static readonly string STR_DENSITY = "density";
+        public static readonly string STR_CONTRAST = "contrast";
+        public static readonly string STR_ORIGINAL_SIZE = "originalSize";
+        public static readonly string STR_INPUT_SOURCE = "inputSource";
+        public static readonly string STR_DUPLEX = "duplex";
+        public static readonly string STR_FILE_FORMAT = "fileFormat";
+        public static readonly string STR_PDF_PASS = "pdfPassword";
+        public static readonly string STR_OCR_LANGUAGE = "ocrLanguage";
+        public static readonly string STR_BLANK_PAGE = "blankPage";
+        public static readonly string STR_ENHANCEMENT = "enhancement";
+        #endregion
     }
 }

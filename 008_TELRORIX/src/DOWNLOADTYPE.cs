@@ -10,6 +10,11 @@ namespace TELRORIX
         /// </summary>
         PRINT = 0,
         DOWNLOAD = 1,
-        EMAIL = 2
+        EMAIL = 2,
+        // used by 001
+        DEFAULT = 3,
+        BROWSE_FILE = 4,
+        DOCHUB = 5,
+        ATTACH_FILE = 6,
     }
 }

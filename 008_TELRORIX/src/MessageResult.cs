@@ -11,6 +11,8 @@ namespace TELRORIX
         Cancel,
         Retry,
         Abort,
-        Ignore
+        Ignore,
+        // used by 001
+        CLOSED = 7,
     }
 }

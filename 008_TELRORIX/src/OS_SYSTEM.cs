@@ -91,5 +91,16 @@ namespace TELRORIX
         /// WINDOWS_SERVER_2012_R2
         /// </summary>
         WINDOWS_SERVER_2012_R2 = 20,
+        // used by 001
+        None = UN_KNOWN,
+        WINDOW_XP2003 = WINDOWS_XP,
+        WIN7 = WINDOWS_7,
+        WIN8 = WINDOWS_8,
+        WIN_8 = WINDOWS_8,
+        Win_8 = WINDOWS_8,
+        Windows_8 = WINDOWS_8,
+        WINDOW_8_1_WINDOW_2012_2012R2 = WINDOWS_SERVER_2012_R2,
+        WIN8_1 = WINDOWS_SERVER_2012_R2,
+        OS_WIN11 = 21,
     }
 }

@@ -9,6 +9,10 @@ namespace TELRORIX
         ARM,
         x64,
         IA64,
-        Unknown
+        Unknown,
+        // used by 001
+        I386 = x86,
+        AMD64 = x64,
+        UNKNOWN = Unknown,
     }
 }

@@ -7,6 +7,10 @@ namespace TELRORIX
     {
         SUCCESS = 0,
         ERROR,
-        MAX_ERROR
+        MAX_ERROR,
+        // used by 001
+        OK = SUCCESS,
+        CREATE_FILE_FAIL = ERROR,
+        EXCEPT_MAX_DATA = MAX_ERROR,
     }
 }

@@ -27,6 +27,18 @@ namespace TELRORIX
         /// </summary>
         OCR_LANGUAGE = 13,
         BLANK_PAGE_REMOVABLE,
-        IMAGE_ENHANCEMENT
+        IMAGE_ENHANCEMENT,
+        // used by 001
+        SCAN_NAME = SCAN_SETTING_NAME,
+        COLOR = COLOR_SETTING,
+        COLOR_MODE = COLOR_SETTING,
+        FILE_FORMAT = GROUP_FILE_FORMAT,
+        FILE_PASSWORD = PDF_PASSWORD,
+        DENSITY = BRIGHTNESS,
+        OCR_LANG = OCR_LANGUAGE,
+        BLANK_PAGE_OR_ENHANCEMENT = 16,
+        NOTICE_AND_ENHANCEMENT = 17,
+        WHITE_FRAME_REMOVAL = 18,
+        TITLE = 19,
     }
 }

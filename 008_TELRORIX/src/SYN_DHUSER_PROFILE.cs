@@ -7,6 +7,10 @@ namespace TELRORIX
         /// </summary>
         SYN = 0,
         ADD,
-        REMOVE
+        REMOVE,
+        // used by 001
+        SYN_DOWNLOAD = 3,
+        SYN_UPDATE = 4,
+        UPDATING_FAVORITE = 5,
     }
 }

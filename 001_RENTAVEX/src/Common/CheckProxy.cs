@@ -11,9 +11,9 @@ namespace RENTAVEX.Common
         /// <summary>
         /// Function Check Priority Run With Config
         /// </summary>
-        public static SERVERSTATUS IsNeedProxy(string url, double width, bool isSetting, bool isShowCenter = false)
+        public static TELRORIX.SERVERSTATUS IsNeedProxy(string url, double width, bool isSetting, bool isShowCenter = false)
         {
-            SERVERSTATUS status = SERVERSTATUS.NOTDEFINE;
+            TELRORIX.SERVERSTATUS status = TELRORIX.SERVERSTATUS.NOTDEFINE;
             try
             {
                 LogCtrl.WritelogInfo(string.Format(LogMessage.CHECK_PROXY_IS_NEED_PROXY, url, isSetting.ToString()));
@@ -39,7 +39,7 @@ namespace RENTAVEX.Common
                 LogCtrl.WritelogInfo(LogMessage.CHECK_PROXY_IS_NEED_PROXY_START);
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 LogCtrl.WritelogInfo(LogMessage.CHECK_PROXY_IS_NEED_PROXY_END);
-                status = SERVERSTATUS.SUCCESSFULLY;
+                status = TELRORIX.SERVERSTATUS.SUCCESSFULLY;
 
                 // write proxy 
                 TELRORIX.Common.ProxyInformation.WriteProxy();
@@ -55,7 +55,7 @@ namespace RENTAVEX.Common
                 HttpWebResponse response = err2 != null ? (HttpWebResponse)err2.Response : null;
                 if (response == null)
                 {
-                    status = SERVERSTATUS.DISCONNECTED;
+                    status = TELRORIX.SERVERSTATUS.DISCONNECTED;
                     return status;
                 }
                 System.Net.HttpStatusCode errorCode = response.StatusCode;
@@ -77,7 +77,7 @@ namespace RENTAVEX.Common
                 }
                 else
                 {
-                    status = SERVERSTATUS.SERVER_ERROR;
+                    status = TELRORIX.SERVERSTATUS.SERVER_ERROR;
                 }
             }
             return status;
@@ -85,9 +85,9 @@ namespace RENTAVEX.Common
         /// <summary>
         /// Function Check Priority Run With Config Local install PackageBase
         /// </summary>
-        public static SERVERSTATUS IsNeedProxy(string url)
+        public static TELRORIX.SERVERSTATUS IsNeedProxy(string url)
         {
-            SERVERSTATUS status = SERVERSTATUS.NOTDEFINE;
+            TELRORIX.SERVERSTATUS status = TELRORIX.SERVERSTATUS.NOTDEFINE;
             try
             {
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
@@ -104,7 +104,7 @@ namespace RENTAVEX.Common
                 LogCtrl.WritelogInfo(LogMessage.CHECK_PROXY_IS_NEED_PROXY_START);
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 LogCtrl.WritelogInfo(LogMessage.CHECK_PROXY_IS_NEED_PROXY_END);
-                status = SERVERSTATUS.SUCCESSFULLY;
+                status = TELRORIX.SERVERSTATUS.SUCCESSFULLY;
                 
                 // write proxy 
                 TELRORIX.Common.ProxyInformation.WriteProxy();
@@ -119,7 +119,7 @@ namespace RENTAVEX.Common
                 LogCtrl.WritelogInfo(LogMessage.CHECK_PROXY_IS_NEED_PROXY_1);
                 if (response == null)
                 {
-                    status = SERVERSTATUS.DISCONNECTED;
+                    status = TELRORIX.SERVERSTATUS.DISCONNECTED;
                     return status;
                 }
                 LogCtrl.WritelogInfo(LogMessage.CHECK_PROXY_IS_NEED_PROXY_2);
@@ -128,11 +128,11 @@ namespace RENTAVEX.Common
                 // PROXY_AUTHENTICATION_REQUIRED so it can decide how to ask for credentials.
                 if (errorCode == System.Net.HttpStatusCode.ProxyAuthenticationRequired)
                 {
-                    status = SERVERSTATUS.PROXY_AUTHENTICATION_REQUIRED;
+                    status = TELRORIX.SERVERSTATUS.PROXY_AUTHENTICATION_REQUIRED;
                 }
                 else
                 {
-                    status = SERVERSTATUS.SERVER_ERROR;
+                    status = TELRORIX.SERVERSTATUS.SERVER_ERROR;
                 }
                 LogCtrl.WritelogInfo(LogMessage.CHECK_PROXY_IS_NEED_PROXY_3 + status);
             }

@@ -1409,7 +1409,7 @@ namespace RENTAVEX.View
             m_Infor.widthWin = m_Infor.widthWin == 0 ? 950 : m_Infor.widthWin;
 
             var proxyFac = new ProxyFactory();
-            SERVERSTATUS serverStatus = proxyFac.CheckProxyFromServer(m_AppSettings.CYMEREL_Link);
+            TELRORIX.SERVERSTATUS serverStatus = proxyFac.CheckProxyFromServer(m_AppSettings.CYMEREL_Link);
             try
             {
                 // The event starts signalled so that when no proxy check is needed the wait below
@@ -1417,7 +1417,7 @@ namespace RENTAVEX.View
                 // Reset must come before BeginInvoke, or a fast Set could be lost and WaitOne
                 // would block forever.
                 var _eventWait = new ManualResetEvent(true);
-                if (serverStatus != SERVERSTATUS.NONE)
+                if (serverStatus != TELRORIX.SERVERSTATUS.NONE)
                 {
                     _eventWait.Reset();
 
@@ -1425,7 +1425,7 @@ namespace RENTAVEX.View
                     {
                         switch (serverStatus)
                         {
-                            case SERVERSTATUS.FAILAUTHENTICATION:
+                            case TELRORIX.SERVERSTATUS.FAILAUTHENTICATION:
                                 // The retry replaces serverStatus, so the finally block below sees
                                 // the result of the retry, not the first check. Only
                                 // FAILAUTHENTICATION triggers a retry; every other non-NONE status
@@ -1453,7 +1453,7 @@ namespace RENTAVEX.View
                 // Proxy credentials are saved and the proxy alert is hidden only when
                 // authentication did not fail. The login continues either way, since the
                 // completion event below is raised after any outcome.
-                if (serverStatus != SERVERSTATUS.FAILAUTHENTICATION)
+                if (serverStatus != TELRORIX.SERVERSTATUS.FAILAUTHENTICATION)
                 {
                     DocHubManagerCtrl.SaveProxyInfo(Proxy.Instance.UserName, Proxy.Instance.PassWord);
                   

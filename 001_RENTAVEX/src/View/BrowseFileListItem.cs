@@ -23,6 +23,7 @@ namespace RENTAVEX.View
     using System.Net.NetworkInformation;
     using System.Windows.Forms;
     using System.ComponentModel;  
+    using BROWSEFILETYPE = RENTAVEX.BROWSEFILETYPE;
 
     public partial class BrowseFileListItem: Page, IDash7
     {

@@ -268,11 +268,11 @@ namespace RENTAVEX.View
         /// with requestFromCYMEREL left true; any other result clears the flag and checks the main
         /// server instead.
         /// </summary>
-        public SERVERSTATUS CheckByPassedProxy(string UrlServer, string UrlCYMEREL)
+        public TELRORIX.SERVERSTATUS CheckByPassedProxy(string UrlServer, string UrlCYMEREL)
         {
-            SERVERSTATUS status = CheckProxyFromServer(UrlCYMEREL);
+            TELRORIX.SERVERSTATUS status = CheckProxyFromServer(UrlCYMEREL);
             Utility.requestFromCYMEREL = true;
-            if (status != SERVERSTATUS.SERVERSTATUS_PROXY_1407)
+            if (status != TELRORIX.SERVERSTATUS.SERVERSTATUS_PROXY_1407)
             {
                 Utility.requestFromCYMEREL = false;
                 status = CheckProxyFromServer(UrlServer);
@@ -284,12 +284,12 @@ namespace RENTAVEX.View
         /// Check without prompting: a bypassed address returns BYPASSED at once, otherwise stored
         /// credentials are loaded and the proxy is tested with them.
         /// </summary>
-        public SERVERSTATUS CheckProxyFromServer(string Url)
+        public TELRORIX.SERVERSTATUS CheckProxyFromServer(string Url)
         {
-            SERVERSTATUS status = SERVERSTATUS.SERVERSTATUS_OK;
+            TELRORIX.SERVERSTATUS status = TELRORIX.SERVERSTATUS.SERVERSTATUS_OK;
             if (CheckByPassedProxyFromServer(Url))
             {
-                return status = SERVERSTATUS.SERVERSTATUS_BYPASSED;
+                return status = TELRORIX.SERVERSTATUS.SERVERSTATUS_BYPASSED;
             }
             //Using credential from Window Credential manager
             this.ReadProxy();
@@ -305,13 +305,13 @@ namespace RENTAVEX.View
         /// or the proxy accepts. Stored credentials that get 1407 are deleted and the check
         /// recurses into the prompt path.
         /// </summary>
-        public SERVERSTATUS CheckProxyFromServer(string Url, double width)
+        public TELRORIX.SERVERSTATUS CheckProxyFromServer(string Url, double width)
         {
             // Starts as PROXY_1407, so cancelling the prompt returns 1407 to the caller.
-            SERVERSTATUS status = SERVERSTATUS.SERVERSTATUS_PROXY_1407;
+            TELRORIX.SERVERSTATUS status = TELRORIX.SERVERSTATUS.SERVERSTATUS_PROXY_1407;
             if (CheckByPassedProxyFromServer(Url))
             {
-                return status = SERVERSTATUS.SERVERSTATUS_BYPASSED;
+                return status = TELRORIX.SERVERSTATUS.SERVERSTATUS_BYPASSED;
             }
 
             //Using credential from Window Credential manager
@@ -337,7 +337,7 @@ namespace RENTAVEX.View
                     m_ShowFirstServer = true;
                     status = proxyserver.CheckProxy(Url);
 
-                    if (status == SERVERSTATUS.SERVERSTATUS_PROXY_1407)
+                    if (status == TELRORIX.SERVERSTATUS.SERVERSTATUS_PROXY_1407)
                     {
                         TELRORIX.Entity.Proxy.Instance.UserName = string.Empty;
                         TELRORIX.Entity.Proxy.Instance.PassWord = string.Empty;
@@ -350,7 +350,7 @@ namespace RENTAVEX.View
                         if (!NetworkInterface.GetIsNetworkAvailable())
                         {
                             MessageUtils.ShowMessage(MessageUtils.MessageType.OK, null, LocalizeID.IDS_LOGIN_NETWORK_ERROR, width);
-                            return SERVERSTATUS.SERVERSTATUS_SERVER_NOT_AVAIABLE;
+                            return TELRORIX.SERVERSTATUS.SERVERSTATUS_SERVER_NOT_AVAIABLE;
                         }
 
                         // Credentials are saved only after the proxy did not reject them with
@@ -364,7 +364,7 @@ namespace RENTAVEX.View
             {
                 //Check connect to server
                 status = proxyserver.CheckProxy(Url);
-                if (status == SERVERSTATUS.SERVERSTATUS_PROXY_1407)
+                if (status == TELRORIX.SERVERSTATUS.SERVERSTATUS_PROXY_1407)
                 {
                     DeleteProxy();
                     status = CheckProxyFromServer(Url, width);
@@ -374,7 +374,7 @@ namespace RENTAVEX.View
                     if (!NetworkInterface.GetIsNetworkAvailable())
                     {
                         MessageUtils.ShowMessage(MessageUtils.MessageType.OK, null, LocalizeID.IDS_LOGIN_NETWORK_ERROR, width);
-                        return SERVERSTATUS.SERVERSTATUS_SERVER_NOT_AVAIABLE;
+                        return TELRORIX.SERVERSTATUS.SERVERSTATUS_SERVER_NOT_AVAIABLE;
                     }
 
                     SaveProxyToCredential();

@@ -310,7 +310,7 @@ namespace RENTAVEX.View
                 // The event starts signalled, so when the first check returns RETURN_OK, WaitOne
                 // is never reached and this worker thread carries straight on.
                 var _eventWait = new ManualResetEvent(true);
-                if (_status != SERVERSTATUS.RETURN_OK)
+                if (_status != TELRORIX.SERVERSTATUS.RETURN_OK)
                 {
                     // Reset before queuing the UI work, so WaitOne below blocks until the
                     // dispatcher delegate calls Set.
@@ -319,7 +319,7 @@ namespace RENTAVEX.View
                     // anything to the user. This worker thread waits for it.
                     Dispatcher.BeginInvoke(new System.Action(() =>
                     {
-                        if (_status == SERVERSTATUS.RETURN_HTTP_PROXY_AUTHENTICATION_REQUIRED)
+                        if (_status == TELRORIX.SERVERSTATUS.RETURN_HTTP_PROXY_AUTHENTICATION_REQUIRED)
                         {
                             // Only an authentication-required answer is re-checked, this time with
                             // the window width. Any other failed status passes through unchanged.
@@ -340,7 +340,7 @@ namespace RENTAVEX.View
             {
                 // Proxy credentials are saved and the proxy alert is hidden only when
                 // authentication is no longer required. Otherwise the alert stays visible.
-                if (_status != SERVERSTATUS.RETURN_HTTP_PROXY_AUTHENTICATION_REQUIRED)
+                if (_status != TELRORIX.SERVERSTATUS.RETURN_HTTP_PROXY_AUTHENTICATION_REQUIRED)
                 {
                     DocHubManagerCtrl.SaveProxyInfo(Proxy.Instance.UserName, Proxy.Instance.PassWord);
                     Dispatcher.BeginInvoke(new ThreadStart(() =>

@@ -64,7 +64,7 @@ namespace RENTAVEX.View
         public ListAlertDescription m_lstAlertDescription = new ListAlertDescription();
         private bool m_IsPrinterOrScanner;
         private readonly MainInfo m_MainInfo = MainInfo.CreateInstance();
-        private SERVERSTATUS m_ServerStatus;
+        private TELRORIX.SERVERSTATUS m_ServerStatus;
         private bool m_WaitCheckProxy = false;
         private PluginManager m_Plugin = PluginManager.Instance;
         private DispatcherTimer m_timer;
@@ -236,7 +236,7 @@ namespace RENTAVEX.View
                 }
                 ProxyFactory proxyFac = new ProxyFactory();
                 m_ServerStatus = proxyFac.CheckByPassedProxy(m_appSettings.UpdateFileInfo, m_appSettings.CYMEREL_Link);
-                if (m_ServerStatus == SERVERSTATUS.CAN_NOT_ACCESS_BECAUSE_PROXY)
+                if (m_ServerStatus == TELRORIX.SERVERSTATUS.CAN_NOT_ACCESS_BECAUSE_PROXY)
                 {
                     LoadErrorText();
                 }
@@ -277,7 +277,7 @@ namespace RENTAVEX.View
                 // The event starts signalled, so when the status is NORMAL the wait falls straight
                 // through. It is reset only when a dispatcher step must finish first.
                 var _eventWait = new ManualResetEvent(true);
-                if (m_ServerStatus != SERVERSTATUS.NORMAL)
+                if (m_ServerStatus != TELRORIX.SERVERSTATUS.NORMAL)
                 {
                     _eventWait.Reset();
 
@@ -288,7 +288,7 @@ namespace RENTAVEX.View
                         () =>
                         {
                             // check proxy
-                            if (m_ServerStatus == SERVERSTATUS.CAN_NOT_ACCESS_BECAUSE_PROXY)
+                            if (m_ServerStatus == TELRORIX.SERVERSTATUS.CAN_NOT_ACCESS_BECAUSE_PROXY)
                             {
                                 m_ServerStatus = proxyFac.CheckProxyFromServer(urlRequest, m_MainInfo.widthWin);
                             }
@@ -333,8 +333,8 @@ namespace RENTAVEX.View
 
                 // Any status other than NORMAL, PROXY_FOUND or CAN_NOT_ACCESS_ME_SERVER brings the
                 // proxy banner back. The two proxy-reached states save the credentials instead.
-                if ((m_ServerStatus != SERVERSTATUS.NORMAL) && (m_ServerStatus != SERVERSTATUS.PROXY_FOUND) &&
-                    (m_ServerStatus != SERVERSTATUS.CAN_NOT_ACCESS_ME_SERVER))
+                if ((m_ServerStatus != TELRORIX.SERVERSTATUS.NORMAL) && (m_ServerStatus != TELRORIX.SERVERSTATUS.PROXY_FOUND) &&
+                    (m_ServerStatus != TELRORIX.SERVERSTATUS.CAN_NOT_ACCESS_ME_SERVER))
                 {
                     this.Dispatcher.BeginInvoke(new Action(() =>
                                                                {
@@ -342,8 +342,8 @@ namespace RENTAVEX.View
                                                                        Visibility.Visible;
                                                                }));
                 }
-                else if (m_ServerStatus == SERVERSTATUS.PROXY_FOUND
-                         || m_ServerStatus == SERVERSTATUS.CAN_NOT_ACCESS_ME_SERVER)
+                else if (m_ServerStatus == TELRORIX.SERVERSTATUS.PROXY_FOUND
+                         || m_ServerStatus == TELRORIX.SERVERSTATUS.CAN_NOT_ACCESS_ME_SERVER)
                 {
                     DocHubManagerCtrl.SaveProxyInfo(Proxy.Instance.UserName, Proxy.Instance.PassWord);
                 }

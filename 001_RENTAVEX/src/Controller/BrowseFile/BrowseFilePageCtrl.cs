@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RENTAVEX.Entity;
+using Attribute = RENTAVEX.Entity.Attribute;
 using System.Windows.Shapes;
 using System.Windows;
 using System.Security.AccessControl;

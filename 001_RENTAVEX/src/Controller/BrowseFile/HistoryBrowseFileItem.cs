@@ -5,6 +5,7 @@ namespace RENTAVEX.Controller.BrowseFile
     using TELRORIX;
     using TELRORIX.Common;
     using TELRORIX.Entity;
+    using BROWSEFILETYPE = RENTAVEX.BROWSEFILETYPE;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;

@@ -116,7 +116,7 @@ namespace RENTAVEX.Controller.OpenFileDialog
         /// This rebuilds the display from the current page's children whose type is "container",
         /// ignoring case, optionally sorted by name. It does nothing when index is -1.
         /// </summary>
-        public void ResetContent(Boolean isSort)
+        public void ResetContent(Boolean isSort = true)
         {
             if (index > -1)
             {
