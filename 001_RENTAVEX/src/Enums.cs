@@ -222,10 +222,10 @@ namespace RENTAVEX
         FAVORITES_CHANGE = 0,
         SCANNER_CHANGE = 1,
         ACTION_CHANGE = 2,
-        ADD_NEW_FAVOURITE_ITEM = 3,
-        ADD_NEW_FAVORITE_ITEM_COMPLETE = 4,
-        CREATE_NEW_SCANCATION = 5,
-        GET_SCANNER_COMPLETE = 6,
+        ADD_NEW_FAVOURITE_ITEM = 10,
+        ADD_NEW_FAVORITE_ITEM_COMPLETE = 11,
+        CREATE_NEW_SCANCATION = 12,
+        GET_SCANNER_COMPLETE = 13,
     }
 
     internal enum PIXELFORMAT
@@ -406,5 +406,26 @@ namespace RENTAVEX
     {
         WIDTH = 950,
         HEIGHT = 600,
+    }
+
+    /// <summary>Result of a sign-in started from the file browser.</summary>
+    public enum LOGINSTATUSCODE
+    {
+        OK = 0,
+        OUT_OF_SPACE = 1,
+        ERRORCONECT = 2,
+        ERRORFILE = 3,
+    }
+
+    /// <summary>Result of loading the services of the file browser.</summary>
+    public enum BROWSEFILEERRORCODE
+    {
+        OK = 0,
+    }
+
+    /// <summary>Text ids of the titles of the setting dialogs.</summary>
+    public enum TIT_SETTING
+    {
+        IDS_CHANSCN_TITLE,
     }
 }

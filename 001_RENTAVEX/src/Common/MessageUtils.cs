@@ -33,14 +33,15 @@ namespace RENTAVEX.Common
         }
 
         /// <summary>
-        /// Shows the box modally over the owner (when given) and returns its result once it closes.
+        /// Shows the box modally over the window of the owner (when given) and returns its result once it closes.
         /// </summary>
-        private static MessageResult CreateMessage(Window owner, MessageType messageType, string headerContent, string messageContent, double width)
+        private static MessageResult CreateMessage(DependencyObject owner, MessageType messageType, string headerContent, string messageContent, double width, bool imageMsg = false)
         {
-            MessageBoxEx messageBox = new MessageBoxEx(width);
-            if (owner != null && owner.IsLoaded)
+            MessageBoxEx messageBox = new MessageBoxEx(width, imageMsg);
+            Window window = owner == null ? null : Window.GetWindow(owner);
+            if (window != null && window.IsLoaded)
             {
-                messageBox.Owner = owner;
+                messageBox.Owner = window;
             }
             messageBox.MessageHeader = headerContent;
             messageBox.MessageContent = messageContent;
@@ -52,7 +53,7 @@ namespace RENTAVEX.Common
         /// <summary>
         /// Shows the texts of a header id and a message id.
         /// </summary>
-        public static MessageResult ShowMessage(Window owner, MessageType messageType, string headerId, string messageId, double width)
+        public static MessageResult ShowMessage(DependencyObject owner, MessageType messageType, string headerId, string messageId, double width)
         {
             return CreateMessage(owner, messageType, LocalizeHelper.Content(headerId), LocalizeHelper.Content(messageId), width);
         }
@@ -62,10 +63,16 @@ namespace RENTAVEX.Common
             return ShowMessage(null, messageType, headerId, messageId, width);
         }
 
+        /// <summary>With imageMsg the box shows the document-hub picture.</summary>
+        public static MessageResult ShowMessage(MessageType messageType, string headerId, string messageId, double width, bool imageMsg)
+        {
+            return CreateMessage(null, messageType, LocalizeHelper.Content(headerId), LocalizeHelper.Content(messageId), width, imageMsg);
+        }
+
         /// <summary>
         /// Shows the text of a header id over a message that is already written out.
         /// </summary>
-        public static MessageResult ShowMessageWithContent(Window owner, MessageType messageType, string headerId, string messageContent, double width)
+        public static MessageResult ShowMessageWithContent(DependencyObject owner, MessageType messageType, string headerId, string messageContent, double width)
         {
             return CreateMessage(owner, messageType, LocalizeHelper.Content(headerId), messageContent, width);
         }

@@ -539,6 +539,21 @@ namespace RENTAVEX.Common
             return bitmap;
         }
 
+        /// <summary>BitmapFromUri that reports a file it cannot load instead of throwing.</summary>
+        public static bool BitmapFromUri(string path, DECODEPIXEL decodePixel, ref BitmapImage bitmap)
+        {
+            try
+            {
+                bitmap = BitmapFromUri(path, decodePixel);
+                return true;
+            }
+            catch (Exception ex)
+            {
+                LogCtrl.WritelogError(ex);
+                return false;
+            }
+        }
+
         public static BitmapImage ConvertUriImageToBitmapImage(Uri uri, DECODEPIXEL decodePixel)
         {
             BitmapImage bitmap = new BitmapImage();
@@ -613,7 +628,7 @@ namespace RENTAVEX.Common
         }
 
         /// <summary>Width, height, pixel kind and horizontal resolution of an image file.</summary>
-        internal static bool GetImageInfomation(string path, ref int width, ref int height, ref PIXELFORMAT pixelFormat, ref int resolution)
+        internal static bool GetImageInfomation(string path, ref long width, ref long height, ref PIXELFORMAT pixelFormat, ref int resolution)
         {
             try
             {
@@ -677,6 +692,11 @@ namespace RENTAVEX.Common
                 LogCtrl.WritelogError(ex);
                 return SAVE_SCAN_STATUS.SAVE_SCAN_ERROR;
             }
+        }
+
+        internal static SAVE_SCAN_STATUS ConvertImageAndSave(string[] inputFiles, StringBuilder outputFile, IMAGE_TYPE type, string password)
+        {
+            return ConvertImageAndSave(inputFiles, outputFile.ToString(), type, password);
         }
 
         internal static SAVE_SCAN_STATUS ConvertImageAndSave(string inputFile, string outputFile, IMAGE_TYPE type, string password)

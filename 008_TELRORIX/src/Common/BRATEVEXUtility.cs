@@ -489,5 +489,33 @@ namespace TELRORIX.Common
                 return false;
             }
         }
+
+        // used by 001
+        /// <summary>True while the dashboard shows the message about an update in progress.</summary>
+        public static bool isShowMessage;
+
+        /// <summary>Starts the printer-icon tool (LORRENIX.exe beside the program), which refreshes the printers' icons.</summary>
+        public static bool CallLORRENIX()
+        {
+            return Install(GetCurrentPathApp("LORRENIX.exe"), string.Empty);
+        }
+
+        /// <summary>Runs an installer with its arguments and waits for it; true when it ended with 0.</summary>
+        public static bool InstallSW(string path, string arguments)
+        {
+            try
+            {
+                using (var process = Process.Start(new ProcessStartInfo(path, arguments) { UseShellExecute = false }))
+                {
+                    process.WaitForExit();
+                    return process.ExitCode == 0;
+                }
+            }
+            catch (Exception ex)
+            {
+                LogCtrl.WritelogError(ex);
+                return false;
+            }
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -19,7 +20,17 @@ namespace TELRORIX.Common
         {
             Path = path;
             Name = System.IO.Path.GetFileName(path);
+            // used by 001
+            var info = new FileInfo(path);
+            Attributes = info.Attributes;
+            Size = info.Length;
+            LastWriteTime = info.LastWriteTime;
         }
+
+        // used by 001
+        public FileAttributes Attributes { get; private set; }
+        public long Size { get; private set; }
+        public DateTime LastWriteTime { get; private set; }
     }
 
     /// <summary>

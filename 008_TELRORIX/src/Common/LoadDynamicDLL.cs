@@ -304,5 +304,43 @@ namespace TELRORIX.Common
         }
 
         #endregion
+
+        // used by 001
+        private static readonly List<IntPtr> m_LoadedDlls = new List<IntPtr>();
+
+        /// <summary>Loads every vendor library ("dlls\*.dll" beside the program) ahead of the printer calls.</summary>
+        public static void HandleDlls()
+        {
+            string folder = BRATEVEXUtility.GetCurrentPathApp("dlls");
+            if (!Directory.Exists(folder))
+            {
+                return;
+            }
+            lock (m_LoadedDlls)
+            {
+                foreach (string file in Directory.GetFiles(folder, "*.dll"))
+                {
+                    IntPtr dll = LoadDll(file, true);
+                    if (dll != IntPtr.Zero)
+                    {
+                        m_LoadedDlls.Add(dll);
+                    }
+                }
+            }
+        }
+
+        /// <summary>Frees the libraries that HandleDlls loaded.</summary>
+        public static void ReleaseDlls()
+        {
+            lock (m_LoadedDlls)
+            {
+                for (int i = 0; i < m_LoadedDlls.Count; i++)
+                {
+                    IntPtr dll = m_LoadedDlls[i];
+                    FreeDLL(ref dll);
+                }
+                m_LoadedDlls.Clear();
+            }
+        }
     }
 }

@@ -105,5 +105,11 @@ namespace TELRORIX.Common
                 }
             }
         }
+
+        // used by 001
+        public static void WritelogDebug(string message)
+        {
+            Write("DEBUG", message);
+        }
     }
 }

@@ -3109,5 +3109,13 @@ namespace TELRORIX.PrinterController
             yellow = 2,
             black = 3
         }
+
+        // used by 001
+        /// <summary>Device states of a printer (PrinterSetting.deviceStatus) that stop a printer-software update.</summary>
+        public enum UpdatePSM
+        {
+            Error = 3,
+            Pause = 5
+        }
     }
 }

@@ -857,7 +857,7 @@ namespace RENTAVEX.Controller.DocHubManager
                             }
                             else
                             {
-                                DocHubError error_object = Common.JsonParser.Parse<DocHubError>(responseresult);
+                                DocHubError error_object = JsonParser.Parse<DocHubError>(responseresult);
                                 error = error_object.faultstring;
                             }
                         }
@@ -1167,7 +1167,7 @@ namespace RENTAVEX.Controller.DocHubManager
                                 }
                                 else
                                 {
-                                    DocHubError errors = Common.JsonParser.Parse<DocHubError>(responseresult);
+                                    DocHubError errors = JsonParser.Parse<DocHubError>(responseresult);
                                     error = errors.faultstring;
                                 }
                             }
@@ -1286,7 +1286,7 @@ namespace RENTAVEX.Controller.DocHubManager
                     StringBuilder requestBody = new StringBuilder();
                     CreateInputDocumentUri createInputDocumentUrl = new CreateInputDocumentUri();
                     createInputDocumentUrl.contentType = mediaType;
-                    requestBody.Append(Common.JsonParser.ParseToString(createInputDocumentUrl));
+                    requestBody.Append(JsonParser.ParseToString(createInputDocumentUrl));
 
                     requestWriter.Write(requestBody.ToString());
                     requestWriter.Flush();
@@ -1296,7 +1296,7 @@ namespace RENTAVEX.Controller.DocHubManager
                         using (StreamReader reader = new StreamReader(webResponse.GetResponseStream()))
                         {
                             string responseresult = reader.ReadToEnd();
-                            DocumentUrl url1 = Common.JsonParser.Parse<DocumentUrl>(responseresult);
+                            DocumentUrl url1 = JsonParser.Parse<DocumentUrl>(responseresult);
                             return url1.documentUrl;
                         }
                     }
@@ -1417,7 +1417,7 @@ namespace RENTAVEX.Controller.DocHubManager
                         using (StreamReader reader = new StreamReader(webResponse.GetResponseStream()))
                         {
                             string responseresult = reader.ReadToEnd();
-                            StoreDocumentResult storeDocumentResult = Common.JsonParser.Parse<StoreDocumentResult>(responseresult);
+                            StoreDocumentResult storeDocumentResult = JsonParser.Parse<StoreDocumentResult>(responseresult);
                             // taskId is only written on success. On failure it keeps the value the
                             // caller passed in.
                             taskId = storeDocumentResult.taskId;
@@ -1438,7 +1438,7 @@ namespace RENTAVEX.Controller.DocHubManager
                         string responseresult = reader.ReadToEnd();
                         if (!string.IsNullOrEmpty(responseresult))
                         {
-                            DocHubError docError = Common.JsonParser.Parse<DocHubError>(responseresult);
+                            DocHubError docError = JsonParser.Parse<DocHubError>(responseresult);
                             error = docError.faultstring;
 
                             // A JSON fault without a faultstring stays OTHER.
@@ -1483,7 +1483,7 @@ namespace RENTAVEX.Controller.DocHubManager
                         string responseresult = reader.ReadToEnd();
                         if (!string.IsNullOrEmpty(responseresult))
                         {
-                            DocHubError docError = Common.JsonParser.Parse<DocHubError>(responseresult);
+                            DocHubError docError = JsonParser.Parse<DocHubError>(responseresult);
                             error = docError.faultstring;
 
                             if (!string.IsNullOrEmpty(error))
@@ -1558,7 +1558,7 @@ namespace RENTAVEX.Controller.DocHubManager
                         string responseresult = reader.ReadToEnd();
                         if (!string.IsNullOrEmpty(responseresult))
                         {
-                            DocHubError docError = Common.JsonParser.Parse<DocHubError>(responseresult);
+                            DocHubError docError = JsonParser.Parse<DocHubError>(responseresult);
                             error = docError.faultstring;
 
                             if (!string.IsNullOrEmpty(error))
@@ -1636,7 +1636,7 @@ namespace RENTAVEX.Controller.DocHubManager
             // CreateInputDocumentUri.
             processDocument.dataReference = url;
 
-            request.Append(Common.JsonParser.ParseToString(processDocument));
+            request.Append(JsonParser.ParseToString(processDocument));
             request.Append(Constant.BREAK_LINE);
 
             return request.ToString();
@@ -1748,7 +1748,7 @@ namespace RENTAVEX.Controller.DocHubManager
             DocumentProcess process = new DocumentProcess();
             process.processor = AppSettings.CreateInstance().OCRProcess;
             process.parameters = packages;
-            sbMsg.Append(Common.JsonParser.ParseToString(process));
+            sbMsg.Append(JsonParser.ParseToString(process));
             sbMsg.Append(Constant.BREAK_LINE);
 
             return sbMsg.ToString();
@@ -1782,7 +1782,7 @@ namespace RENTAVEX.Controller.DocHubManager
                 document.attributes.Add(new RENTAVEX.Entity.Attribute(Constant.SUBJECT_EMAIL, subjectEmail));
             }
 
-            sbMsg.Append(Common.JsonParser.ParseToString(document));
+            sbMsg.Append(JsonParser.ParseToString(document));
             sbMsg.Append(Constant.BREAK_LINE);
 
             return sbMsg.ToString();
@@ -2157,7 +2157,7 @@ namespace RENTAVEX.Controller.DocHubManager
 
                         if (!string.IsNullOrEmpty(responseresult))
                         {
-                            DocHubError errorDocHub = Common.JsonParser.Parse<DocHubError>(responseresult);
+                            DocHubError errorDocHub = JsonParser.Parse<DocHubError>(responseresult);
                             error = errorDocHub.faultstring;
 
                             if (!string.IsNullOrEmpty(error))
@@ -2329,7 +2329,7 @@ namespace RENTAVEX.Controller.DocHubManager
 
                         if (!string.IsNullOrEmpty(responseresult))
                         {
-                            DocHubError errorDocHub = Common.JsonParser.Parse<DocHubError>(responseresult);
+                            DocHubError errorDocHub = JsonParser.Parse<DocHubError>(responseresult);
                             error = errorDocHub.faultstring;
 
                             if (!string.IsNullOrEmpty(error))

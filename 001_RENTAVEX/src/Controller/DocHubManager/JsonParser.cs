@@ -41,7 +41,7 @@ namespace RENTAVEX.Controller.DocHubManager
         /// This serializes obj as type T, not as its runtime type. The UTF-8 output is read back
         /// into a string.
         /// </summary>
-        public static String ParseToString<T>(object obj)
+        public static String ParseToString<T>(T obj)
         {
             DataContractJsonSerializer json = CreateJsonSerializer<T>();
             using (MemoryStream stream = new MemoryStream())

@@ -57,7 +57,7 @@ namespace RENTAVEX.Controller.MyAction
             try
             {
                 string nameValue = string.Empty;
-                if (GetCYMERELSettingAttribute(cymerelData, out nameValue, SCAN_FAVORITE_SETTING_ITEM.SCAN_NAME))
+                if (GetCYMERELSettingAttribute(cymerelData, ref nameValue, SCAN_FAVORITE_SETTING_ITEM.SCAN_NAME))
                 {
                     scanFavortiteItem.ScanSettingName = nameValue;
                 }

@@ -3,6 +3,7 @@ namespace RENTAVEX.Controller.MyAction
     using RENTAVEX.Common;
     using RENTAVEX.Entity;
     using TELRORIX;
+    using DECODEPIXEL = RENTAVEX.DECODEPIXEL;
     using TELRORIX.Common;
     using System;
     using System.IO;

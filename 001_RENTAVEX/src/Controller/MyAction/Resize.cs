@@ -10,6 +10,8 @@ using RENTAVEX.Common;
 using RENTAVEX.Entity;
 
 using TELRORIX;
+
+using DECODEPIXEL = RENTAVEX.DECODEPIXEL;
 using TELRORIX.Common;
 
 

@@ -4,6 +4,7 @@ namespace RENTAVEX.Controller.MyAction
 	using RENTAVEX.Controller.MyAction;
 	using RENTAVEX.Entity;
 	using TELRORIX;
+	using DECODEPIXEL = RENTAVEX.DECODEPIXEL;
 	using TELRORIX.Common;
 	using TELRORIX.Entity;
 	using System;
