@@ -432,7 +432,7 @@ namespace RENTAVEX.Common
         }
 
         /// <summary>
-        /// Puts the text of each element named after a text id (IDS_..., MSG_...) of the screen into it.
+        /// Puts the text of each element of the screen whose Uid or name is a text id (IDS_..., MSG_...) into it.
         /// </summary>
         public static bool MultiLanguage(this DependencyObject screen)
         {
@@ -446,9 +446,10 @@ namespace RENTAVEX.Common
                         continue;
                     }
                     FrameworkElement framework = element as FrameworkElement;
-                    if (framework != null && (framework.Name.StartsWith("IDS_") || framework.Name.StartsWith("MSG_")))
+                    string id = framework == null ? null : (IsTextId(framework.Uid) ? framework.Uid : framework.Name);
+                    if (IsTextId(id))
                     {
-                        string text = LocalizeHelper.Content(framework.Name);
+                        string text = LocalizeHelper.Content(id);
                         if (framework is TextBlock)
                         {
                             ((TextBlock)framework).Text = text;
@@ -475,6 +476,11 @@ namespace RENTAVEX.Common
                 LogCtrl.WritelogError(ex);
                 return false;
             }
+        }
+
+        private static bool IsTextId(string name)
+        {
+            return !string.IsNullOrEmpty(name) && (name.StartsWith("IDS_") || name.StartsWith("MSG_"));
         }
 
         #endregion
@@ -725,18 +731,18 @@ namespace RENTAVEX.Common
             }
         }
 
-        /// <summary>Title-bar images of the main window: the blue set over the dashboard's sub-pages.</summary>
+        /// <summary>Title-bar images of the main window: the blue set over the dashboard's sub-pages (as SwitchPage sets them).</summary>
         public static void AdjustWindowImage(Window window, bool isSwitched)
         {
-            SetTitleImage(window, "img_Min", isSwitched ? Constant.IMG_MINIBLUE : Constant.IMG_MINI);
+            SetTitleImage(window, "img_minimize", isSwitched ? Constant.IMG_MINIBLUE : Constant.IMG_MINI);
             SetTitleImage(window, "img_Close", isSwitched ? Constant.IMG_CLOSEBLUE : Constant.IMG_CLOSE);
             if (window.WindowState == WindowState.Maximized)
             {
-                SetTitleImage(window, "img_Max", isSwitched ? Constant.IMG_MAXINORMBLUE : Constant.IMG_MAXINORM);
+                SetTitleImage(window, "img_MaxiMize", isSwitched ? Constant.IMG_MAXIBLUE : Constant.IMG_MAXI);
             }
             else
             {
-                SetTitleImage(window, "img_Max", isSwitched ? Constant.IMG_MAXIBLUE : Constant.IMG_MAXI);
+                SetTitleImage(window, "img_MaxiMize", isSwitched ? Constant.IMG_MAXINORMBLUE : Constant.IMG_MAXINORM);
             }
         }
 
@@ -745,7 +751,7 @@ namespace RENTAVEX.Common
             System.Windows.Controls.Image image = window.FindName(name) as System.Windows.Controls.Image;
             if (image != null)
             {
-                image.Source = new BitmapImage(new Uri(uri));
+                image.Source = new BitmapImage(new Uri(uri, UriKind.Relative));
             }
         }
 
