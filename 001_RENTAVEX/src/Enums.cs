@@ -428,4 +428,19 @@ namespace RENTAVEX
     {
         IDS_CHANSCN_TITLE,
     }
+
+    /// <summary>States of the scan page; their names are the values of Constant.DEFAULT_SCAN_STATUS_*.</summary>
+    public enum SCAN_STATUS
+    {
+        NO_SCAN,
+        SCANNING,
+        SCAN_COMPLETE,
+        UPLOADING,
+    }
+
+    /// <summary>Kind of the place a scan is saved to, as BROWSEFILETYPE numbers it.</summary>
+    public enum BROWSE_FILE_HEADER_TYPE
+    {
+        BROWSE_FILE_HEADER_TYPE_LOCALFILE = 0,
+    }
 }

@@ -243,10 +243,10 @@ namespace TELRORIX
         public static readonly string ON = "ON";
         public static readonly string OFF = "OFF";
         public static readonly string AUTO = "Auto";
-        public static readonly string PDF = "PDF";
-        public static readonly string TIFF = "TIFF";
-        public static readonly string PDF_OCR_SEARCHABLE = "PDF (Searchable)";
-        public static readonly string PDF_OCR_SERCURED = "PDF (Secured)";
+        public static readonly string PDF = ".pdf";
+        public static readonly string TIFF = ".tiff";
+        public static readonly string PDF_OCR_SEARCHABLE = "application/pdf;searchable";
+        public static readonly string PDF_OCR_SERCURED = "application/pdf;secured";
         public static readonly string Dpi_300 = "300";
         public static readonly string VALUE_ZERO = "0";
         public static readonly string ORIGINAL = "Original";
@@ -270,16 +270,17 @@ namespace TELRORIX
         public static readonly int DEFAULT_SCAN_PROPER_BRIGHTNESS = 0;
         public static readonly int DEFAULT_SCAN_PROPER_CONTRAST = 0;
         public static readonly string SCAN_PROPERTY_COLOR_VALUE = "Color";
-        public static readonly string DEFAULT_SCAN_STATUS_NO_SCAN = "NoScan";
-        public static readonly string DEFAULT_SCAN_STATUS_SCANNING = "Scanning";
-        public static readonly string DEFAULT_SCAN_STATUS_SCAN_COMPLETE = "ScanComplete";
-        public static readonly string DEFAULT_SCAN_STATUS_STOPPED = "Stopped";
-        public static readonly string DEFAULT_SCAN_STATUS_UPLOADING = "Uploading";
+        /// <summary>States of the scan page (the names of SCAN_STATUS).</summary>
+        public static readonly string DEFAULT_SCAN_STATUS_NO_SCAN = "NO_SCAN";
+        public static readonly string DEFAULT_SCAN_STATUS_SCANNING = "SCANNING";
+        public static readonly string DEFAULT_SCAN_STATUS_SCAN_COMPLETE = "SCAN_COMPLETE";
+        public static readonly string DEFAULT_SCAN_STATUS_STOPPED = "STOPPED";
+        public static readonly string DEFAULT_SCAN_STATUS_UPLOADING = "UPLOADING";
         public static readonly string DEFAULT_SCAN_DOUBLE_S = "//";
         /// <summary>Scanner error codes that end a scan.</summary>
         public static readonly List<int> ARR_ERRORS = new List<int> { -1, -2, -3, -4, -5, -6, -7, -8, -9, -10, -11, -12 };
-        /// <summary>File types offered for a scan.</summary>
-        public static readonly List<string> TYPES = new List<string> { "PDF", "TIFF", "JPEG", "PNG", "BMP" };
+        /// <summary>File types (extensions) a scan is saved as on this PC.</summary>
+        public static readonly List<string> TYPES = new List<string> { ".pdf", ".bmp", ".tiff", ".gif", ".png", ".jpg" };
         public static readonly string OCR_LANGUAGE_AUTO = "auto";
         public static readonly string OCR_LANGUAGE_ENG = "eng";
         public static readonly string OCR_LANGUAGE_FRE = "fre";
@@ -290,11 +291,13 @@ namespace TELRORIX
         public static readonly string OCR_LANGUAGE_DAN = "dan";
         public static readonly string OCR_LANGUAGE_NOR = "nor";
         public static readonly string OCR_LANGUAGE_SWE = "swe";
-        /// <summary>OCR output type and the file extension it gives.</summary>
+        /// <summary>OCR output (media type) and the file extension it gives.</summary>
         public static readonly Dictionary<string, string> OCRMAPPING = new Dictionary<string, string>
         {
-            { "PDF (Searchable)", "pdf" }, { "PDF (Secured)", "pdf" }, { "Word", "docx" }, { "Excel", "xlsx" },
-            { "PowerPoint", "pptx" }, { "Text", "txt" }, { "RTF", "rtf" }, { "vCard", "vcf" }
+            { "application/pdf;searchable", ".pdf" }, { "application/pdf;secured", ".pdf" }, { "application/rtf", ".rtf" },
+            { "application/vnd.openxmlformats-officedocument.wordprocessingml.document", ".docx" }, { "application/msword", ".doc" },
+            { "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", ".xlsx" }, { "application/vnd.ms-excel", ".xls" },
+            { "application/vnd.openxmlformats-officedocument.presentationml.presentation", ".pptx" }, { "text/plain", ".txt" }
         };
         #endregion
 
@@ -403,12 +406,12 @@ namespace TELRORIX
         /// <summary>File format of the profile and the dashboard's file type.</summary>
         public static readonly Dictionary<string, string> CYMEREL_FAVORITE_SETTINGS_FILE_FORMAT = new Dictionary<string, string>
         {
-            { "pdf", "PDF" }, { "tiff", "TIFF" }, { "jpeg", "JPEG" }, { "png", "PNG" }, { "bmp", "BMP" }
+            { "pdf", ".pdf" }, { "tiff", ".tiff" }, { "jpeg", ".jpg" }, { "png", ".png" }, { "bmp", ".bmp" }, { "gif", ".gif" }
         };
         /// <summary>File type of the dashboard and the file format of the profile.</summary>
         public static readonly Dictionary<string, string> CYMEREL_FAVORITE_SETTINGS_MAPPING_FILE_FORMAT = new Dictionary<string, string>
         {
-            { "PDF", "pdf" }, { "TIFF", "tiff" }, { "JPEG", "jpeg" }, { "PNG", "png" }, { "BMP", "bmp" }
+            { ".pdf", "pdf" }, { ".tiff", "tiff" }, { ".jpg", "jpeg" }, { ".png", "png" }, { ".bmp", "bmp" }, { ".gif", "gif" }
         };
         public static readonly string STR_NAME = "name";
         public static readonly string STR_PARAM = "param";
