@@ -3,7 +3,7 @@ namespace TELRORIX
     public enum Platform
     {
         /// <summary>
-        /// Values follow declaration order, with Unknown last at 4.
+        /// Values follow declaration order, with Unknown at 4.
         /// </summary>
         x86 = 0,
         ARM,
@@ -11,8 +11,8 @@ namespace TELRORIX
         IA64,
         Unknown,
         // used by 001
-        I386 = x86,
-        AMD64 = x64,
-        UNKNOWN = Unknown,
+        I386,
+        AMD64,
+        UNKNOWN,
     }
 }

@@ -39,7 +39,7 @@ namespace RENTAVEX.Common
         {
             MessageBoxEx messageBox = new MessageBoxEx(width, imageMsg);
             Window window = owner == null ? null : Window.GetWindow(owner);
-            if (window != null && window.IsLoaded)
+            if (window != null && window.IsLoaded && window.Dispatcher.CheckAccess())
             {
                 messageBox.Owner = window;
             }

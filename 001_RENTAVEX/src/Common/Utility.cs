@@ -309,33 +309,34 @@ namespace RENTAVEX.Common
         }
 
         /// <summary>
-        /// Checks a file name: false, with the kind of fault and its position, when it holds a character
-        /// that a file name cannot hold (kind 1) or is longer than maxLength (kind 2, the name is cut).
+        /// Checks a file name typed in a box: drops the characters a file name cannot hold (kind 1) and
+        /// cuts it to maxLength (kind 2). False when it changed the name, with the caret position to
+        /// restore; true when the name stands as it is.
         /// </summary>
         public static bool IsvalidationFileName(ref string name, int maxLength, ref int errorType, ref int position)
         {
-            errorType = 0;
-            position = -1;
             if (string.IsNullOrEmpty(name))
             {
                 return true;
             }
-            int bad = name.IndexOfAny(Path.GetInvalidFileNameChars());
+            bool changed = false;
+            char[] invalid = Path.GetInvalidFileNameChars();
+            int bad = name.IndexOfAny(invalid);
             if (bad >= 0)
             {
                 errorType = 1;
                 position = bad;
-                name = new string(name.Where(c => !Path.GetInvalidFileNameChars().Contains(c)).ToArray());
-                return false;
+                name = new string(name.Where(c => !invalid.Contains(c)).ToArray());
+                changed = true;
             }
             if (maxLength > 0 && name.Length > maxLength)
             {
                 errorType = 2;
                 position = maxLength;
                 name = name.Substring(0, maxLength);
-                return false;
+                changed = true;
             }
-            return true;
+            return !changed;
         }
 
         /// <summary>The subject without line breaks and tabs, which a mail subject cannot hold.</summary>
