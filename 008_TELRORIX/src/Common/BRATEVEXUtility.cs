@@ -500,22 +500,10 @@ namespace TELRORIX.Common
             return Install(GetCurrentPathApp("LORRENIX.exe"), string.Empty);
         }
 
-        /// <summary>Runs an installer with its arguments and waits for it; true when it ended with 0.</summary>
+        /// <summary>Starts the updater of the vendor software (the dashboard closes itself right after).</summary>
         public static bool InstallSW(string path, string arguments)
         {
-            try
-            {
-                using (var process = Process.Start(new ProcessStartInfo(path, arguments) { UseShellExecute = false }))
-                {
-                    process.WaitForExit();
-                    return process.ExitCode == 0;
-                }
-            }
-            catch (Exception ex)
-            {
-                LogCtrl.WritelogError(ex);
-                return false;
-            }
+            return Install(path, arguments);
         }
     }
 }
