@@ -1,9 +1,9 @@
 namespace RENTAVEX.Controller.MyAction
 {
     using RENTAVEX.Common;
-    using RENTAVEX.Controller.ImageEdit;
     using RENTAVEX.Entity;
     using TELRORIX;
+    using DECODEPIXEL = RENTAVEX.DECODEPIXEL;
     using TELRORIX.Common;
     using System;
     using System.IO;
