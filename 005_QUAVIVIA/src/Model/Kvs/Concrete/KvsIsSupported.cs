@@ -92,8 +92,9 @@ namespace QUAVIVIA.Model.Kvs.Concrete
         //!< サポート情報を返却
         private bool IsSupportedDevice(IWiaDevice device)
         {
-            // Only USB-connected scanners are supported.
-            var isSupported = (device.Connection == WiaConnectionType.USB);
+            // Only USB-connected scanners are supported; ShWiaDevice, the page's device, reports
+            // USB or LAN, WSD devices are not supported.
+            var isSupported = (device.Connection == WiaConnectionType.USB || device.Connection == WiaConnectionType.UsbOrLan);
             // An unsupported device clears the shared device, so a following View request returns
             // null instead of building a page for it.
             SbmPlugin.Model.Plugin.PluginContext.Current.Device = (isSupported ? device : null);
