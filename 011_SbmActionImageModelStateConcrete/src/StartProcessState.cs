@@ -9,7 +9,7 @@ namespace SbmAction.Image.Model.State.Concrete
 {
     /// <summary>
     /// Sets up the shared context for a dequeued job and picks the next state: ScanToCymerel goes to
-    /// sign-in or selection first, any other type runs at once.
+    /// sign-in or selection first, any other type runs at once. (ScanToCymerel is ScanToRenvelin.)
     /// </summary>
     internal class StartProcessState : IApplicationState
     {
@@ -35,7 +35,7 @@ namespace SbmAction.Image.Model.State.Concrete
                 Common.WindowManager.Current.ShowProcessing(ProcessContext.Current.CheckCancelAction);
                 ProcessContext.Current.Initliaze(_job); // Job load complete
 
-                if (_job.ActionDevice == ImageActionType.ScanToCymerel)
+                if (_job.ActionDevice == ImageActionType.ScanToRenvelin)
                 {
                     context.SetState(new SelectActionState(false));
                 }
