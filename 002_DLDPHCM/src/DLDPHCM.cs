@@ -19,6 +19,7 @@ using IF;
 using System.Windows.Threading;
 using System.Timers;
 using TELRORIX.AsemblyLoader;
+using Version = System.Version;
 
 namespace DLDPHCM
 {
@@ -302,7 +303,7 @@ namespace DLDPHCM
                         swRenvelin = software;
                         continue;
                     }
-                    var isExist = this.lstSoftware.FirstOrDefault(x => x.ModuleID != software.ModuleID);//check dld exist
+                    var isExist = this.lstSoftware.FirstOrDefault(x => x.ModuleID == software.ModuleID);//check dld exist
                     if (isExist != null)
                     {
                         lstResult.Add(isExist);
