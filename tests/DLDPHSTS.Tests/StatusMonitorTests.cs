@@ -1,0 +1,87 @@
+using System;
+using System.IO;
+using TELRORIX.Common;
+using TELRORIX.Entity;
+using TELRORIX.PrinterController;
+using Suite.Tests;
+using Xunit;
+
+namespace DLDPHSTS.Tests
+{
+    /// <summary>
+    /// What the status monitor does without a window. MainWindow derives from the WPF Window, which Mono lacks, so
+    /// its type cannot load here: its alert history and printer files are followed through the TELRORIX calls it makes.
+    /// </summary>
+    public sealed class StatusMonitorTests : IDisposable
+    {
+        private readonly DataFolders m_folders = new DataFolders();
+
+        public StatusMonitorTests()
+        {
+            Assert.True(new InitSetting().GetAppConfig());
+        }
+
+        private static AlertINI ReadHistory()
+        {
+            var history = new AlertINI();
+            AlertInformation.ReadAlert(ref history);
+            return history;
+        }
+
+        [Fact]
+        public void Alert_history_keeps_new_alerts_until_they_clear()
+        {
+            // First pass: no history, so every alert is new.
+            AlertINI history = ReadHistory();
+            Assert.Empty(history.AlertFileInfor);
+            string shown = DateTime.Now.ToString();
+            history.PrinterName = "Office";
+            history.IsShowSettingAlert = "OFF";
+            history.AlertFileInfor.Add(new AlertFileInformation { AlertDescription = "Paper jam", TimeLastCheck = shown });
+            history.AlertFileInfor.Add(new AlertFileInformation { AlertDescription = "Toner low", TimeLastCheck = shown });
+            Assert.True(AlertInformation.WriteAlert(history));
+
+            // Next pass: the same alerts repeat; within PrinterStatusTimerCheck none is shown again.
+            AlertINI next = ReadHistory();
+            Assert.Equal("Office", next.PrinterName);
+            Assert.Equal(new[] { "Paper jam", "Toner low" }, next.AlertFileInfor.ConvertAll(x => x.AlertDescription));
+            Assert.False(PrinterUtil.CheckDurationTime(next.AlertFileInfor[0].TimeLastCheck, AppSettings.CreateInstance().PrinterStatusTimerCheck));
+
+            // The printer reports no alert: the history is dropped, so the next alert counts as new.
+            BRATEVEXUtility.DeleteFileINI(AlertInformation.m_alert, true);
+            Assert.Empty(ReadHistory().AlertFileInfor);
+        }
+
+        [Fact]
+        public void A_repeated_alert_shows_again_once_its_interval_has_passed()
+        {
+            string interval = AppSettings.CreateInstance().PrinterStatusTimerCheck;
+            Assert.False(PrinterUtil.CheckDurationTime(DateTime.Now.AddSeconds(-10).ToString(), interval));
+            Assert.True(PrinterUtil.CheckDurationTime(DateTime.Now.AddSeconds(-(double.Parse(interval) + 1)).ToString(), interval));
+        }
+
+        [Fact]
+        public void Printer_files_hold_the_port_address()
+        {
+            string usb = string.Empty, network = string.Empty, v6 = string.Empty, none = "old";
+            Assert.True(PrinterUtil.getPortAddress(ref usb, new PrinterSetting { modeConnect = "USB", usbPortAddress = "USB001", ipv4Address = "192.0.2.7" }));
+            Assert.True(PrinterUtil.getPortAddress(ref network, new PrinterSetting { modeConnect = "NetWork", ipv4Address = "192.0.2.7", ipv6Address = "fe80::7" }));
+            Assert.True(PrinterUtil.getPortAddress(ref v6, new PrinterSetting { modeConnect = "NetWork", ipv6Address = "fe80::7" }));
+            Assert.False(PrinterUtil.getPortAddress(ref none, new PrinterSetting { modeConnect = "NetWork" }));
+            Assert.Equal(new[] { "USB001", "192.0.2.7", "fe80::7", "old" }, new[] { usb, network, v6, none });
+
+            // Each pass starts from an empty folder, so the file of a printer that is gone does not stay.
+            string folder = BRATEVEXUtility.CreatePathIPAddressFolder();
+            Assert.StartsWith(Path.Combine(m_folders.Root, "User"), folder.Replace('\\', '/'));
+            Assert.True(BRATEVEXUtility.CreateIPAddressFolder(folder));
+            File.WriteAllText(Path.Combine(folder, "Gone printer.txt"), "192.0.2.9");
+            BRATEVEXUtility.DeleteIPAddressFolder();
+            Assert.False(Directory.Exists(folder));
+        }
+
+        public void Dispose()
+        {
+            m_folders.Dispose();
+        }
+    }
+}
