@@ -16,7 +16,6 @@ namespace RENTAVEX.View
     using RENTAVEX.Entity;
     using TELRORIX;
     using TELRORIX.Common;
-    using TELRORIX.server;
     using System.IO;
     using System.Windows.Threading;
     using IF;
@@ -24,6 +23,7 @@ namespace RENTAVEX.View
     using System.Net.NetworkInformation;
     using System.Windows.Forms;
     using System.ComponentModel;  
+    using BROWSEFILETYPE = RENTAVEX.BROWSEFILETYPE;
 
     public partial class BrowseFileListItem: Page, IDash7
     {

@@ -489,5 +489,21 @@ namespace TELRORIX.Common
                 return false;
             }
         }
+
+        // used by 001
+        /// <summary>True while the dashboard shows the message about an update in progress.</summary>
+        public static bool isShowMessage;
+
+        /// <summary>Starts the printer-icon tool (LORRENIX.exe beside the program), which refreshes the printers' icons.</summary>
+        public static bool CallLORRENIX()
+        {
+            return Install(GetCurrentPathApp("LORRENIX.exe"), string.Empty);
+        }
+
+        /// <summary>Starts the updater of the vendor software (the dashboard closes itself right after).</summary>
+        public static bool InstallSW(string path, string arguments)
+        {
+            return Install(path, arguments);
+        }
     }
 }
