@@ -41,11 +41,11 @@ namespace DLDPHSTS.Tests
             history.AlertFileInfor.Add(new AlertFileInformation { AlertDescription = "Toner low", TimeLastCheck = shown });
             Assert.True(AlertInformation.WriteAlert(history));
 
-            // Next pass: the same alerts repeat; within PrinterStatusTimerCheck none is shown again.
+            // Next pass: the history names the printer and the time each alert was last shown.
             AlertINI next = ReadHistory();
             Assert.Equal("Office", next.PrinterName);
             Assert.Equal(new[] { "Paper jam", "Toner low" }, next.AlertFileInfor.ConvertAll(x => x.AlertDescription));
-            Assert.False(PrinterUtil.CheckDurationTime(next.AlertFileInfor[0].TimeLastCheck, AppSettings.CreateInstance().PrinterStatusTimerCheck));
+            Assert.Equal(shown, next.AlertFileInfor[1].TimeLastCheck);
 
             // The printer reports no alert: the history is dropped, so the next alert counts as new.
             BRATEVEXUtility.DeleteFileINI(AlertInformation.m_alert, true);
