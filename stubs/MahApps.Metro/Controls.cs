@@ -44,4 +44,23 @@ namespace MahApps.Metro.Controls
     public class MetroProgressBar : ProgressBar
     {
     }
+
+    /// <summary>A check box whose text follows its state: OnLabel when checked, OffLabel when not.</summary>
+    public class ToggleSwitch : CheckBox
+    {
+        public string OnLabel { get; set; }
+        public string OffLabel { get; set; }
+
+        protected override void OnChecked(RoutedEventArgs e)
+        {
+            Content = OnLabel;
+            base.OnChecked(e);
+        }
+
+        protected override void OnUnchecked(RoutedEventArgs e)
+        {
+            Content = OffLabel;
+            base.OnUnchecked(e);
+        }
+    }
 }

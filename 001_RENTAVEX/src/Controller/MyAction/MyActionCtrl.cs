@@ -1007,7 +1007,7 @@ namespace RENTAVEX.Controller.MyAction
     /// anything else, or a tag with no hyphen, gives A4. The default save folder is a subfolder of
     /// My Pictures.
     /// </summary>
-    public void SetUpSettingDefault()
+    public static void SetUpSettingDefault()
     {
       try
       {

@@ -5,6 +5,7 @@ namespace RENTAVEX.Controller.MyAction
 	using RENTAVEX.Entity;
 	using TELRORIX;
 	using DECODEPIXEL = RENTAVEX.DECODEPIXEL;
+	using SCANTAG = RENTAVEX.SCANTAG;
 	using TELRORIX.Common;
 	using TELRORIX.Entity;
 	using System;
