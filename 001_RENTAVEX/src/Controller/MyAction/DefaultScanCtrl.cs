@@ -406,7 +406,6 @@ namespace RENTAVEX.Controller.MyAction
                 property.WIA_SCAN_BRIGHTNESS_PERCENTS.Value = (int)Convert.ToDouble(string.IsNullOrEmpty(settings.Brightness) ? "0" : settings.Brightness);
                 property.WIA_SCAN_CONTRAST_PERCENTS.Value = (int)Convert.ToDouble(string.IsNullOrEmpty(settings.Contrast) ? "0" : settings.Contrast);
                 AdjustScanner.m_DeviceScannerProperty.WIA_SCAN_DOCUMENT_HANDLING_SELECT.Value = source;
-                m_ScanData.IDocumentSize = Utility.ConvertPageSizeToInt(settings.DocumentSize);
                 return m_AdjustScanner.Scan(m_ScanData.IsSegFilter, m_ScanData.IsVcard, m_ScanData.IsScanAnother, m_ScanData.IDocumentSize);
             }
             catch (Exception ex)
@@ -539,9 +538,17 @@ namespace RENTAVEX.Controller.MyAction
 
         #region Save
 
-        /// <summary>The edited files of the pages not marked for deletion, in page order.</summary>
-        private static List<string> GetPagesToSave()
+        /// <summary>
+        /// The edited files of the pages not marked for deletion, in page order, once the edits of
+        /// the page on screen are written (isSaveNormal false: for an e-mail, the screen keeps its
+        /// edits); null when they cannot be written.
+        /// </summary>
+        private static List<string> GetPagesToSave(bool isSaveNormal)
         {
+            if (!ScanUtils.Save(isSaveNormal))
+            {
+                return null;
+            }
             string folder = TempScanFolder();
             return AdjustScanner.ListFileData.ListData
                 .Where(m => m.VisibleDeleteImage != Visibility.Visible)
@@ -558,11 +565,15 @@ namespace RENTAVEX.Controller.MyAction
             string tempFolder = Utility.GetAllUserPath(Utility.GetFolderTemp(Constant.FOLDER_TEMP_EMAIL));
             try
             {
-                List<string> pages = GetPagesToSave();
+                List<string> pages = GetPagesToSave(true);
+                if (pages == null)
+                {
+                    result.Status = SAVE_SCAN_STATUS.SAVE_SCAN_ERROR;
+                }
                 bool isSaveEach = Constant.ON.Equals(m_ScanData.SettingsData.IsSaveEachFile) && itemType.IsSaveEachDocument;
                 foreach (BrowseFilePage service in GetListServiceSelected())
                 {
-                    if (result.Status != SAVE_SCAN_STATUS.OK || m_ScanData.m_IsStopThread)
+                    if (pages == null || result.Status != SAVE_SCAN_STATUS.OK || m_ScanData.m_IsStopThread)
                     {
                         break;
                     }
@@ -706,13 +717,13 @@ namespace RENTAVEX.Controller.MyAction
             {
                 string folder = Utility.GetAllUserPath(Utility.GetFolderTemp(Constant.FOLDER_TEMP_EMAIL));
                 bool isSaveEach = Constant.ON.Equals(m_ScanData.SettingsData.IsSaveEachFile) && itemType.IsSaveEachDocument;
-                List<string> files;
-                result.Status = SaveImage(GetPagesToSave(), folder, fileName, itemType.FileType, m_ScanData.PassWord, isSaveEach, out files);
+                List<string> files = new List<string>();
+                List<string> pages = GetPagesToSave(false);
+                result.Status = pages == null ? SAVE_SCAN_STATUS.SAVE_SCAN_ERROR : SaveImage(pages, folder, fileName, itemType.FileType, m_ScanData.PassWord, isSaveEach, out files);
                 foreach (string file in files)
                 {
                     result.ListDataSendMail[file] = Path.GetFileName(file);
                 }
-                Utility.m_EmailAttachFileName = fileName;
             }
             catch (Exception ex)
             {
