@@ -307,7 +307,7 @@ namespace RENTAVEX.Controller.MyAction
             List<BrowseFilePage> services = new List<BrowseFilePage>();
             string local = LocalizeHelper.Content(LocalizeID.IDS_TITLE_LOCAL_NETWORKS);
             string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyPictures), Constant.DEFAULT_FOLDER);
-            services.Add(new BrowseFilePage { BrowseFileType = BROWSEFILETYPE.LOCALSERVICE, ServerID = Constant.VALUE_ZERO, ServerName = Constant.SERVICE_LOCAL, DisplaySeverName = local, PathName = folder, DisplayPath = folder, ShowPath = folder });
+            services.Add(new BrowseFilePage { BrowseFileType = BROWSEFILETYPE.LOCAL, ServerID = Constant.VALUE_ZERO, ServerName = Constant.SERVICE_LOCAL, DisplaySeverName = local, PathName = folder, DisplayPath = folder, ShowPath = folder });
             if (m_ScanData.IsLogin && ClouldContext.Current.Services != null && ClouldContext.Current.Services.services != null)
             {
                 foreach (Service service in ClouldContext.Current.Services.services)
