@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Windows;
 using RENTAVEX.Common;
 using RENTAVEX.Controller.BrowseFile;
@@ -573,7 +574,7 @@ namespace RENTAVEX.Controller.MyAction
                 bool isSaveEach = Constant.ON.Equals(m_ScanData.SettingsData.IsSaveEachFile) && itemType.IsSaveEachDocument;
                 foreach (BrowseFilePage service in GetListServiceSelected())
                 {
-                    if (pages == null || result.Status != SAVE_SCAN_STATUS.OK || m_ScanData.m_IsStopThread)
+                    if (result.Status != SAVE_SCAN_STATUS.OK || m_ScanData.m_IsStopThread)
                     {
                         break;
                     }
@@ -581,18 +582,12 @@ namespace RENTAVEX.Controller.MyAction
                     {
                         string folder = string.IsNullOrEmpty(service.PathName) ? localPath : service.PathName;
                         LogCtrl.WritelogInfo(string.Format(LogMessage.DEFAULT_SCAN_SAVE_SAVE_ALL_IMAGE, folder, fileName));
-                        if (itemType.IsOCR)
-                        {
-                            LogCtrl.WritelogWarning(string.Format(LogMessage.MY_ACTION_DEFAULT_SCAN_ACCESS_DENIED, folder));
-                            result.Status = SAVE_SCAN_STATUS.OTHER;
-                            continue;
-                        }
                         List<string> output;
-                        result.Status = SaveImage(pages, folder, fileName, itemType.FileType, m_ScanData.PassWord, isSaveEach, out output);
-                        if (result.Status == SAVE_SCAN_STATUS.PERMISSION || result.Status == SAVE_SCAN_STATUS.FOLDER_EXIST)
-                        {
-                            result.ErrorMessage = folder;
-                        }
+                        string error = string.Empty;
+                        result.Status = itemType.IsOCR
+                            ? SaveOcrToLocal(pages, folder, tempFolder, fileName, itemType.FileType, languagesOCR, ref error)
+                            : SaveImage(pages, folder, fileName, itemType.FileType, m_ScanData.PassWord, isSaveEach, out output);
+                        result.ErrorMessage = error;
                     }
                     else
                     {
@@ -612,6 +607,58 @@ namespace RENTAVEX.Controller.MyAction
             if (SaveImgComplete != null)
             {
                 SaveImgComplete(result);
+            }
+        }
+
+        /// <summary>
+        /// Text recognition into this PC's folder: the pages as one PDF go to the document hub,
+        /// which makes the file of the chosen type, downloaded into the folder. The task is kept in
+        /// the user settings until the download ends, so a later log-in fetches a file it missed.
+        /// </summary>
+        private SAVE_SCAN_STATUS SaveOcrToLocal(List<string> pages, string folder, string tempFolder, string fileName, string mediaType, string languagesOCR, ref string error)
+        {
+            List<string> files;
+            SAVE_SCAN_STATUS status = SaveImage(pages, tempFolder, fileName, Constant.PDF, string.Empty, false, out files);
+            if (status != SAVE_SCAN_STATUS.OK)
+            {
+                return status;
+            }
+            try
+            {
+                string url = DocHubManagerCtrl.CreateInputDocumentUri(Constant.MAPPINGEXTENSION[Constant.PDF]);
+                using (WebClient client = new WebClient { Credentials = ClouldContext.Current.Credentials })
+                {
+                    if (ClouldContext.Current.Proxy != null)
+                    {
+                        client.Proxy = ClouldContext.Current.Proxy;
+                    }
+                    client.Headers[HttpRequestHeader.ContentType] = Constant.MAPPINGEXTENSION[Constant.PDF];
+                    client.UploadData(url, "PUT", File.ReadAllBytes(files[0]));
+                }
+                string taskId = string.Empty;
+                bool isEnhance = Constant.ON.Equals(m_ScanData.SettingsData.ImageEnhancement);
+                status = DocHubManagerCtrl.ProcessDocument(url, languagesOCR, isEnhance, isEnhance, Constant.ON.Equals(m_ScanData.SettingsData.BlankPageRemovable), mediaType, m_ScanData.PassWord, ref taskId, ref error);
+                if (status != SAVE_SCAN_STATUS.OK || !DocHubManagerCtrl.WaitLoopbackProcess(taskId))
+                {
+                    return status == SAVE_SCAN_STATUS.OK ? SAVE_SCAN_STATUS.LOCALOCR_DOWNLOAD_ERROR : status;
+                }
+                string extension;
+                UserSettings.Instance.LocalOCR.TaskID = taskId;
+                UserSettings.Instance.LocalOCR.Path = GetUniqueFileName(folder, fileName, Constant.MAPPINGTYPE.TryGetValue(mediaType, out extension) ? extension : Constant.PDF);
+                UserSettings.SaveXMLFile();
+                status = DocHubManagerCtrl.DownloadFile(taskId, UserSettings.Instance.LocalOCR.Path, ref error);
+                if (status == SAVE_SCAN_STATUS.OK)
+                {
+                    UserSettings.Instance.LocalOCR.TaskID = string.Empty;
+                    UserSettings.Instance.LocalOCR.Path = string.Empty;
+                    UserSettings.SaveXMLFile();
+                }
+                return status;
+            }
+            catch (WebException ex)
+            {
+                LogCtrl.WritelogWarning(ex);
+                return SAVE_SCAN_STATUS.LOCALOCR_UPLOAD_ERROR;
             }
         }
 
@@ -637,7 +684,9 @@ namespace RENTAVEX.Controller.MyAction
                 }
                 else
                 {
-                    uploaded = DocHubManagerCtrl.UploadFile(url, postData, Path.GetFileName(file), itemType.FileType, file, out error);
+                    string contentType;
+                    Constant.MAPPINGEXTENSION.TryGetValue(itemType.FileType, out contentType);
+                    uploaded = DocHubManagerCtrl.UploadFile(url, postData, Path.GetFileName(file), contentType ?? string.Empty, file, out error);
                 }
                 status = uploaded ? SAVE_SCAN_STATUS.OK : SAVE_SCAN_STATUS.UPLOAD_ERROR;
             }
