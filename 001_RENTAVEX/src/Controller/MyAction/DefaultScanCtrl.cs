@@ -45,10 +45,6 @@ namespace RENTAVEX.Controller.MyAction
         {
             m_ScanData = scanData;
             m_StrFileSaved = TempScanFolder() + Constant.DATA_TEMP_FILE_SAVED;
-            if (m_ScanData.SettingsData == null)
-            {
-                MapItemFavoriteToDefault();
-            }
         }
 
         private static string TempScanFolder()
