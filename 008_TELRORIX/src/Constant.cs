@@ -192,7 +192,8 @@ namespace TELRORIX
         public static readonly string DATA_TEMP_FOLDER_DPM_UPDATE = "DPMUpdate";
         public static readonly string DEFAULT_DOCHUB_DOC = "DocHubDocument";
         public static readonly string ICO = "ico";
-        public static readonly string DATA_TEMP_FILE_SAVED = "FileSaved.xml";
+        /// <summary>Empty marker in the temporary scan folder: its pages are saved (ScanUtils deletes it by this name).</summary>
+        public static readonly string DATA_TEMP_FILE_SAVED = "saved";
         public static readonly string FILE_NAME_TEMP = "_temp";
         public static readonly string DEFAULT_DOWNLOAD = "Downloads";
         public static readonly string DEFAULT_FOLDER = "Scan";
