@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
-using BRIVANIA.Controller.Login;
 using BRIVANIA.Entity;
 using BRIVANIA.Interface;
 using BRIVANIA.Interface.DynamicWrapper;

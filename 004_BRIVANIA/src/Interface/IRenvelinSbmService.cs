@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
-using BRIVANIA.Controller.Login;
 using BRIVANIA.Entity;
 
 namespace BRIVANIA.Interface

@@ -5,7 +5,7 @@ namespace BRIVANIA.View
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Resources;
-    using BRIVANIA.Common.MessageUtils;
+    using static BRIVANIA.Common.MessageUtils;
     using System.Windows.Input;
 
     public partial class DlgAlertClose : Window

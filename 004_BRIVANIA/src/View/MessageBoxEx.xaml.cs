@@ -6,7 +6,7 @@ namespace BRIVANIA.View
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Markup;
-    using BRIVANIA.Common.MessageUtils;
+    using static BRIVANIA.Common.MessageUtils;
     using System.Windows.Input;
 
     public partial class MessageBoxEx : System.Windows.Controls.UserControl, System.Windows.Markup.IComponentConnector
@@ -105,7 +105,7 @@ namespace BRIVANIA.View
             MSG_DONOT_SHOW_MESS_AGAIN.Text = LocalizeHelper.Content(LocalizeID.MSG_DONOT_SHOW_MESS_AGAIN);
             switch (MessageType)
             {
-                case MessageUtils.MessageType.Ok:
+                case MessageUtils.MessageType.OK:
                     // Only the Ok type falls back to a literal caption when its localized text is
                     // empty. The other types would show a bare access-key prefix.
                     string strOK = LocalizeHelper.Content(LocalizeID.IDS_OK) == string.Empty ? @"OK" : LocalizeHelper.Content(LocalizeID.IDS_OK);
@@ -138,7 +138,7 @@ namespace BRIVANIA.View
         /// </summary>
         private void btnLeft_Click(object sender, RoutedEventArgs e)
         {
-            if (MessageType == MessageUtils.MessageType.OKCancel || MessageType == MessageUtils.MessageType.Ok)
+            if (MessageType == MessageUtils.MessageType.OKCancel || MessageType == MessageUtils.MessageType.OK)
             {
                 this.MessageResult = MessageUtils.MessageResult.OK;
             }

@@ -611,11 +611,11 @@ namespace BRIVANIA.Controller.Upload
             SAVE_SCAN_STATUS saveResult = SAVE_SCAN_STATUS.SAVE_SCAN_ERROR;
             try
             {
-                // Formats that map to IMAGE_TYPE.OTHER are not written, and the result stays
+                // Formats that map to IMAGE_TYPE.DEFAULT are not written, and the result stays
                 // SAVE_SCAN_ERROR.
                 IMAGE_TYPE outputFormat = Utility.GetImageType(type);
 
-                if (outputFormat != IMAGE_TYPE.OTHER)
+                if (outputFormat != IMAGE_TYPE.DEFAULT)
                 {
                     saveResult = Utility.ConvertImageAndSave(inputFile, outPutFile, outputFormat, passWord);
                 }

@@ -1,51 +1,67 @@
+using System;
+using System.Dynamic;
+
 namespace BRIVANIA.Interface.DynamicWrapper
 {
-    /// <summary>
-    /// This convenience class wraps an object exposing the IFileFormat
-    /// members with a dynamic object to retrieve the specified member.
-    /// This use in generic extensions.
-    /// </summary>
-    public class FileFormatDynamicWrapper : IFileFormat
+    public partial class FileFormatDynamicWrapper : DynamicObject, IFileFormat
     {
         /// <summary>
-        /// Copies every member once at construction. Any member missing on the dynamic object
-        /// throws at run time here, and later changes to the source are not seen.
+        /// Reads every value once at construction, so later changes to the wrapped object are not
+        /// seen.
         /// </summary>
-        public FileFormatDynamicWrapper(dynamic entity)
+        public FileFormatDynamicWrapper(object actualObject)
         {
-            _entity = entity;
-            this.FormatId = _entity.FormatId;
-            this.Type = _entity.Type;
-            this.DisplayName = _entity.DisplayName;
-            this.CanSelectBundling = _entity.CanSelectBundling;
-            this.CanSetPassword = _entity.CanSetPassword;
+            if (actualObject == null)
+                throw new ArgumentNullException("actualObject");
+            _actualObject = actualObject;
+            Initialize();
         }
-        
-        private dynamic _entity;
-        
-        /// <summary>
-        /// Format ID.
-        /// </summary>
-        public string FormatId { get; private set; }
-        
-        /// <summary>
-        /// File type.
-        /// </summary>
-        public string Type { get; private set; }
-        
-        /// <summary>
-        /// Display name.
-        /// </summary>
-        public string DisplayName { get; private set; }
-        
-        /// <summary>
-        /// Can select Bundling or not.
-        /// </summary>
-        public bool CanSelectBundling { get; private set; }
-        
-        /// <summary>
-        /// Can set a password or not.
-        /// </summary>
-        public bool CanSetPassword { get; private set; }
+
+        private void Initialize()
+        {
+            // Each member is looked up under several alternative names in the order given, so one
+            // wrapper can read objects from different sources.
+            this._formatId = Get<string>("FormatId", "Id", "fileFormatId");
+            this._type = Get<string>("Type", "FileFormatType", "fileFormatType");
+            this._displayName = Get<string>("DisplayName", "Name", "name");
+            // Bundling and password support are read from the names IsBundling and IsSetPassword
+            // as well.
+            this._canSelectBundling = Get<bool>("CanSelectBundling", "IsBundling", "isBundling");
+            this._canSetPassword = Get<bool>("CanSetPassword", "IsSetPassword", "isSetPassword");
+        }
+
+        #region IFileformat implementation
+
+        string _formatId;
+        public string FormatId
+        {
+            get { return this._formatId; }
+        }
+
+        string _type;
+        public string Type
+        {
+            get { return this._type; }
+        }
+
+        string _displayName;
+        public string DisplayName
+        {
+            get { return this._displayName; }
+        }
+
+        bool _canSelectBundling;
+        public bool CanSelectBundling
+        {
+            get { return this._canSelectBundling; }
+        }
+
+        bool _canSetPassword;
+        public bool CanSetPassword
+        {
+            get { return this._canSetPassword; }
+        }
+
+        #endregion
     }
 }
