@@ -6,7 +6,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Security.AccessControl;
-using System.Security.Principal;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
@@ -199,40 +198,46 @@ namespace BRIVANIA.Common
 
         public static bool CheckAccessControlType(string path, FileSystemRights rights)
         {
-            return Directory.Exists(path) ? CheckAccessControlType(new DirectoryInfo(path), rights) : CheckAccess(File.GetAccessControl(path), rights);
-        }
-
-        public static bool CheckAccessControlType(DirectoryInfo folder, FileSystemRights rights)
-        {
-            return CheckAccess(folder.GetAccessControl(), rights);
+            return Directory.Exists(path) ? CheckAccessControlType(new DirectoryInfo(path), rights) : CheckAccess(() =>
+            {
+                using (File.Open(path, FileMode.Open, IsWrite(rights) ? FileAccess.ReadWrite : FileAccess.Read, FileShare.ReadWrite))
+                {
+                }
+            });
         }
 
         /// <summary>
-        /// True when the rules grant the current user (or one of its groups) all the rights and deny none of them.
+        /// Tries the access: reads the folder's entries and, for a write right, writes and deletes a probe file in it.
         /// </summary>
-        private static bool CheckAccess(FileSystemSecurity security, FileSystemRights rights)
+        public static bool CheckAccessControlType(DirectoryInfo folder, FileSystemRights rights)
+        {
+            return CheckAccess(() =>
+            {
+                folder.EnumerateFileSystemInfos().Any();
+                if (IsWrite(rights))
+                {
+                    string probe = Path.Combine(folder.FullName, Guid.NewGuid().ToString("N") + ".tmp");
+                    File.WriteAllBytes(probe, new byte[0]);
+                    File.Delete(probe);
+                }
+            });
+        }
+
+        private static bool IsWrite(FileSystemRights rights)
+        {
+            return (rights & (FileSystemRights.WriteData | FileSystemRights.AppendData | FileSystemRights.WriteAttributes)) != 0;
+        }
+
+        private static bool CheckAccess(Action access)
         {
             try
             {
-                WindowsIdentity user = WindowsIdentity.GetCurrent();
-                bool allowed = false;
-                foreach (FileSystemAccessRule rule in security.GetAccessRules(true, true, typeof(SecurityIdentifier)))
-                {
-                    if (!rule.IdentityReference.Equals(user.User) && !user.Groups.Contains(rule.IdentityReference))
-                    {
-                        continue;
-                    }
-                    if (rule.AccessControlType == AccessControlType.Deny && (rule.FileSystemRights & rights) != 0)
-                    {
-                        return false;
-                    }
-                    allowed |= rule.AccessControlType == AccessControlType.Allow && (rule.FileSystemRights & rights) == rights;
-                }
-                return allowed;
+                access();
+                return true;
             }
             catch (Exception ex)
             {
-                LogCtrl.WritelogError(ex);
+                LogCtrl.WritelogWarning(ex);
                 return false;
             }
         }

@@ -568,6 +568,9 @@ namespace BRIVANIA.Controller.DocHubManager
                     ClouldContext.Current.Settings.BaseClouldPath = url;
                     service = ClouldService.CreateService(PickUrlValidationUser(), ClouldContext.Current);
                     response.Response = service.RequestAsync();
+                    // Only the status counts; the response is closed so that its connection is
+                    // free for the next requests.
+                    response.Response.HttpResponse?.Close();
                 }
                 else
                 {
@@ -601,7 +604,10 @@ namespace BRIVANIA.Controller.DocHubManager
             }
             catch (WebException ex)
             {
-                return ReturnException(ex);
+                using (ex.Response)
+                {
+                    return ReturnException(ex);
+                }
             }
         }
 
