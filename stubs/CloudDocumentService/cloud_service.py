@@ -68,7 +68,7 @@ def parse_multipart(body, content_type):
         head, _, content = part.lstrip(b"\r\n").partition(b"\r\n\r\n")
         content = content[:-2] if content.endswith(b"\r\n") else content
         head = head.decode("utf-8", "replace")
-        if "form-data" in head:
+        if "form-data" in head or not content.strip():
             continue
         if "application/json" in head:
             result["json"].append(json.loads(content.decode("utf-8")))

@@ -23,12 +23,11 @@ namespace BRIVANIA.Tests
         /// <summary>
         /// Builds the empty types first (building them while the runtime waits for them would block it).
         /// </summary>
-        public static void Install()
+        public static void Install(string folder)
         {
             foreach (KeyValuePair<string, string> source in _sources)
             {
-                string path = Path.Combine(Path.GetTempPath(), "wpfshell-" + Guid.NewGuid().ToString("N"), source.Key + ".dll");
-                Directory.CreateDirectory(Path.GetDirectoryName(path));
+                string path = Path.Combine(folder, source.Key + ".dll");
                 CompilerResults results = new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(
                     new CompilerParameters(new[] { "System.dll" }, path), "[assembly: System.Reflection.AssemblyVersion(\"4.0.0.0\")] " + source.Value);
                 _built[source.Key] = results.CompiledAssembly;

@@ -294,7 +294,7 @@ namespace BRIVANIA.Common
 
         /// <summary>
         /// Writes the pages into one file of the given type: a PDF (with the password, if any, as its open password)
-        /// or a multi-page TIFF hold every page, the other types the first.
+        /// or a TIFF hold every page, the other types the first.
         /// </summary>
         public static SAVE_SCAN_STATUS ConvertImageAndSave(string[] inputFiles, StringBuilder outputFile, IMAGE_TYPE type, string password)
         {
@@ -308,7 +308,7 @@ namespace BRIVANIA.Common
                         {
                             using (var page = new MemoryStream())
                             {
-                                using (Image image = Image.FromFile(input))
+                                using (Image image = LoadImage(input))
                                 {
                                     image.Save(page, ImageFormat.Png);
                                 }
@@ -331,16 +331,17 @@ namespace BRIVANIA.Common
                         document.Save(outputFile.ToString());
                     }
                 }
-                else if (type == IMAGE_TYPE.TIFF)
+                else if (type == IMAGE_TYPE.TIFF && inputFiles.Length > 1)
                 {
                     SaveTiff(inputFiles, outputFile.ToString());
                 }
                 else
                 {
-                    ImageFormat format = type == IMAGE_TYPE.BMP ? ImageFormat.Bmp : type == IMAGE_TYPE.GIF ? ImageFormat.Gif : type == IMAGE_TYPE.PNG ? ImageFormat.Png : ImageFormat.Jpeg;
-                    using (Image image = Image.FromFile(inputFiles[0]))
+                    ImageFormat format = type == IMAGE_TYPE.TIFF ? ImageFormat.Tiff : type == IMAGE_TYPE.BMP ? ImageFormat.Bmp : type == IMAGE_TYPE.GIF ? ImageFormat.Gif : type == IMAGE_TYPE.PNG ? ImageFormat.Png : ImageFormat.Jpeg;
+                    using (Image image = LoadImage(inputFiles[0]))
+                    using (FileStream output = File.Create(outputFile.ToString()))
                     {
-                        image.Save(outputFile.ToString(), format);
+                        image.Save(output, format);
                     }
                 }
                 return SAVE_SCAN_STATUS.SAVE_SCAN_SUCCESS;
@@ -366,15 +367,15 @@ namespace BRIVANIA.Common
         {
             ImageCodecInfo codec = ImageCodecInfo.GetImageEncoders().First(c => c.FormatID == ImageFormat.Tiff.Guid);
             var parameters = new EncoderParameters(1);
-            Image first = Image.FromFile(inputFiles[0]);
-            try
+            using (FileStream output = File.Create(outputFile))
+            using (Image first = LoadImage(inputFiles[0]))
             {
                 parameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.SaveFlag, (long)EncoderValue.MultiFrame);
-                first.Save(outputFile, codec, parameters);
+                first.Save(output, codec, parameters);
                 parameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.SaveFlag, (long)EncoderValue.FrameDimensionPage);
                 foreach (string input in inputFiles.Skip(1))
                 {
-                    using (Image page = Image.FromFile(input))
+                    using (Image page = LoadImage(input))
                     {
                         first.SaveAdd(page, parameters);
                     }
@@ -382,10 +383,14 @@ namespace BRIVANIA.Common
                 parameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.SaveFlag, (long)EncoderValue.Flush);
                 first.SaveAdd(parameters);
             }
-            finally
-            {
-                first.Dispose();
-            }
+        }
+
+        /// <summary>
+        /// The image of a file, read through a stream (the file is not held open).
+        /// </summary>
+        private static Image LoadImage(string path)
+        {
+            return Image.FromStream(new MemoryStream(File.ReadAllBytes(path)));
         }
 
         #endregion

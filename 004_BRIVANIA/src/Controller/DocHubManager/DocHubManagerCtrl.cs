@@ -665,6 +665,8 @@ namespace BRIVANIA.Controller.DocHubManager
             catch (Exception ex)
             {
                 LogCtrl.WritelogWarning(ex);
+                // An error response is closed so that its connection is free for the next requests.
+                (ex as WebException)?.Response?.Close();
                 return false;
             }
             return true;
