@@ -7,6 +7,22 @@ processing request becomes a task that is completed at once (or fails when its i
 OCR text is not computed: a processed document holds the bytes of its input, with the requested
 media type.
 
+Endpoints (all /CYMEREL_RS ones need HTTP Basic auth of an account; errors are JSON {"faultstring"}):
+  GET  /CYMEREL_RS/user/validation                      the account, 401 for a wrong password
+  GET  /CYMEREL_RS/services                             the account's storage services
+  GET  /CYMEREL_RS/user/availableProcesses              the OCR process with its output media types
+  GET  /CYMEREL_RS/container?service=&id=&part=attr     a folder's NAME (404 NoSuchResource if unknown)
+  GET  /CYMEREL_RS/container?service=&id=&part=content  the documents in a folder
+  POST /CYMEREL_RS/container?service=&id=               multipart upload into a folder (with an OCR part:
+                                                        stored under its output format) -> {"taskId"}
+  POST /CYMEREL_RS/urls                                 {"contentType"} -> {"documentUrl"} to PUT a file to
+  PUT  /inputs/<key>                                    the file of an upload URL (no auth: the URL is the key)
+  POST /CYMEREL_RS/processors                           multipart {"dataReference", "documentProcess"} -> {"taskId"}
+  GET  /CYMEREL_RS/tasks?id=                            {"tasks": [{"id", "type", "status", "numOfSubTask"}]}
+  GET  /CYMEREL_RS/tasks?id=&part=documentUrl           {"documentUrls": [{"documentUrl"}]} of the result
+  GET  /CYMEREL_RS/tasks?id=&part=document              the result's bytes
+  GET  /files/<id>                                      a document's bytes (no auth)
+
 Start: python3 cloud_service.py --port 8750 --data accounts.json
 """
 import argparse
