@@ -12,7 +12,8 @@ Endpoints (all /CYMEREL_RS ones need HTTP Basic auth of an account; errors are J
   GET  /CYMEREL_RS/services                             the account's storage services
   GET  /CYMEREL_RS/user/availableProcesses              the OCR process with its output media types
   GET  /CYMEREL_RS/container?service=&id=&part=attr     a folder's NAME (404 NoSuchResource if unknown)
-  GET  /CYMEREL_RS/container?service=&id=&part=content  the documents in a folder
+  GET  /CYMEREL_RS/container?service=&id=&part=content  the folders and documents in a folder (only the folders
+                                                        with resource_type=container)
   POST /CYMEREL_RS/container?service=&id=               multipart upload into a folder (with an OCR part:
                                                         stored under its output format) -> {"taskId"}
   POST /CYMEREL_RS/urls                                 {"contentType"} -> {"documentUrl"} to PUT a file to
@@ -27,6 +28,7 @@ Start: python3 cloud_service.py --port 8750 --data accounts.json
 """
 import argparse
 import base64
+import datetime
 import itertools
 import json
 import sys
@@ -55,7 +57,11 @@ class Store:
         self.accounts = {a["user"]: a for a in data["accounts"]}
         for account in data["accounts"]:
             for service in account.get("services", []):
-                service.setdefault("containers", {}).setdefault(ROOT, service["name"])
+                # a folder is {"name", "parent"} or just its name (then it lies in the root folder)
+                folders = service.setdefault("containers", {})
+                for cid, folder in list(folders.items()):
+                    folders[cid] = folder if isinstance(folder, dict) else {"name": folder, "parent": ROOT}
+                folders.setdefault(ROOT, {"name": service["name"], "parent": None})
         self.documents = {}  # id -> {name, mediaType, data, service, container}
         self.inputs = {}     # upload URL key -> bytes or None
         self.tasks = {}      # id -> task
@@ -187,13 +193,16 @@ class Handler(BaseHTTPRequestHandler):
             return
         cid = query["id"]
         if query.get("part") == "content":
-            children = [{"service": service["id"], "type": "DOCUMENT", "id": did, "tags": [],
-                         "attributes": attributes(NAME=d["name"], MEDIA_TYPE=d["mediaType"], SIZE=str(len(d["data"])))}
-                        for did, d in sorted(self.store.documents.items())
-                        if d["service"] == service["id"] and d["container"] == cid]
+            children = [{"service": service["id"], "type": "CONTAINER", "id": fid, "tags": [], "attributes": attributes(NAME=f["name"])}
+                        for fid, f in sorted(service["containers"].items()) if f["parent"] == cid]
+            if query.get("resource_type") != "container":
+                children += [{"service": service["id"], "type": "DOCUMENT", "id": did, "tags": [],
+                              "attributes": attributes(NAME=d["name"], MEDIA_TYPE=d["mediaType"], SIZE=str(len(d["data"])), UPDATED=d["updated"])}
+                             for did, d in sorted(self.store.documents.items())
+                             if d["service"] == service["id"] and d["container"] == cid]
             return self.send(200, {"children": children})
         self.send(200, {"service": service["id"], "type": "CONTAINER", "id": cid, "tags": [],
-                        "attributes": attributes(NAME=service["containers"][cid])})
+                        "attributes": attributes(NAME=service["containers"][cid]["name"])})
 
     def post_container(self, account, query):
         service = self.find_container(account, query)
@@ -209,7 +218,7 @@ class Handler(BaseHTTPRequestHandler):
             return self.fault(400, "BadValue")
         did = self.store.new_id("doc")
         self.store.documents[did] = {"name": meta.get("FILENAME", did), "mediaType": media, "data": form["file"],
-                                     "service": service["id"], "container": query["id"]}
+                                     "service": service["id"], "container": query["id"], "updated": now()}
         self.send(200, {"taskId": self.store.add_task("OCR" if process else "STORE", did)})
 
     # --- upload URLs, processing and tasks -------------------------------------------------------
@@ -236,7 +245,8 @@ class Handler(BaseHTTPRequestHandler):
         if data is not None:
             did = self.store.new_id("doc")
             media = parameter(request["documentProcess"], "output_format") or "application/pdf"
-            self.store.documents[did] = {"name": key, "mediaType": media, "data": data, "service": None, "container": None}
+            self.store.documents[did] = {"name": key, "mediaType": media, "data": data, "service": None, "container": None,
+                                         "updated": now()}
         self.send(200, {"taskId": self.store.add_task("OCR", did)})
 
     def get_tasks(self, account, query):
@@ -257,6 +267,10 @@ class Handler(BaseHTTPRequestHandler):
         self.send(200, document["data"], document["mediaType"])
 
 
+def now():
+    return datetime.datetime.now(datetime.timezone.utc).strftime("%Y-%m-%dT%H:%M:%SZ")
+
+
 def parameter(process, key):
     for p in process.get("parameters", []):
         if p.get("key") == key and p.get("value"):
@@ -267,7 +281,7 @@ def parameter(process, key):
 def main():
     parser = argparse.ArgumentParser(description=__doc__.splitlines()[0])
     parser.add_argument("--port", type=int, default=8750)
-    parser.add_argument("--data", required=True, help="JSON file: {\"accounts\": [{\"user\", \"password\", \"services\": [{\"id\", \"name\", \"containers\": {id: name}}]}]}")
+    parser.add_argument("--data", required=True, help="JSON file: {\"accounts\": [{\"user\", \"password\", \"services\": [{\"id\", \"name\", \"containers\": {id: name or {\"name\", \"parent\"}}}]}]}")
     args = parser.parse_args()
     with open(args.data, encoding="utf-8") as f:
         Handler.store = Store(json.load(f))
