@@ -568,6 +568,9 @@ namespace BRIVANIA.Controller.DocHubManager
                     ClouldContext.Current.Settings.BaseClouldPath = url;
                     service = ClouldService.CreateService(PickUrlValidationUser(), ClouldContext.Current);
                     response.Response = service.RequestAsync();
+                    // Only the status counts; the response is closed so that its connection is
+                    // free for the next requests.
+                    response.Response.HttpResponse?.Close();
                 }
                 else
                 {
@@ -601,7 +604,10 @@ namespace BRIVANIA.Controller.DocHubManager
             }
             catch (WebException ex)
             {
-                return ReturnException(ex);
+                using (ex.Response)
+                {
+                    return ReturnException(ex);
+                }
             }
         }
 
@@ -659,6 +665,8 @@ namespace BRIVANIA.Controller.DocHubManager
             catch (Exception ex)
             {
                 LogCtrl.WritelogWarning(ex);
+                // An error response is closed so that its connection is free for the next requests.
+                (ex as WebException)?.Response?.Close();
                 return false;
             }
             return true;
