@@ -48,19 +48,36 @@ namespace MahApps.Metro.Controls
     /// <summary>A check box whose text follows its state: OnLabel when checked, OffLabel when not.</summary>
     public class ToggleSwitch : CheckBox
     {
-        public string OnLabel { get; set; }
-        public string OffLabel { get; set; }
+        private string m_OnLabel;
+        private string m_OffLabel;
+
+        public string OnLabel
+        {
+            get { return m_OnLabel; }
+            set { m_OnLabel = value; ShowLabel(); }
+        }
+
+        public string OffLabel
+        {
+            get { return m_OffLabel; }
+            set { m_OffLabel = value; ShowLabel(); }
+        }
 
         protected override void OnChecked(RoutedEventArgs e)
         {
-            Content = OnLabel;
+            ShowLabel();
             base.OnChecked(e);
         }
 
         protected override void OnUnchecked(RoutedEventArgs e)
         {
-            Content = OffLabel;
+            ShowLabel();
             base.OnUnchecked(e);
+        }
+
+        private void ShowLabel()
+        {
+            Content = IsChecked == true ? m_OnLabel : m_OffLabel;
         }
     }
 }
