@@ -66,7 +66,7 @@ namespace RENTAVEX.Controller.MyAction
                 m_AdjustScanner = new AdjustScanner(m_ScanData.Scanner);
                 m_AdjustScanner.ScanCompleted += (error) => { if (ScanCompleted != null) ScanCompleted(error); };
                 m_AdjustScanner.FirstScanCompleted += (error) => { if (FirstScanCompleted != null) FirstScanCompleted(error); };
-                if (m_ScanData.Scanner != null && m_AdjustScanner.IsConnectDevice())
+                if (m_AdjustScanner.IsConnectDevice())
                 {
                     List<Resolution> resolutions = new List<Resolution>();
                     m_AdjustScanner.GetResolutionFromScanner(ref resolutions);
@@ -102,7 +102,6 @@ namespace RENTAVEX.Controller.MyAction
 
                     m_ScanData.AddItem(GetStandardSizes(), DEFAULT_SCAN_SETTINGS.RESIZE);
                     m_ScanData.AddItem(GetLanguages(), DEFAULT_SCAN_SETTINGS.LANGUAGES);
-                    m_ScanData.IsSegFilter = false;
                     GetListService();
                     code = (int)SCANNER_SUPPORTED.SCAN_COMPLETE;
                 }
