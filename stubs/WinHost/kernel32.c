@@ -2,6 +2,7 @@
    SetupCommonLib.IniFile calls, which really read and write the file, and the WOW64 file-system
    redirection pair that ScnDrvInst calls (Linux has no redirection: nothing to switch). */
 #include <ctype.h>
+#include <pthread.h>
 #include <stdio.h>
 #include <string.h>
 #include <strings.h>
@@ -11,6 +12,8 @@
 
 static char ini[INI_LINES][INI_LEN];
 static int nini;
+/* One file in memory at a time: callers on several threads take turns. */
+static pthread_mutex_t ini_lock = PTHREAD_MUTEX_INITIALIZER;
 
 static void ini_load(const char *file)
 {
@@ -71,8 +74,8 @@ static int find_key(const char *section, const char *key, int *last)
     return -1;
 }
 
-int GetPrivateProfileString(const char *section, const char *key, const char *def,
-                            char *buf, int size, const char *file)
+static int get_profile(const char *section, const char *key, const char *def,
+                       char *buf, int size, const char *file)
 {
     char value[INI_LEN];
     int last, i;
@@ -94,7 +97,7 @@ int GetPrivateProfileString(const char *section, const char *key, const char *de
     return (int)strlen(buf);
 }
 
-int WritePrivateProfileString(const char *section, const char *key, const char *value, const char *file)
+static int write_profile(const char *section, const char *key, const char *value, const char *file)
 {
     int last, i, at;
     FILE *fp;
@@ -124,6 +127,25 @@ int WritePrivateProfileString(const char *section, const char *key, const char *
         fprintf(fp, "%s\r\n", ini[i]);
     fclose(fp);
     return 1;
+}
+
+int GetPrivateProfileString(const char *section, const char *key, const char *def,
+                            char *buf, int size, const char *file)
+{
+    int n;
+    pthread_mutex_lock(&ini_lock);
+    n = get_profile(section, key, def, buf, size, file);
+    pthread_mutex_unlock(&ini_lock);
+    return n;
+}
+
+int WritePrivateProfileString(const char *section, const char *key, const char *value, const char *file)
+{
+    int done;
+    pthread_mutex_lock(&ini_lock);
+    done = write_profile(section, key, value, file);
+    pthread_mutex_unlock(&ini_lock);
+    return done;
 }
 
 int Wow64DisableWow64FsRedirection(void **old)
