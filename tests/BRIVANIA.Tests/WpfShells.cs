@@ -8,29 +8,36 @@ namespace BRIVANIA.Tests
 {
     /// <summary>
     /// Mono has no WPF: the WPF types that the host and the connector name in their signatures and fields are
-    /// given to the runtime as empty types, so that the classes load and their non-WPF jobs run.
+    /// given to the runtime as empty types, so that the classes load and their non-WPF jobs run. The dashboard's
+    /// start (001) also needs a window's Loaded event and LoadComponent, which do nothing, and the Startup
+    /// event's arguments.
     /// </summary>
     public static class WpfShells
     {
         private static readonly Dictionary<string, string> _sources = new Dictionary<string, string>
         {
-            { "PresentationFramework", "namespace System.Windows { public class Window { } }" },
-            { "PresentationCore", "namespace System.Windows.Media.Imaging { public class BitmapImage { public BitmapImage(System.Uri uri) { } } } namespace System.Windows.Input { public class Cursor { } }" },
+            { "PresentationCore", "namespace System.Windows.Media.Imaging { public class BitmapImage { public BitmapImage(System.Uri uri) { } } } namespace System.Windows.Input { public class Cursor { } }" +
+                " namespace System.Windows { public class RoutedEventArgs : System.EventArgs { } public delegate void RoutedEventHandler(object sender, RoutedEventArgs e); }" },
+            { "PresentationFramework", "namespace System.Windows { public class FrameworkElement { public event RoutedEventHandler Loaded; } public class Window : FrameworkElement { }" +
+                " public class Application { public static void LoadComponent(object component, System.Uri resourceLocator) { } } public class StartupEventArgs : System.EventArgs { public string[] Args { get; set; } } }" },
         };
 
         private static readonly Dictionary<string, Assembly> _built = new Dictionary<string, Assembly>();
 
         /// <summary>
-        /// Builds the empty types first (building them while the runtime waits for them would block it).
+        /// Builds the empty types first (building them while the runtime waits for them would block it), each
+        /// assembly against those built before it.
         /// </summary>
         public static void Install(string folder)
         {
+            List<string> references = new List<string> { "System.dll" };
             foreach (KeyValuePair<string, string> source in _sources)
             {
                 string path = Path.Combine(folder, source.Key + ".dll");
                 CompilerResults results = new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(
-                    new CompilerParameters(new[] { "System.dll" }, path), "[assembly: System.Reflection.AssemblyVersion(\"4.0.0.0\")] " + source.Value);
+                    new CompilerParameters(references.ToArray(), path), "[assembly: System.Reflection.AssemblyVersion(\"4.0.0.0\")] " + source.Value);
                 _built[source.Key] = results.CompiledAssembly;
+                references.Add(path);
             }
             AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
             {
