@@ -35,6 +35,22 @@ namespace TELRORIX.UpdateFactory
             }
         }
 
+        /// <summary>The update data of a printer (also for the printer page's own update).</summary>
+        public static UpdateFWInfomation CreateUpdateInfor(PrinterSetting printer)
+        {
+            return new UpdateFWInfomation
+            {
+                nameOS = printer.nameOS,
+                PrinterModelName = printer.PrinterModelName,
+                portName = printer.portName,
+                driverName = printer.driverName,
+                modeConnect = printer.modeConnect,
+                usbPortAddress = printer.usbPortAddress,
+                ipv4Address = printer.ipv4Address,
+                ipv6Address = printer.ipv6Address
+            };
+        }
+
         private void Worker_DoWork(object sender, DoWorkEventArgs e)
         {
             try
@@ -47,18 +63,7 @@ namespace TELRORIX.UpdateFactory
                         return;
                     }
                     LogCtrl.WritelogInfo(string.Format(LogMessage.AUTO_UPDATE_CHECK_UPDATE, printer.nameOS, DateTime.Now));
-                    UpdateFWInfomation infor = new UpdateFWInfomation
-                    {
-                        nameOS = printer.nameOS,
-                        PrinterModelName = printer.PrinterModelName,
-                        portName = printer.portName,
-                        driverName = printer.driverName,
-                        modeConnect = printer.modeConnect,
-                        usbPortAddress = printer.usbPortAddress,
-                        ipv4Address = printer.ipv4Address,
-                        ipv6Address = printer.ipv6Address
-                    };
-                    m_Updater.CheckForUpdate(m_Worker, printer, infor, files, true);
+                    m_Updater.CheckForUpdate(m_Worker, printer, CreateUpdateInfor(printer), files, true);
                 }
                 General.Instance.UpdateServiceLastCheck = DateTime.Now.ToString(CultureInfo.CurrentCulture);
                 LogCtrl.WritelogInfo(LogMessage.AUTO_UPDATE_COMPLETE + General.Instance.UpdateServiceLastCheck);

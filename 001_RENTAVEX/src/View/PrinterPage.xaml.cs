@@ -1,13 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Media.Imaging;
 using TELRORIX;
 using TELRORIX.Common;
 using TELRORIX.Entity;
 using TELRORIX.PrinterController;
+using TELRORIX.UpdateFactory;
+using RENTAVEX.Common;
 
 namespace RENTAVEX.View
 {
@@ -17,7 +19,7 @@ namespace RENTAVEX.View
     /// software with its update message. The community name typed here is the one used to reach
     /// network printers.
     /// </summary>
-    public class PrinterPage : Page
+    public partial class PrinterPage : Page
     {
         public delegate void ShowOrHideOverLayUi(bool show);
         public static event ShowOrHideOverLayUi EventShowOrHideOverLayUi;
@@ -25,64 +27,94 @@ namespace RENTAVEX.View
         public string m_currentPrinterIpAddress = string.Empty;
         public string m_currentPrinterName = string.Empty;
 
-        public TabControl tabControl = new TabControl();
-        public TabItem IDS_OVERVIEW_TAB = new TabItem();
-        private readonly TabItem IDS_SUPPLIES_TAB = new TabItem();
-        private readonly TabItem IDS_SOFTWARE_TAB = new TabItem();
-
-        private readonly Image imgPrinter = new Image { Width = 160, Height = 160 };
-        private readonly TextBlock tblPrinterName = new TextBlock();
-        private readonly TextBlock tblPrinterInfo = new TextBlock();
-        private readonly TextBlock tblStatus = new TextBlock();
-        private readonly TextBlock tblWarning = new TextBlock();
-        private readonly TextBox txtCommunityName = new TextBox();
-        private readonly ItemsControl lstTrays = new ItemsControl { DisplayMemberPath = "TrayName" };
-        private readonly ItemsControl lstToners = new ItemsControl { DisplayMemberPath = "TonerColor" };
-        private readonly TextBlock tblUpdate = new TextBlock();
         private readonly List<PrinterSetting> m_ListPrinterSetting;
+        private readonly FirmWareUpdateUtil m_Updater = new FirmWareUpdateUtil();
+        private readonly BackgroundWorker m_UpdateWorker = new BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
+        private PrinterSetting m_Setting;
 
         public PrinterPage(PrinterView printer, List<PrinterSetting> listPrinterSetting)
         {
+            InitializeComponent();
+            Utility.MultiLanguage(this);
             m_ListPrinterSetting = listPrinterSetting ?? new List<PrinterSetting>();
             m_currentPrinterName = printer.m_name;
             m_currentPrinterIpAddress = printer.m_ipAddress;
-
-            StackPanel overview = new StackPanel { Margin = new Thickness(10) };
-            overview.Children.Add(imgPrinter);
-            overview.Children.Add(tblPrinterName);
-            overview.Children.Add(tblPrinterInfo);
-            overview.Children.Add(tblStatus);
-            overview.Children.Add(tblWarning);
-            overview.Children.Add(new TextBlock { Text = LocalizeHelper.Content("IDS_COMMUNITY_NAME") });
-            overview.Children.Add(txtCommunityName);
-            IDS_OVERVIEW_TAB.Content = overview;
-            StackPanel supplies = new StackPanel { Margin = new Thickness(10) };
-            supplies.Children.Add(lstTrays);
-            supplies.Children.Add(lstToners);
-            IDS_SUPPLIES_TAB.Content = supplies;
-            IDS_SOFTWARE_TAB.Content = tblUpdate;
-            IDS_OVERVIEW_TAB.Header = LocalizeHelper.Content("IDS_OVERVIEW_TAB");
-            IDS_SUPPLIES_TAB.Header = LocalizeHelper.Content("IDS_SUPPLIES_TAB");
-            IDS_SOFTWARE_TAB.Header = LocalizeHelper.Content("IDS_SOFTWARE_TAB");
-            tabControl.Items.Add(IDS_OVERVIEW_TAB);
-            tabControl.Items.Add(IDS_SUPPLIES_TAB);
-            tabControl.Items.Add(IDS_SOFTWARE_TAB);
-            Content = tabControl;
+            m_UpdateWorker.DoWork += (sender, e) => e.Result = m_Updater.RunningUpdate(m_UpdateWorker, (PrinterSetting)e.Argument, AutoUpdateFW.CreateUpdateInfor((PrinterSetting)e.Argument));
+            m_UpdateWorker.ProgressChanged += (sender, e) => prbUpdate.Value = e.ProgressPercentage;
+            m_UpdateWorker.RunWorkerCompleted += UpdateWorker_RunWorkerCompleted;
 
             txtCommunityName.Text = AppSettings.CreateInstance().CommunityName;
             tblPrinterName.Text = printer.m_name;
             tblPrinterInfo.Text = string.Join(Environment.NewLine, new[] { printer.m_printerModel, printer.m_ipAddress, printer.m_printerPort, printer.m_printerDriver }.Where(s => !string.IsNullOrEmpty(s)));
             tblStatus.Text = printer.m_status;
 
-            PrinterSetting setting = m_ListPrinterSetting.FirstOrDefault(p => PrinterUtil.CompareValue(p.nameOS, printer.m_name));
-            if (setting != null)
+            m_Setting = m_ListPrinterSetting.FirstOrDefault(p => PrinterUtil.CompareValue(p.nameOS, printer.m_name));
+            if (m_Setting != null)
             {
-                LoadIconPrinter(setting);
-                ShowMessageWarning(setting);
-                ShowMessageUpdate(setting);
-                DisplayPrinterStatus(setting);
-                UpdateTrayAndTonerStatus(setting);
+                LoadIconPrinter(m_Setting);
+                ShowMessageWarning(m_Setting);
+                ShowMessageUpdate(m_Setting);
+                DisplayPrinterStatus(m_Setting);
+                UpdateTrayAndTonerStatus(m_Setting);
             }
+        }
+
+        /// <summary>Back to the main page; an update in progress goes on.</summary>
+        private void btn_back(object sender, RoutedEventArgs e)
+        {
+            SaveCommunityName();
+            SwitchPage.Current.SwitchMain();
+        }
+
+        /// <summary>
+        /// Updates the printer's software in the background (FirmWareUpdateUtil.RunningUpdate: download
+        /// from the update server, install, wait for the printer's result); closing the dashboard asks
+        /// to wait while it runs.
+        /// </summary>
+        private void btnUpdate_Click(object sender, RoutedEventArgs e)
+        {
+            if (m_Setting == null || m_UpdateWorker.IsBusy
+                || ShowMessage(MessageUtils.MessageType.OKCancel, MessageID.MSG_CONFIRM_UPDATE) != MessageUtils.MessageResult.OK)
+            {
+                return;
+            }
+            IDS_FWU_UPDATE.IsEnabled = false;
+            prbUpdate.Value = 0;
+            prbUpdate.Visibility = Visibility.Visible;
+            BRATEVEXUtility.isRunningUpdate = true;
+            m_UpdateWorker.RunWorkerAsync(m_Setting);
+        }
+
+        private void UpdateWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            BRATEVEXUtility.isRunningUpdate = false;
+            BRATEVEXUtility.isWaitingGetResult = false;
+            prbUpdate.Visibility = Visibility.Collapsed;
+            IDS_FWU_UPDATE.IsEnabled = true;
+            bool updated = e.Error == null && (bool)e.Result;
+            LogCtrl.WritelogInfo("PrinterPage/Update: " + updated + " " + m_Updater.result);
+            if (updated)
+            {
+                m_Setting.isNeedToUpdateFW = "0";
+                ShowMessageUpdate(m_Setting);
+                return;
+            }
+            ShowMessage(MessageUtils.MessageType.OK, m_Updater.result == ERRORUPDATE.DOWNLOAD_ERROR
+                ? MessageID.MSG_DOWNLOAD_UPDATE_FILE_ERROR : MessageID.MSG_UPDATE_FIRM_WARE_ERROR);
+        }
+
+        private MessageUtils.MessageResult ShowMessage(MessageUtils.MessageType type, string messageId)
+        {
+            if (EventShowOrHideOverLayUi != null)
+            {
+                EventShowOrHideOverLayUi(true);
+            }
+            MessageUtils.MessageResult result = MessageUtils.ShowMessage(type, string.Empty, messageId, this.ActualWidth);
+            if (EventShowOrHideOverLayUi != null)
+            {
+                EventShowOrHideOverLayUi(false);
+            }
+            return result;
         }
 
         /// <summary>Keeps the community name typed on the overview as the one used for network printers.</summary>
@@ -113,7 +145,7 @@ namespace RENTAVEX.View
             {
                 if (!string.IsNullOrEmpty(printer.iconPath) && System.IO.File.Exists(printer.iconPath))
                 {
-                    imgPrinter.Source = RENTAVEX.Common.Utility.BitmapFromUri(printer.iconPath);
+                    imgPrinter.Source = Utility.BitmapFromUri(printer.iconPath);
                 }
             }
             catch (Exception ex)
@@ -134,6 +166,7 @@ namespace RENTAVEX.View
         public void ShowMessageUpdate(PrinterSetting printer)
         {
             bool update = "1".Equals(printer.isNeedToUpdateFW) || bool.TrueString.Equals(printer.isNeedToUpdateFW, StringComparison.OrdinalIgnoreCase);
+            IDS_FWU_UPDATE.Visibility = update ? Visibility.Visible : Visibility.Collapsed;
             tblUpdate.Text = (printer.firmwareVerisonStr ?? string.Empty)
                 + (update ? Environment.NewLine + LocalizeHelper.Content("IDS_FW_UPDATE_AVAILABLE") + " " + printer.firmwareNewVesisonStr : string.Empty);
         }
