@@ -95,7 +95,6 @@ namespace RENTAVEX.View
             LogCtrl.WritelogInfo("PrinterPage/Update: " + updated + " " + m_Updater.result);
             if (updated)
             {
-                m_Setting.isNeedToUpdateFW = "0";
                 ShowMessageUpdate(m_Setting);
                 return;
             }
@@ -162,13 +161,17 @@ namespace RENTAVEX.View
             tblWarning.Visibility = warning ? Visibility.Visible : Visibility.Collapsed;
         }
 
-        /// <summary>Shows the new printer software version when the printer needs the update.</summary>
+        /// <summary>
+        /// Shows the new printer software version when the last check of the update server found one
+        /// that the printer does not have (FirmWareUpdateUtil.IsNeedToUpdate), with the update button.
+        /// </summary>
         public void ShowMessageUpdate(PrinterSetting printer)
         {
-            bool update = "1".Equals(printer.isNeedToUpdateFW) || bool.TrueString.Equals(printer.isNeedToUpdateFW, StringComparison.OrdinalIgnoreCase);
+            string newVersion = string.Empty, versionName = string.Empty;
+            bool update = m_Updater.IsNeedToUpdate(AutoUpdateFW.CreateUpdateInfor(printer), ref newVersion, ref versionName);
             IDS_FWU_UPDATE.Visibility = update ? Visibility.Visible : Visibility.Collapsed;
-            tblUpdate.Text = (printer.firmwareVerisonStr ?? string.Empty)
-                + (update ? Environment.NewLine + LocalizeHelper.Content("IDS_FW_UPDATE_AVAILABLE") + " " + printer.firmwareNewVesisonStr : string.Empty);
+            tblUpdate.Text = (printer.firmwareVerisonStr ?? string.Empty) + Environment.NewLine
+                + (update ? versionName + ":" + newVersion : LocalizeHelper.Content(LocalizeID.IDS_FWU_NOUPDATE));
         }
 
         public void UpdateTrayAndTonerStatus(PrinterSetting printer)
