@@ -42,12 +42,34 @@ namespace RENTAVEX.Tests
             Assert.Equal(0u, error);
             Assert.Equal(File.ReadAllBytes(source), File.ReadAllBytes(target));
 
+            string name = "copy.pdf";
+            Utility.CreateDownloadFileName(ref name, _folder);
+            Assert.Equal("copy (1).pdf", name);
             Assert.False(copy.Copy(source, target, false, false, out error));
             Assert.Equal(80u, error);
             Assert.False(copy.Copy(Path.Combine(_folder, "missing.pdf"), target, true, false, out error));
             Assert.Equal(2u, error);
             Assert.False(copy.Copy(source, Path.Combine(_folder, "no folder", "copy.pdf"), true, false, out error));
             Assert.Equal(3u, error);
+        }
+
+        /// <summary>The local search of the browse page: names holding the text, in every sub-folder, hidden files left out.</summary>
+        [Fact]
+        public void SearchFindsFilesOfSubFoldersAndStopsOnCancel()
+        {
+            string sub = Directory.CreateDirectory(Path.Combine(_folder, "2024", "March")).FullName;
+            File.WriteAllText(Path.Combine(_folder, "Invoice-1.pdf"), "1");
+            File.WriteAllText(Path.Combine(sub, "invoice-2.pdf"), "2");
+            File.WriteAllText(Path.Combine(sub, "notes.txt"), "3");
+            File.WriteAllText(Path.Combine(sub, ".invoice-3.pdf"), "4");
+            bool cancel = false;
+
+            List<FileInfo> found = Utility.GetAllFileInPathAndSubPath(new DirectoryInfo(_folder), "INVOICE", false, ref cancel);
+            Assert.Equal(new[] { "Invoice-1.pdf", "invoice-2.pdf" }, found.Select(f => f.Name).OrderBy(n => n));
+            Assert.Equal("March", Assert.Single(Utility.GetAllFoderAndSubFolderInPath(new DirectoryInfo(_folder), "mar")).Name);
+
+            cancel = true;
+            Assert.Empty(Utility.GetAllFileInPathAndSubPath(new DirectoryInfo(_folder), "invoice", false, ref cancel));
         }
 
         /// <summary>
