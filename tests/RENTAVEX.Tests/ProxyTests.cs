@@ -18,7 +18,7 @@ namespace RENTAVEX.Tests
     public class ProxyTests : IDisposable
     {
         private readonly IWebProxy _systemProxy = WebRequest.DefaultWebProxy;
-        private readonly Suite.Tests.DataFolders _folders = new Suite.Tests.DataFolders();
+        private readonly global::Suite.Tests.DataFolders _folders = new global::Suite.Tests.DataFolders();
 
         public void Dispose()
         {
