@@ -43,12 +43,12 @@ namespace RENTAVEX.View
             m_UpdateWorker.ProgressChanged += (sender, e) => prbUpdate.Value = e.ProgressPercentage;
             m_UpdateWorker.RunWorkerCompleted += UpdateWorker_RunWorkerCompleted;
 
-            txtCommunityName.Text = AppSettings.CreateInstance().CommunityName;
             tblPrinterName.Text = printer.m_name;
             tblPrinterInfo.Text = string.Join(Environment.NewLine, new[] { printer.m_printerModel, printer.m_ipAddress, printer.m_printerPort, printer.m_printerDriver }.Where(s => !string.IsNullOrEmpty(s)));
             tblStatus.Text = printer.m_status;
 
             m_Setting = m_ListPrinterSetting.FirstOrDefault(p => PrinterUtil.CompareValue(p.nameOS, printer.m_name));
+            txtCommunityName.Text = CommunityName();
             if (m_Setting != null)
             {
                 LoadIconPrinter(m_Setting);
@@ -116,21 +116,36 @@ namespace RENTAVEX.View
             return result;
         }
 
-        /// <summary>Keeps the community name typed on the overview as the one used for network printers.</summary>
+        /// <summary>
+        /// Keeps the community name typed on the overview in the printer's last-check data (LASTCHECK.COMMUNITY),
+        /// from which the status and update code of 008 reach the network printer.
+        /// </summary>
         public void SaveCommunityName()
         {
             try
             {
                 string community = txtCommunityName.Text.Trim();
-                if (!string.IsNullOrEmpty(community))
+                if (m_Setting != null && !string.IsNullOrEmpty(community) && !community.Equals(CommunityName()))
                 {
-                    AppSettings.CreateInstance().CommunityName = community;
+                    PrinterUtil.SetLastCheck(AutoUpdateFW.CreateUpdateInfor(m_Setting), LASTCHECK.COMMUNITY, community);
                 }
             }
             catch (Exception ex)
             {
                 LogCtrl.WritelogError(ex);
             }
+        }
+
+        /// <summary>The printer's own community name, else the one of the settings.</summary>
+        private string CommunityName()
+        {
+            LastCheckInfor lastCheck = new LastCheckInfor();
+            if (m_Setting != null && PrinterUtil.GetLastCheck(AutoUpdateFW.CreateUpdateInfor(m_Setting), ref lastCheck)
+                && !string.IsNullOrEmpty(lastCheck.communityName))
+            {
+                return lastCheck.communityName;
+            }
+            return AppSettings.CreateInstance().CommunityName;
         }
 
         public void DisplayPrinterStatus(PrinterSetting printer)
