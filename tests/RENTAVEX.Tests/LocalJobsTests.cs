@@ -1,12 +1,16 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using Microsoft.Win32;
+using DLDPHIF;
 using RENTAVEX.Common;
+using RENTAVEX.Entity;
 using Xunit;
 
 namespace RENTAVEX.Tests
@@ -96,14 +100,37 @@ namespace RENTAVEX.Tests
             Assert.False(File.Exists(target));
         }
 
+        /// <summary>
+        /// MyActions' plug-ins: the folders of Plugins beside the program, then the support check of the
+        /// shipped plug-in with the request as 001 writes it and the answer as 001 reads it. The exported parts are taken from the assemblies the DirectoryCatalog loaded, as
+        /// Mono cannot list the plug-in's WPF views.
+        /// </summary>
         [Fact]
-        public void PluginFolderBesideTheProgramIsLoaded()
+        public void PluginOfThePluginsFolderAnswersTheSupportCheck()
         {
+            WpfTypesForMono.Install();
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", _folder);
+            File.WriteAllText(Path.Combine(_folder, "devices.txt"), "{6BDD1FC6}\\0001\tOffice scanner\tTorritix DS-100 Scanner\t1.0.7.0\n");
+            Environment.SetEnvironmentVariable("WIA_DEVICE_LIST", Path.Combine(_folder, "devices.txt"));
             List<string> folders = PluginManager.Instance.LoadDLLPath("DS-100", PLUGIN_TYPE.SCAN);
-
             Assert.Equal("QUAVIVIA", Assert.Single(folders));
-            var catalog = new DirectoryCatalog(Utility.GetCurrentPathApp("Plugins\\" + folders[0]));
-            Assert.Contains(catalog.LoadedFiles, file => Path.GetFileName(file) == "QUAVIVIA.dll");
+            string folder = Utility.GetCurrentPathApp("Plugins\\" + folders[0]);
+            var catalog = new AggregateCatalog();
+            foreach (string file in new DirectoryCatalog(folder).LoadedFiles)
+            {
+                Type[] types;
+                try { types = Assembly.LoadFrom(file).GetTypes(); }
+                catch (ReflectionTypeLoadException ex) { types = ex.Types; }
+                catalog.Catalogs.Add(new TypeCatalog(types.Where(t => t != null && t.IsDefined(typeof(ExportAttribute), false))));
+            }
+            IPlugin plugin = Assert.Single(new CompositionContainer(catalog).GetExportedValues<IPlugin>());
+            plugin.SetObjectsToPlugin("Path", new List<object> { folder });
+            plugin.SetObjectsToPlugin("Base", new List<object> { new object() });
+
+            Func<string, string> isSupported = id => Utility.ConvertStringXmlToObject<ResponseIsSupported>(plugin.GetXMLFromPlugin(
+                Utility.ConvertObjectToStringXml(new RequestWIADeviceID { Request = TELRORIX.Constant.IS_SUPPORTED, DeviceID = id }))).Value;
+            Assert.Equal(TELRORIX.Constant.STR_TRUE, isSupported("{6BDD1FC6}\\0001"));
+            Assert.Equal("false", isSupported("{6BDD1FC6}\\0009"));
         }
 
         /// <summary>As the Setting window: defaults, the values the key holds, and the saved ones read back.</summary>

@@ -39,9 +39,12 @@ namespace RENTAVEX.Tests
             il.Emit(OpCodes.Call, bitmapSource.GetConstructor(Type.EmptyTypes));
             il.Emit(OpCodes.Ret);
             bitmapImage.CreateType();
+            module.DefineType("System.Windows.Input.Cursor", TypeAttributes.Public).CreateType();
             _framework = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationFramework"), AssemblyBuilderAccess.Run);
             ModuleBuilder framework = _framework.DefineDynamicModule("PresentationFramework");
             framework.DefineType("System.Windows.Style", TypeAttributes.Public).CreateType();
+            framework.DefineType("System.Windows.Window", TypeAttributes.Public).CreateType();
+            framework.DefineType("System.Windows.Controls.UserControl", TypeAttributes.Public).CreateType();
             TypeBuilder application = framework.DefineType("System.Windows.Application", TypeAttributes.Public);
             ConstructorBuilder create = application.DefineDefaultConstructor(MethodAttributes.Public);
             MethodBuilder current = application.DefineMethod("get_Current", MethodAttributes.Public | MethodAttributes.Static | MethodAttributes.SpecialName, application, Type.EmptyTypes);

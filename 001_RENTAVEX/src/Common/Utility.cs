@@ -498,11 +498,14 @@ namespace RENTAVEX.Common
             return BRATEVEXUtility.ConvertObjectToXml<T>(filePath, obj);
         }
 
+        /// <summary>XML text of the object, without a declaration (a plug-in reads the text as UTF-8, not as the string's UTF-16).</summary>
         public static string ConvertObjectToStringXml<T>(T obj)
         {
             using (StringWriter writer = new StringWriter())
+            using (System.Xml.XmlWriter xml = System.Xml.XmlWriter.Create(writer, new System.Xml.XmlWriterSettings { OmitXmlDeclaration = true }))
             {
-                new XmlSerializer(typeof(T)).Serialize(writer, obj);
+                new XmlSerializer(typeof(T)).Serialize(xml, obj);
+                xml.Flush();
                 return writer.ToString();
             }
         }
