@@ -78,7 +78,7 @@ namespace RENTAVEX.View
             {
                 return;
             }
-            IDS_FWU_UPDATE.IsEnabled = false;
+            IDS_UPDATE_NOW.IsEnabled = false;
             prbUpdate.Value = 0;
             prbUpdate.Visibility = Visibility.Visible;
             BRATEVEXUtility.isRunningUpdate = true;
@@ -90,7 +90,7 @@ namespace RENTAVEX.View
             BRATEVEXUtility.isRunningUpdate = false;
             BRATEVEXUtility.isWaitingGetResult = false;
             prbUpdate.Visibility = Visibility.Collapsed;
-            IDS_FWU_UPDATE.IsEnabled = true;
+            IDS_UPDATE_NOW.IsEnabled = true;
             bool updated = e.Error == null && (bool)e.Result;
             LogCtrl.WritelogInfo("PrinterPage/Update: " + updated + " " + m_Updater.result);
             if (updated)
@@ -184,7 +184,7 @@ namespace RENTAVEX.View
         {
             string newVersion = string.Empty, versionName = string.Empty;
             bool update = m_Updater.IsNeedToUpdate(AutoUpdateFW.CreateUpdateInfor(printer), ref newVersion, ref versionName);
-            IDS_FWU_UPDATE.Visibility = update ? Visibility.Visible : Visibility.Collapsed;
+            IDS_UPDATE_NOW.Visibility = update ? Visibility.Visible : Visibility.Collapsed;
             tblUpdate.Text = (printer.firmwareVerisonStr ?? string.Empty) + Environment.NewLine
                 + (update ? versionName + ":" + newVersion : LocalizeHelper.Content(LocalizeID.IDS_FWU_NOUPDATE));
         }
