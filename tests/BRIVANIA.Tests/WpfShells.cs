@@ -10,16 +10,21 @@ namespace BRIVANIA.Tests
     /// Mono has no WPF: the WPF types that the host and the connector name in their signatures and fields are
     /// given to the runtime as empty types, so that the classes load and their non-WPF jobs run. The dashboard's
     /// start (001) also needs a window's Loaded event and LoadComponent, which do nothing, and the Startup
-    /// event's arguments.
+    /// event's arguments; its entities name Visibility, Stretch, image and style types, and Application.Current's
+    /// TryFindResource finds nothing.
     /// </summary>
     public static class WpfShells
     {
         private static readonly Dictionary<string, string> _sources = new Dictionary<string, string>
         {
-            { "PresentationCore", "namespace System.Windows.Media.Imaging { public class BitmapImage { public BitmapImage(System.Uri uri) { } } } namespace System.Windows.Input { public class Cursor { } }" +
-                " namespace System.Windows { public class RoutedEventArgs : System.EventArgs { } public delegate void RoutedEventHandler(object sender, RoutedEventArgs e); }" },
-            { "PresentationFramework", "namespace System.Windows { public class FrameworkElement { public event RoutedEventHandler Loaded; } public class Window : FrameworkElement { }" +
-                " public class Application { public static void LoadComponent(object component, System.Uri resourceLocator) { } } public class StartupEventArgs : System.EventArgs { public string[] Args { get; set; } } }" },
+            { "PresentationCore", "namespace System.Windows.Media { public class ImageSource { } public enum Stretch { None, Fill, Uniform, UniformToFill } }" +
+                " namespace System.Windows.Media.Imaging { public class BitmapSource : System.Windows.Media.ImageSource { } public class BitmapImage : BitmapSource { public BitmapImage() { } public BitmapImage(System.Uri uri) { } } }" +
+                " namespace System.Windows.Input { public class Cursor { } }" +
+                " namespace System.Windows { public enum Visibility { Visible, Hidden, Collapsed } public class RoutedEventArgs : System.EventArgs { } public delegate void RoutedEventHandler(object sender, RoutedEventArgs e); }" },
+            { "PresentationFramework", "namespace System.Windows { public class FrameworkElement { public event RoutedEventHandler Loaded; } public class Window : FrameworkElement { } public class Style { }" +
+                " public class Application { public static Application Current { get { return new Application(); } } public object TryFindResource(object key) { return null; }" +
+                " public static void LoadComponent(object component, System.Uri resourceLocator) { } } public class StartupEventArgs : System.EventArgs { public string[] Args { get; set; } } }" +
+                " namespace System.Windows.Controls { public class UserControl : System.Windows.FrameworkElement { } }" },
         };
 
         private static readonly Dictionary<string, Assembly> _built = new Dictionary<string, Assembly>();
@@ -30,6 +35,11 @@ namespace BRIVANIA.Tests
         /// </summary>
         public static void Install(string folder)
         {
+            if (_built.Count > 0)
+            {
+                return;
+            }
+            Directory.CreateDirectory(folder);
             List<string> references = new List<string> { "System.dll" };
             foreach (KeyValuePair<string, string> source in _sources)
             {

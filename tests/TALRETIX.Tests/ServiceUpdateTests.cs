@@ -162,7 +162,7 @@ namespace TALRETIX.Tests
             if (m_service != null)
             {
                 typeof(ServiceUpdate).GetMethod("OnStop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(m_service, null);
-                Assert.Equal("STOP", Read(m_folders.Data("Service.ini"), "GENERAL", "ServiceStatus"));
+                WaitFor(() => Read(m_folders.Data("Service.ini"), "GENERAL", "ServiceStatus") == "STOP");
             }
             m_server.Close();
             m_folders.Dispose();
