@@ -48,7 +48,7 @@ namespace SetupCommonLib.Tests
         /// <summary>Runs the program (a windowless WinForms exe: it needs a display) and gives its exit code.</summary>
         public int Run(string exe, string arguments)
         {
-            var start = new ProcessStartInfo("xvfb-run", $"-a -n {100 + (Guid.NewGuid().GetHashCode() & 0x7FFF)} mono {Path.Combine(App, exe)} {arguments}")
+            var start = new ProcessStartInfo("xvfb-run", $"-a -n {100 + (Guid.NewGuid().GetHashCode() & 0x7FFF)} -f {Path.Combine(Host, "Xauthority")} mono {Path.Combine(App, exe)} {arguments}")
             {
                 WorkingDirectory = Host,
                 UseShellExecute = false,
