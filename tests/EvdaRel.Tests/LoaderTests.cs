@@ -6,8 +6,7 @@ using Xunit;
 namespace EvdaRel.Tests
 {
     /// <summary>
-    /// The connector and the action types. SbmService, the factory and the actions carry WPF
-    /// types in their signatures and do not load under Mono.
+    /// The connector and the action types; the action list and the actions are in ActionTests.
     /// </summary>
     public class LoaderTests
     {
