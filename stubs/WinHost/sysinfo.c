@@ -1,8 +1,11 @@
-/* Stand-in for kernel32.dll GetNativeSystemInfo (Windows system information) under Mono: fills the
- * processor architecture of this machine, its page size and processor count. */
+/* Stand-in for kernel32.dll GetNativeSystemInfo and GetVersionEx (Windows system information) under
+ * Mono: fills the processor architecture of this machine, its page size and processor count, and
+ * the version of its kernel as that of a Windows NT workstation. */
 #define _DEFAULT_SOURCE
 #include <stdint.h>
+#include <stdio.h>
 #include <string.h>
+#include <sys/utsname.h>
 #include <unistd.h>
 
 typedef struct {
@@ -36,4 +39,24 @@ void GetNativeSystemInfo(SYSTEM_INFO *info)
     info->dwPageSize = (uint32_t)sysconf(_SC_PAGESIZE);
     info->dwNumberOfProcessors = (uint32_t)sysconf(_SC_NPROCESSORS_ONLN);
     info->dwAllocationGranularity = 65536;
+}
+
+typedef struct {
+    uint32_t dwOSVersionInfoSize, dwMajorVersion, dwMinorVersion, dwBuildNumber, dwPlatformId;
+    char szCSDVersion[128];
+    uint16_t wServicePackMajor, wServicePackMinor, wSuiteMask;
+    uint8_t wProductType, wReserved;
+} OSVERSIONINFOEXA;
+
+int GetVersionEx(OSVERSIONINFOEXA *info)
+{
+    struct utsname name;
+    if (info->dwOSVersionInfoSize < sizeof(*info) || uname(&name) != 0) {
+        return 0;
+    }
+    memset((char *)info + sizeof(info->dwOSVersionInfoSize), 0, sizeof(*info) - sizeof(info->dwOSVersionInfoSize));
+    sscanf(name.release, "%u.%u.%u", &info->dwMajorVersion, &info->dwMinorVersion, &info->dwBuildNumber);
+    info->dwPlatformId = 2;  /* VER_PLATFORM_WIN32_NT */
+    info->wProductType = 1;  /* VER_NT_WORKSTATION */
+    return 1;
 }

@@ -72,20 +72,20 @@ static void copy_field(char *dst, const char *src)
     snprintf(dst, DEVICE_FIELD_SIZE, "%s", src ? src : "");
 }
 
-/* Looks the device id up in the list; 1 and the entry when found, else 0. */
-static int find_wia_device(const uint16_t *deviceId, wia_device_entry *entry)
+/* The device list, or NULL when WIA_DEVICE_LIST names no readable file. */
+static FILE *open_wia_devices(void)
 {
-    char id[DEVICE_FIELD_SIZE], line[4 * DEVICE_FIELD_SIZE];
     const char *path = getenv("WIA_DEVICE_LIST");
-    FILE *file = path ? fopen(path, "r") : NULL;
-    int found = 0;
-    if (!file) {
-        return 0;
-    }
-    utf16_to_utf8(deviceId, id, sizeof(id));
-    while (!found && fgets(line, sizeof(line), file)) {
+    return path ? fopen(path, "r") : NULL;
+}
+
+/* Reads the next device of the list into id and entry; 0 at the end. */
+static int next_wia_device(FILE *file, char *id, wia_device_entry *entry)
+{
+    char line[4 * DEVICE_FIELD_SIZE];
+    while (fgets(line, sizeof(line), file)) {
         line[strcspn(line, "\r\n")] = 0;
-        if (line[0] == '#') {
+        if (line[0] == '#' || line[0] == 0) {
             continue;
         }
         char *rest = line;
@@ -93,12 +93,27 @@ static int find_wia_device(const uint16_t *deviceId, wia_device_entry *entry)
         for (int i = 0; i < 4; i++) {
             fields[i] = strsep(&rest, "\t");
         }
-        if (fields[0] && strcmp(fields[0], id) == 0) {
-            copy_field(entry->name, fields[1]);
-            copy_field(entry->description, fields[2]);
-            copy_field(entry->version, fields[3]);
-            found = 1;
-        }
+        copy_field(id, fields[0]);
+        copy_field(entry->name, fields[1]);
+        copy_field(entry->description, fields[2]);
+        copy_field(entry->version, fields[3]);
+        return 1;
+    }
+    return 0;
+}
+
+/* Looks the device id up in the list; 1 and the entry when found, else 0. */
+static int find_wia_device(const uint16_t *deviceId, wia_device_entry *entry)
+{
+    char id[DEVICE_FIELD_SIZE], wanted[DEVICE_FIELD_SIZE];
+    FILE *file = open_wia_devices();
+    int found = 0;
+    if (!file) {
+        return 0;
+    }
+    utf16_to_utf8(deviceId, wanted, sizeof(wanted));
+    while (!found && next_wia_device(file, id, entry)) {
+        found = strcmp(id, wanted) == 0;
     }
     fclose(file);
     return found;

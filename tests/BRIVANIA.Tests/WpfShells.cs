@@ -10,14 +10,15 @@ namespace BRIVANIA.Tests
     /// Mono has no WPF: the WPF types that the host and the connector name in their signatures and fields are
     /// given to the runtime as empty types, so that the classes load and their non-WPF jobs run. The dashboard's
     /// start (001) also needs a window's Loaded event and LoadComponent, which do nothing, and the Startup
-    /// event's arguments; its entities name Visibility, Stretch, image and style types, and Application.Current's
+    /// event's arguments; its entities name Visibility, Stretch, image (which cannot be frozen) and style types, and Application.Current's
     /// TryFindResource finds nothing.
     /// </summary>
     public static class WpfShells
     {
         private static readonly Dictionary<string, string> _sources = new Dictionary<string, string>
         {
-            { "PresentationCore", "namespace System.Windows.Media { public class ImageSource { } public enum Stretch { None, Fill, Uniform, UniformToFill } }" +
+            { "PresentationCore", "namespace System.Windows.Media { public class ImageSource : System.Windows.Freezable {" +
+                " protected override System.Windows.Freezable CreateInstanceCore() { return null; } protected override bool FreezeCore(bool isChecking) { return false; } } public enum Stretch { None, Fill, Uniform, UniformToFill } }" +
                 " namespace System.Windows.Media.Imaging { public class BitmapSource : System.Windows.Media.ImageSource { } public class BitmapImage : BitmapSource { public BitmapImage() { } public BitmapImage(System.Uri uri) { } } }" +
                 " namespace System.Windows.Input { public class Cursor { } }" +
                 " namespace System.Windows { public enum Visibility { Visible, Hidden, Collapsed } public class RoutedEventArgs : System.EventArgs { } public delegate void RoutedEventHandler(object sender, RoutedEventArgs e); }" },
@@ -40,7 +41,7 @@ namespace BRIVANIA.Tests
                 return;
             }
             Directory.CreateDirectory(folder);
-            List<string> references = new List<string> { "System.dll" };
+            List<string> references = new List<string> { "System.dll", "WindowsBase.dll" };
             foreach (KeyValuePair<string, string> source in _sources)
             {
                 string path = Path.Combine(folder, source.Key + ".dll");
