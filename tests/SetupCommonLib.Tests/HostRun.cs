@@ -62,7 +62,9 @@ namespace SetupCommonLib.Tests
 
         public static string BrMfInfoValue(string modelIFKey, string name)
         {
-            return HandleRegistry.GetLocalMachineRegistryValue<string>(@"SOFTWARE\Brother\Brother MFL-Pro\BrMfInfo\" + modelIFKey, name);
+            // The key that BrMfInfo writes under (its private constant).
+            string key = (string)typeof(BrMfInfo).GetNestedType("InConstants", System.Reflection.BindingFlags.NonPublic).GetField("REG_KEY_BRMFINFO").GetValue(null);
+            return HandleRegistry.GetLocalMachineRegistryValue<string>(key + @"\" + modelIFKey, name);
         }
 
         private static string FindSample(string dir)
