@@ -265,7 +265,7 @@ namespace RENTAVEX
         OTHER = 11,
         OK = 0,
         SAVE_SCAN_SUCCES = 0,
-        RETURN_CODE = 12,
+        RETURN_CODE = 0,
     }
 
     /// <summary>

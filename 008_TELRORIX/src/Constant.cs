@@ -304,12 +304,12 @@ namespace TELRORIX
 
         #region Document hub (001)
         /// <summary>Paths of the document hub's REST API under the setting BaseClouldPath.</summary>
-        public static readonly string URL_VALIDATION_USER = "/api/user/validate";
-        public static readonly string URL_GET_SERVICES = "/api/services";
-        public static readonly string URL_GET_CONTAINER = "/api/containers";
-        public static readonly string URL_SEARCH_DOCUMENTS = "/api/documents/search";
-        public static readonly string URL_GET_DOCUMENT_ATTR = "/api/documents/attributes";
-        public static readonly string URL_GET_DOCUMENT_TASKS = "/api/documents/tasks";
+        public static readonly string URL_VALIDATION_USER = "/CYMEREL_RS/user/validation";
+        public static readonly string URL_GET_SERVICES = "/CYMEREL_RS/services";
+        public static readonly string URL_GET_CONTAINER = "/CYMEREL_RS/container";
+        public static readonly string URL_SEARCH_DOCUMENTS = "/CYMEREL_RS/search";
+        public static readonly string URL_GET_DOCUMENT_ATTR = "/CYMEREL_RS/document";
+        public static readonly string URL_GET_DOCUMENT_TASKS = "/CYMEREL_RS/tasks";
         public static readonly int SET_CLOUD_TIMEOUT = 30;
         public static readonly string METHOD_POST = "POST";
         public static readonly string ACCEPT_ALL = "*/*";
@@ -322,20 +322,20 @@ namespace TELRORIX
         public static readonly string BREAK_LINE = "\r\n";
         public static readonly string CONTENT_DISPOSITION = "Content-Disposition: form-data; name=\"";
         public static readonly string CONTENT_TYPE = "Content-Type: ";
-        public static readonly string CONTENT_TYPE_APP_JSON = "Content-Type: application/json\r\n\r\n";
-        public static readonly string CONTENT_TYPE_APPLICATION_JSON = "Content-Type: application/json\r\n\r\n";
-        public static readonly string DEFAULT_SORT = "name";
-        public static readonly string TOKEN_EXPIRED = "TOKEN_EXPIRED";
-        public static readonly string UNAUTHORIZED_USER = "UNAUTHORIZED_USER";
-        public static readonly string SERVICE_NOT_RESPONDING = "SERVICE_NOT_RESPONDING";
-        public static readonly string NO_SUCH_RESOURCE = "NO_SUCH_RESOURCE";
-        public static readonly string USER_PASS_INCORRECT = "USER_PASS_INCORRECT";
+        public static readonly string CONTENT_TYPE_APP_JSON = "Content-Type: application/json";
+        public static readonly string CONTENT_TYPE_APPLICATION_JSON = "Content-Type: application/json";
+        public static readonly string DEFAULT_SORT = "acending:UPDATED";
+        public static readonly string TOKEN_EXPIRED = "csub:TokenExpired";
+        public static readonly string UNAUTHORIZED_USER = "csub:UnauthorizedUser";
+        public static readonly string SERVICE_NOT_RESPONDING = "ServiceNotResponding";
+        public static readonly string NO_SUCH_RESOURCE = "NoSuchResource";
+        public static readonly string USER_PASS_INCORRECT = "fxswpf:InternalError";
         public static readonly string STATUS_RETRIEVING = "RETRIEVING";
         public static readonly string STATUS_STORING = "STORING";
-        public static readonly string STATUS_COMPLETE = "COMPLETE";
+        public static readonly string STATUS_COMPLETE = "COMPLETED";
         public static readonly string STATUS_DOCUMENT_PROCESSING = "DOCUMENT_PROCESSING";
         public static readonly string STATUS_DOCUMENT_READY = "DOCUMENT_READY";
-        public static readonly string BROWSE_FILE_CONTAINER = "container";
+        public static readonly string BROWSE_FILE_CONTAINER = "CONTAINER";
         public static readonly string BROWSE_FILE_DOCUMENT = "document";
         public static readonly string BROWSE_FILE_DEFAULT_FILE_TYPE = "default";
         public static readonly string BROWSE_FILE_DEFAULT_COLOR = "#FF000000";
@@ -346,7 +346,7 @@ namespace TELRORIX
         public static readonly string IS_SUPPORTED = "IsSupported";
         public static readonly string STR_TRUE = "true";
         public static readonly string CLICK_LOGIN = "ClickLogin";
-        public static readonly string CYMEREL_LINK_PARAM = "{0}";
+        public static readonly string CYMEREL_LINK_PARAM = "CYMEREL_Link";
         public static readonly string LOGIN_PATTERN = "^[^@\\s]+@[^@\\s]+\\.[^@\\s]+$";
         public static readonly int LOGIN_EMAIL_MINLENGTH = 6;
         public static readonly int LOGIN_EMAIL_MAXLENGTH = 254;
@@ -355,14 +355,14 @@ namespace TELRORIX
         /// <summary>Names of the process parameters and document attributes.</summary>
         public static readonly string OCR = "ocr";
         public static readonly string LANGUAGE = "language";
-        public static readonly string OUTPUT_FORMAT = "outputFormat";
+        public static readonly string OUTPUT_FORMAT = "output_format";
         public static readonly string PASSWORD = "password";
-        public static readonly string CORRECT_ORIENTATION = "correctOrientation";
-        public static readonly string CORRECT_SKEW = "correctSkew";
-        public static readonly string REMOVE_BLANK_PAGE = "removeBlankPage";
-        public static readonly string FILENAME = "fileName";
-        public static readonly string MEDIA_TYPE = "mediaType";
-        public static readonly string SUBJECT_EMAIL = "subject";
+        public static readonly string CORRECT_ORIENTATION = "correct_orientation";
+        public static readonly string CORRECT_SKEW = "correct_skew";
+        public static readonly string REMOVE_BLANK_PAGE = "remove_blank_page";
+        public static readonly string FILENAME = "FILENAME";
+        public static readonly string MEDIA_TYPE = "MEDIA_TYPE";
+        public static readonly string SUBJECT_EMAIL = "SUBJECT";
         public static readonly string VCARD_MEDIA_TYPE = "text/vcard";
         public static readonly string STR_TXT_EXTENSION = ".txt";
         public static readonly string STR_RTF_EXTENSION = ".rtf";

@@ -23,6 +23,14 @@ Endpoints (all /CYMEREL_RS ones need HTTP Basic auth of an account; errors are J
   GET  /CYMEREL_RS/tasks?id=&part=documentUrl           {"documentUrls": [{"documentUrl"}]} of the result
   GET  /CYMEREL_RS/tasks?id=&part=document              the result's bytes
   GET  /files/<id>                                      a document's bytes (no auth)
+  GET  /CYMEREL_RS/search?container=service='s',id='c'&filter=defaults='key'
+                                                        {"results": [documents under those folders whose NAME holds key]}
+  GET  /CYMEREL_RS/document?service=&id=&part=content   {"taskId"} of a task holding the document (no conversion:
+                                                        a media_type asked for is not made)
+  GET  /CYMEREL_RS/profile/setting                      the account's profile text as stored (empty when none)
+  POST /CYMEREL_RS/profile/setting                      the body becomes the account's profile text
+A service with "email": true is the "e-mail me" service: a file uploaded into it is mailed to the account,
+written as <n>.eml (To: the account, Subject: the SUBJECT attribute, the file attached) into --outbox.
 
 Start: python3 cloud_service.py --port 8750 --data accounts.json
 """
@@ -30,8 +38,12 @@ import argparse
 import base64
 import datetime
 import itertools
+import html
 import json
+import os
+import re
 import sys
+from email.message import EmailMessage
 import threading
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 from urllib.parse import parse_qs, urlparse
@@ -47,6 +59,7 @@ OCR_OUTPUTS = [
     ("application/vnd.ms-excel", "XLS"),
     ("application/vnd.openxmlformats-officedocument.presentationml.presentation", "PPTX"),
     ("text/plain", "Text"),
+    ("text/vcard", "vCard"),
 ]
 
 
@@ -65,6 +78,9 @@ class Store:
         self.documents = {}  # id -> {name, mediaType, data, service, container}
         self.inputs = {}     # upload URL key -> bytes or None
         self.tasks = {}      # id -> task
+        self.profiles = {}   # user -> profile text
+        self.outbox = "."
+        self.mails = 0
 
     def new_id(self, prefix):
         return "%s%d" % (prefix, next(self.ids))
@@ -139,7 +155,8 @@ class Handler(BaseHTTPRequestHandler):
 
     def route(self, method):
         url = urlparse(self.path)
-        query = {k: v[0] for k, v in parse_qs(url.query).items()}
+        self.queries = parse_qs(url.query)
+        query = {k: v[0] for k, v in self.queries.items()}
         parts = url.path.strip("/").split("/")
         with self.store.lock:
             if parts[0] == "inputs" and method == "PUT":
@@ -216,6 +233,8 @@ class Handler(BaseHTTPRequestHandler):
             media = parameter(process, "output_format") or media
         if form["file"] is None:
             return self.fault(400, "BadValue")
+        if service.get("email"):
+            return self.send_mail(account, meta, media, form["file"])
         did = self.store.new_id("doc")
         self.store.documents[did] = {"name": meta.get("FILENAME", did), "mediaType": media, "data": form["file"],
                                      "service": service["id"], "container": query["id"], "updated": now()}
@@ -267,6 +286,54 @@ class Handler(BaseHTTPRequestHandler):
         self.send(200, document["data"], document["mediaType"])
 
 
+    def send_mail(self, account, meta, media, data):
+        mail = EmailMessage()
+        mail["To"] = account["user"]
+        mail["Subject"] = meta.get("SUBJECT", "")
+        maintype, _, subtype = media.partition(";")[0].partition("/")
+        mail.add_attachment(data, maintype=maintype or "application", subtype=subtype or "octet-stream",
+                            filename=meta.get("FILENAME", "scan"))
+        self.store.mails += 1
+        with open(os.path.join(self.store.outbox, "%d.eml" % self.store.mails), "wb") as f:
+            f.write(bytes(mail))
+        self.send(200, {"taskId": self.store.add_task("MAIL", None)})
+
+    # --- search, documents and the user profile --------------------------------------------------
+    def get_search(self, account, query):
+        key = html.unescape(re.search(r"defaults='(.*)'", query.get("filter", "") or "defaults=''").group(1)).lower()
+        results = []
+        for value in self.queries.get("container", []):
+            place = dict(re.findall(r"(\w+)='([^']*)'", value))
+            service = next((s for s in account.get("services", []) if s["id"] == place.get("service")), None)
+            if service is None:
+                continue
+            folders = {place.get("id")}
+            while True:  # the folder and every folder under it
+                more = {fid for fid, f in service["containers"].items() if f["parent"] in folders} - folders
+                if not more:
+                    break
+                folders |= more
+            results += [{"service": service["id"], "type": "DOCUMENT", "id": did, "tags": [],
+                         "attributes": attributes(NAME=d["name"], MEDIA_TYPE=d["mediaType"], SIZE=str(len(d["data"])), UPDATED=d["updated"])}
+                        for did, d in sorted(self.store.documents.items())
+                        if d["service"] == service["id"] and d["container"] in folders and key in d["name"].lower()]
+        self.send(200, {"results": results, "faults": []})
+
+    def get_document(self, account, query):
+        did = query.get("id")
+        document = self.store.documents.get(did)
+        if document is None or document["service"] != query.get("service"):
+            return self.fault(404, "NoSuchResource")
+        self.send(200, {"taskId": self.store.add_task("RETRIEVE", did)})
+
+    def get_profile_setting(self, account, query):
+        self.send(200, self.store.profiles.get(account["user"], b""), "application/xml")
+
+    def post_profile_setting(self, account, query):
+        self.store.profiles[account["user"]] = self.body()
+        self.send(200)
+
+
 def now():
     return datetime.datetime.now(datetime.timezone.utc).strftime("%Y-%m-%dT%H:%M:%SZ")
 
@@ -281,10 +348,12 @@ def parameter(process, key):
 def main():
     parser = argparse.ArgumentParser(description=__doc__.splitlines()[0])
     parser.add_argument("--port", type=int, default=8750)
+    parser.add_argument("--outbox", default=".", help="folder of the mails of the e-mail me service")
     parser.add_argument("--data", required=True, help="JSON file: {\"accounts\": [{\"user\", \"password\", \"services\": [{\"id\", \"name\", \"containers\": {id: name or {\"name\", \"parent\"}}}]}]}")
     args = parser.parse_args()
     with open(args.data, encoding="utf-8") as f:
         Handler.store = Store(json.load(f))
+    Handler.store.outbox = args.outbox
     server = ThreadingHTTPServer(("127.0.0.1", args.port), Handler)
     print("listening on http://127.0.0.1:%d" % server.server_address[1], flush=True)
     server.serve_forever()

@@ -470,6 +470,9 @@ namespace RENTAVEX.Controller.DocHubManager
                     ClouldContext.Current.Settings.BaseClouldPath = url;
                     IClouldService service = ClouldService.CreateService(PickUrlValidationUser(), ClouldContext.Current);
                     result.Response = service.RequestAsync();
+                    // Only the status counts; the response is closed so that its connection is
+                    // free for the next requests.
+                    result.Response.HttpResponse.Close();
                 }
                 else
                 {
@@ -495,7 +498,10 @@ namespace RENTAVEX.Controller.DocHubManager
             catch (WebException e)
             {
                 LogCtrl.WritelogError(e);
-                return ReturnException(e);
+                using (e.Response)
+                {
+                    return ReturnException(e);
+                }
             }
         }
 
@@ -1082,6 +1088,8 @@ namespace RENTAVEX.Controller.DocHubManager
             catch (Exception ex)
             {
                 LogCtrl.WritelogWarning(ex);
+                // An error response is closed so that its connection is free for the next requests.
+                (ex as WebException)?.Response?.Close();
                 return false;
             }
 
@@ -1240,6 +1248,7 @@ namespace RENTAVEX.Controller.DocHubManager
             catch (Exception ex)
             {
                 LogCtrl.WritelogWarning(ex);
+                (ex as WebException)?.Response?.Close();
                 return false;
             }
 

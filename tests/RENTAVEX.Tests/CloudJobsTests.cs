@@ -1,0 +1,210 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using RENTAVEX.Common;
+using RENTAVEX.Controller.DocHubManager;
+using RENTAVEX.Controller.MyAction;
+using RENTAVEX.Entity;
+using TELRORIX.Entity;
+using Xunit;
+
+namespace RENTAVEX.Tests
+{
+    /// <summary>
+    /// The cloud stand-in (stubs/CloudDocumentService) on a free port of 127.0.0.1, with one account holding a
+    /// storage service and the "e-mail me" service; the settings point the document hub at it.
+    /// </summary>
+    public sealed class CloudStandIn : IDisposable
+    {
+        public const string User = "scanner@example.com";
+        public const string Password = "secret1";
+
+        private readonly Process m_Server;
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "rentavex-cloud-" + Guid.NewGuid().ToString("N"));
+        public readonly string BaseUrl;
+
+        public CloudStandIn()
+        {
+            Directory.CreateDirectory(Folder);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Folder);
+            BRIVANIA.Tests.WpfShells.Install(Folder);
+            File.WriteAllText(Path.Combine(Folder, "accounts.json"), "{\"accounts\":[{\"user\":\"" + User + "\",\"password\":\"" + Password + "\",\"services\":["
+                + "{\"id\":\"storage1\",\"name\":\"Storage\",\"description\":\"Document storage\",\"containers\":{\"scans\":\"Scans\",\"receipts\":{\"name\":\"Receipts\",\"parent\":\"scans\"}}},"
+                + "{\"id\":\"emailme\",\"name\":\"E-mail me\",\"description\":\"E-mail me\",\"email\":true}]}]}");
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            string script = Path.Combine(Path.GetDirectoryName(typeof(CloudStandIn).Assembly.Location), "cloud_service.py");
+            m_Server = Process.Start(new ProcessStartInfo("python3", string.Format("\"{0}\" --port {1} --data \"{2}/accounts.json\" --outbox \"{2}\"", script, port, Folder))
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true
+            });
+            Assert.StartsWith("listening", m_Server.StandardOutput.ReadLine());
+            BaseUrl = "http://127.0.0.1:" + port;
+
+            AppSettings settings = AppSettings.CreateInstance();
+            settings.CYMEREL_Link = BaseUrl;
+            settings.OCRProcess = BaseUrl + "/processor/ocr";
+            settings.ScanEmailLink = "emailme";
+            settings.AppDataFolder = "Printer Hub";
+            DocHubManagerCtrl.SetupSettings(string.Empty);
+        }
+
+        public void SignIn()
+        {
+            Assert.Equal(0, DocHubManagerCtrl.LoginAsync(User, Password, AppSettings.CreateInstance().CYMEREL_Link));
+        }
+
+        public void Dispose()
+        {
+            m_Server.Kill();
+            m_Server.Dispose();
+            Directory.Delete(Folder, true);
+        }
+    }
+
+    /// <summary>Login, the document hub's services, upload, text recognition, e-mail me, search, download and favourites.</summary>
+    public class CloudJobsTests : Suite, IClassFixture<CloudStandIn>
+    {
+        private readonly CloudStandIn m_Cloud;
+
+        public CloudJobsTests(CloudStandIn cloud)
+        {
+            m_Cloud = cloud;
+            cloud.SignIn();
+        }
+
+        private string Scan(string name, string text)
+        {
+            string file = Path.Combine(Root, name);
+            File.WriteAllText(file, text);
+            return file;
+        }
+
+        private static string Read<T>(ClouldResult<T> result)
+        {
+            using (StreamReader reader = new StreamReader(result.Response.HttpResponse.GetResponseStream()))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+
+        [Fact]
+        public void Login_ListsTheServices_RemembersTheAccount_RefusesAWrongPasswordAnEmptyFieldAndNoLink()
+        {
+            Assert.Equal(new[] { "storage1", "emailme" }, ClouldContext.Current.Services.services.Select(s => s.id));
+            Assert.Equal(CloudStandIn.User, ClouldContext.Current.UserName);
+
+            AccountCYMEREL.Read();
+            AccountCYMEREL.Instance.listAccount.Add(new Account { UserName = CloudStandIn.User, Password = string.Empty, Date = DateTime.Now });
+            AccountCYMEREL.Write();
+            AccountCYMEREL.Read();
+            Assert.Contains(CloudStandIn.User, AccountCYMEREL.Instance.listAccount.Select(a => a.UserName));
+
+            Assert.False(Utility.ValidateEmailAndPassword(CloudStandIn.User, string.Empty));
+            Assert.False(Utility.ValidateEmailAndPassword(string.Empty, CloudStandIn.Password));
+            Assert.True(Utility.ValidateEmailAndPassword(CloudStandIn.User, CloudStandIn.Password));
+            Assert.Equal(-1, DocHubManagerCtrl.LoginAsync(CloudStandIn.User, "wrong", m_Cloud.BaseUrl));
+            Assert.Equal(-1, DocHubManagerCtrl.LoginAsync(CloudStandIn.User, CloudStandIn.Password, string.Empty));
+
+            m_Cloud.SignIn();
+            DocHubManagerCtrl.Logout();
+            Assert.False(DocHubManagerCtrl.GetServicesAsync().IsSuccess);
+        }
+
+        [Fact]
+        public void Upload_PutsTheFileInTheChosenFolder_WhichListsIt_AnUnknownFolderIsNoSuchResource()
+        {
+            string file = Scan("bill.pdf", "%PDF bill");
+            string error;
+
+            Assert.True(DocHubManagerCtrl.UploadFile(DocHubManagerCtrl.CreateUploadUrl("storage1", "receipts"), new Dictionary<string, string>(), "bill.pdf", "application/pdf", file, out error));
+            ClouldResult<ListContainer> folder;
+            Assert.True(DocHubManagerCtrl.GetDocuments("storage1", "receipts", out folder, out error));
+            Assert.Contains("\"bill.pdf\"", Read(folder));
+
+            Assert.False(DocHubManagerCtrl.UploadFile(DocHubManagerCtrl.CreateUploadUrl("storage1", "gone"), new Dictionary<string, string>(), "bill.pdf", "application/pdf", file, out error));
+            Assert.Equal(TELRORIX.Constant.NO_SUCH_RESOURCE, error);
+        }
+
+        [Fact]
+        public void TextRecognition_UploadsProcessesWaitsAndDownloadsTheResult_AMissingTaskLeavesNoFile()
+        {
+            ClouldResult<UserAvailableProcesses> processes;
+            Assert.True(DocHubManagerCtrl.GetUserAvailableProcesses(out processes));
+            Assert.Contains("text/vcard", processes.ReadObject().availableProcesses.Single(p => p.process == "OCR").output.Select(o => o.mediaType));
+
+            string url = DocHubManagerCtrl.CreateInputDocumentUri("application/pdf");
+            using (var client = new WebClient())
+            {
+                client.UploadData(url, "PUT", File.ReadAllBytes(Scan("page.pdf", "%PDF page")));
+            }
+            string taskId = string.Empty, error = string.Empty;
+            Assert.Equal(SAVE_SCAN_STATUS.OK, DocHubManagerCtrl.ProcessDocument(url, "eng", false, false, false, "text/plain", string.Empty, ref taskId, ref error));
+            Assert.True(DocHubManagerCtrl.WaitLoopbackProcess(taskId));
+            string result = Path.Combine(Root, "page.txt");
+            Assert.Equal(SAVE_SCAN_STATUS.OK, DocHubManagerCtrl.DownloadFile(taskId, result, ref error));
+            Assert.Equal("%PDF page", File.ReadAllText(result));
+
+            string missing = Path.Combine(Root, "missing.txt");
+            Assert.NotEqual(SAVE_SCAN_STATUS.OK, DocHubManagerCtrl.DownloadFile("task0", missing, ref error));
+            Assert.False(File.Exists(missing));
+        }
+
+        [Fact]
+        public void EMailMe_AndBusinessCard_MailTheScanWithItsSubjectToTheAccount()
+        {
+            string url = DocHubManagerCtrl.CreateUploadUrl(AppSettings.CreateInstance().ScanEmailLink, "CYMEREL_ROOT_CONTAINER");
+            Assert.True(DocHubManagerCtrl.UploadImage(url, new Dictionary<string, string>(), "Scan.pdf", Scan("Scan.pdf", "%PDF scan"), "My scan"));
+            Assert.True(DocHubManagerCtrl.UploadImageWithOcr(url, new Dictionary<string, string>(), "Card", Scan("Card.pdf", "%PDF card"), "eng", false, false, false, TELRORIX.Constant.VCARD_MEDIA_TYPE, "Card of Ann", string.Empty));
+
+            string[] mails = Directory.GetFiles(m_Cloud.Folder, "*.eml").Select(File.ReadAllText).ToArray();
+            Assert.Contains(mails, m => m.Contains("To: " + CloudStandIn.User) && m.Contains("Subject: My scan") && m.Contains("application/pdf") && m.Contains("filename=\"Scan.pdf\""));
+            Assert.Contains(mails, m => m.Contains("Subject: Card of Ann") && m.Contains("text/vcard"));
+        }
+
+        [Fact]
+        public void Search_FindsTheDocumentsBelowTheFolder_DownloadBringsTheDocumentBack()
+        {
+            string error;
+            string file = Scan("invoice-march.pdf", "%PDF march");
+            Assert.True(DocHubManagerCtrl.UploadFile(DocHubManagerCtrl.CreateUploadUrl("storage1", "receipts"), new Dictionary<string, string>(), "invoice-march.pdf", "application/pdf", file, out error));
+
+            ClouldResult<SearchResult> found;
+            Assert.Equal(SEARCHERROR.SUCCESS, DocHubManagerCtrl.SearchDocuments("storage1", "scans", "MARCH", out found));
+            string listing = Read(found);
+            Assert.Contains("\"invoice-march.pdf\"", listing);
+            Assert.Equal(SEARCHERROR.SUCCESS, DocHubManagerCtrl.SearchDocuments("ANY", string.Empty, "april", out found));
+            Assert.DoesNotContain("invoice", Read(found));
+
+            string id = System.Text.RegularExpressions.Regex.Match(listing, "\"id\": \"(doc\\d+)\"").Groups[1].Value;
+            bool cancel = false;
+            Assert.Equal(DOWNLOADERROR.SUCCESS, DocHubManagerCtrl.DownloadOriginalFileAsync("storage1", id, "got.pdf", Root, ref cancel, out error));
+            Assert.Equal("%PDF march", File.ReadAllText(Path.Combine(Root, "got.pdf")));
+        }
+
+        [Fact]
+        public void Favourites_AreAddedToTheCloudProfile_ReadBack_AndDeleted()
+        {
+            CYMERELFavoriteSettingsUtils favourites = CYMERELFavoriteSettingsUtils.Instance;
+            ScanFavortiteItem item = new ScanFavortiteItem { ScanSettingName = "Office", ColorSetting = "Color", Resolution = "300", DocumentSize = "A4", FileType = ".pdf" };
+            item.ServiceSaveFile.Add(new ItemService { Name = "Document storage", PathName = "Scans", PathId = "scans", ServiceId = "storage1" });
+            favourites.ScanFavortiteItemSynData = item;
+
+            Assert.Equal(USER_PROFILES_STATE.SYNC_SUCESS, favourites.SynUserProfile(false));
+            favourites.DHUserProfile = new Model.MyObject.UserProfile();
+            Assert.Equal(USER_PROFILES_STATE.SYNC_SUCESS, favourites.InitUserProfile());
+            Assert.Contains("\"Office\"", favourites.GetDataFavoriteSettings().DHData);
+
+            Assert.Equal(USER_PROFILES_STATE.SYNC_SUCESS, favourites.SynUserProfile(true));
+            Assert.Equal(USER_PROFILES_STATE.SYNC_SUCESS, favourites.InitUserProfile());
+            Assert.DoesNotContain("\"Office\"", favourites.GetDataFavoriteSettings().DHData);
+        }
+    }
+}
