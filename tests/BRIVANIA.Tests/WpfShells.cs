@@ -14,8 +14,9 @@ namespace BRIVANIA.Tests
     {
         private static readonly Dictionary<string, string> _sources = new Dictionary<string, string>
         {
-            { "PresentationFramework", "namespace System.Windows { public class Window { } }" },
-            { "PresentationCore", "namespace System.Windows.Media.Imaging { public class BitmapImage { public BitmapImage(System.Uri uri) { } } } namespace System.Windows.Input { public class Cursor { } }" },
+            { "PresentationFramework", "namespace System.Windows { public class Window { } public class Style { } public class Application { public static Application Current { get { return new Application(); } } public object TryFindResource(object key) { return null; } } }" },
+            { "PresentationCore", "namespace System.Windows.Media.Imaging { public class BitmapImage : System.Windows.Media.ImageSource { public BitmapImage() { } public BitmapImage(System.Uri uri) { } } } namespace System.Windows.Input { public class Cursor { } }"
+                + " namespace System.Windows { public enum Visibility { Visible, Hidden, Collapsed } } namespace System.Windows.Media { public class ImageSource { } public enum Stretch { None, Fill, Uniform, UniformToFill } }" },
         };
 
         private static readonly Dictionary<string, Assembly> _built = new Dictionary<string, Assembly>();

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using RENTAVEX.Common;
+using RENTAVEX.Controller.BrowseFile;
 using RENTAVEX.Controller.DocHubManager;
 using RENTAVEX.Controller.MyAction;
 using RENTAVEX.Entity;
@@ -119,21 +120,6 @@ namespace RENTAVEX.Tests
         }
 
         [Fact]
-        public void Upload_PutsTheFileInTheChosenFolder_WhichListsIt_AnUnknownFolderIsNoSuchResource()
-        {
-            string file = Scan("bill.pdf", "%PDF bill");
-            string error;
-
-            Assert.True(DocHubManagerCtrl.UploadFile(DocHubManagerCtrl.CreateUploadUrl("storage1", "receipts"), new Dictionary<string, string>(), "bill.pdf", "application/pdf", file, out error));
-            ClouldResult<ListContainer> folder;
-            Assert.True(DocHubManagerCtrl.GetDocuments("storage1", "receipts", out folder, out error));
-            Assert.Contains("\"bill.pdf\"", Read(folder));
-
-            Assert.False(DocHubManagerCtrl.UploadFile(DocHubManagerCtrl.CreateUploadUrl("storage1", "gone"), new Dictionary<string, string>(), "bill.pdf", "application/pdf", file, out error));
-            Assert.Equal(TELRORIX.Constant.NO_SUCH_RESOURCE, error);
-        }
-
-        [Fact]
         public void TextRecognition_UploadsProcessesWaitsAndDownloadsTheResult_AMissingTaskLeavesNoFile()
         {
             ClouldResult<UserAvailableProcesses> processes;
@@ -184,9 +170,35 @@ namespace RENTAVEX.Tests
             Assert.DoesNotContain("invoice", Read(found));
 
             string id = System.Text.RegularExpressions.Regex.Match(listing, "\"id\": \"(doc\\d+)\"").Groups[1].Value;
-            bool cancel = false;
-            Assert.Equal(DOWNLOADERROR.SUCCESS, DocHubManagerCtrl.DownloadOriginalFileAsync("storage1", id, "got.pdf", Root, ref cancel, out error));
-            Assert.Equal("%PDF march", File.ReadAllText(Path.Combine(Root, "got.pdf")));
+            Child document = (Child)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(Child));
+            document.service = "storage1";
+            document.id = id;
+            string folder = Path.Combine(Root, "Downloads");
+            Assert.Equal(DOWNLOADERROR.SUCCESS, new Controller.DocHubDownload.DownloadCtrl(TELRORIX.DOWNLOADTYPE.BROWSE_FILE, folder).StartDownload(document, "got.pdf", out error));
+            Assert.Equal("%PDF march", File.ReadAllText(Path.Combine(folder, "got.pdf")));
+        }
+
+        [Fact]
+        public void Upload_PutsTheFileInTheCloudFolderPicked_WhichListsIt_AnUnknownFolderIsNoSuchResource()
+        {
+            BrowseFilePage page = new BrowseFilePage { BrowseFileType = BROWSEFILETYPE.CSBSERVICE, ServerID = "storage1" };
+            BrowseFilePageCtrl browse = new BrowseFilePageCtrl(page, false);
+            var done = new List<BROWSEFILEERROR>();
+            browse.OnExcuteFunctionComplete += (error, text) => done.Add(error);
+            DlgSelectFolderCloudCtrl picker = new DlgSelectFolderCloudCtrl(new List<BrowseFilePage> { page });
+
+            Assert.True(picker.SelectionChangeItemService("storage1", "CYMEREL_ROOT_CONTAINER//scans//receipts", "receipts", "receipts", "Scans\\Receipts"));
+            browse.UploadAllFile(Scan("bill.pdf", "%PDF bill"), picker.ListServiceUpload, "bill.pdf", ".pdf");
+            ClouldResult<ListContainer> folder;
+            string error;
+            Assert.True(DocHubManagerCtrl.GetDocuments("storage1", "receipts", out folder, out error));
+            Assert.Contains("\"bill.pdf\"", Read(folder));
+
+            picker.SelectionChangeItemService("storage1", "CYMEREL_ROOT_CONTAINER//gone", "gone", "gone", "Gone");
+            browse.UploadAllFile(Scan("bill.pdf", "%PDF bill"), picker.ListServiceUpload, "bill.pdf", ".pdf");
+            Assert.Equal(2, done.Count);
+            Assert.Equal(BROWSEFILEERROR.SUCCESS, done[0]);
+            Assert.Equal(BROWSEFILEERROR.NO_SUCH_RESOURCE, done[1]);
         }
 
         [Fact]
