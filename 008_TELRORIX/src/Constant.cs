@@ -415,31 +415,31 @@ namespace TELRORIX
             { ".pdf", "pdf" }, { ".tiff", "tiff" }, { ".jpg", "jpeg" }, { ".png", "png" }, { ".bmp", "bmp" }, { ".gif", "gif" }
         };
         public static readonly string STR_NAME = "name";
-        public static readonly string STR_PARAM = "param";
-        public static readonly string STR_VALUE = "value";
+        public static readonly string STR_PARAM = "Param";
+        public static readonly string STR_VALUE = "Value";
         public static readonly string STR_VALUE_ON = "on";
         public static readonly string STR_VALUE_OFF = "off";
-        public static readonly string STR_SAVE_TO = "saveTo";
+        public static readonly string STR_SAVE_TO = "SaveTo";
         public static readonly string STR_CYMEREL = "cymerel";
         public static readonly string STR_SERVICE_ID = "serviceId";
         public static readonly string STR_CLOUD_NAME = "cloudName";
         public static readonly string STR_CONTAINER_ID = "containerId";
         public static readonly string STR_CONTAINER_PATH = "containerPath";
-        public static readonly string STR_LOCATION = "location";
+        public static readonly string STR_LOCATION = "Location";
         public static readonly string STR_FILE_PATH = "filePath";
         public static readonly string STR_SUBJECT = "subject";
-        public static readonly string STR_COLOR_MODE = "colorMode";
-        public static readonly string STR_RESOLUTION = "resolution";
-        public static readonly string STR_DENSITY = "density";
-        public static readonly string STR_CONTRAST = "contrast";
-        public static readonly string STR_ORIGINAL_SIZE = "originalSize";
-        public static readonly string STR_INPUT_SOURCE = "inputSource";
-        public static readonly string STR_DUPLEX = "duplex";
-        public static readonly string STR_FILE_FORMAT = "fileFormat";
-        public static readonly string STR_PDF_PASS = "pdfPassword";
-        public static readonly string STR_OCR_LANGUAGE = "ocrLanguage";
-        public static readonly string STR_BLANK_PAGE = "blankPage";
-        public static readonly string STR_ENHANCEMENT = "enhancement";
+        public static readonly string STR_COLOR_MODE = "ColorMode";
+        public static readonly string STR_RESOLUTION = "Resolution";
+        public static readonly string STR_DENSITY = "Density";
+        public static readonly string STR_CONTRAST = "Contrast";
+        public static readonly string STR_ORIGINAL_SIZE = "OriginalSize";
+        public static readonly string STR_INPUT_SOURCE = "InputSource";
+        public static readonly string STR_DUPLEX = "Duplex";
+        public static readonly string STR_FILE_FORMAT = "FileFormat";
+        public static readonly string STR_PDF_PASS = "PDFPassword";
+        public static readonly string STR_OCR_LANGUAGE = "OCRLanguage";
+        public static readonly string STR_BLANK_PAGE = "BlankPage";
+        public static readonly string STR_ENHANCEMENT = "Enhancement";
         #endregion
     }
 }

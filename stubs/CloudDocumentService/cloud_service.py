@@ -23,10 +23,12 @@ Endpoints (all /CYMEREL_RS ones need HTTP Basic auth of an account; errors are J
   GET  /CYMEREL_RS/tasks?id=&part=documentUrl           {"documentUrls": [{"documentUrl"}]} of the result
   GET  /CYMEREL_RS/tasks?id=&part=document              the result's bytes
   GET  /files/<id>                                      a document's bytes (no auth)
+  GET  /icons/service.png                               the services' icon (SERVICE_ICON_MEDIUM; no auth)
   GET  /CYMEREL_RS/search?container=service='s',id='c'&filter=defaults='key'
                                                         {"results": [documents under those folders whose NAME holds key]}
   GET  /CYMEREL_RS/document?service=&id=&part=content   {"taskId"} of a task holding the document (no conversion:
                                                         a media_type asked for is not made)
+  GET  /CYMEREL_RS/document?service=&id=&part=thumbnail an image document's bytes (not scaled); 404 for others
   GET  /CYMEREL_RS/profile/setting                      the account's profile text as stored (empty when none)
   POST /CYMEREL_RS/profile/setting                      the body becomes the account's profile text
 A service with "email": true is the "e-mail me" service: a file uploaded into it is mailed to the account,
@@ -42,7 +44,9 @@ import html
 import json
 import os
 import re
+import struct
 import sys
+import zlib
 from email.message import EmailMessage
 import threading
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
@@ -163,6 +167,8 @@ class Handler(BaseHTTPRequestHandler):
                 return self.put_input(parts[1])
             if parts[0] == "files" and method == "GET":
                 return self.get_file(parts[1])
+            if parts[0] == "icons" and method == "GET":
+                return self.send(200, ICON, "image/png")
             if parts[0] != "CYMEREL_RS":
                 return self.fault(404, "NoSuchResource")
             account = self.account()
@@ -188,8 +194,8 @@ class Handler(BaseHTTPRequestHandler):
 
     def get_services(self, account, query):
         self.send(200, {"services": [
-            {"id": s["id"], "name": s["name"], "description": s.get("description", ""),
-             "attributes": attributes(SERVICE_ICON_MEDIUM="")} for s in account.get("services", [])]})
+            {"id": s["id"], "name": s["name"], "description": s.get("description", s["name"]),
+             "attributes": attributes(SERVICE_ICON_MEDIUM=self.base() + "/icons/service.png")} for s in account.get("services", [])]})
 
     def get_user_availableProcesses(self, account, query):
         media = [{"mediaType": m, "displayName": n} for m, n in OCR_OUTPUTS]
@@ -324,6 +330,10 @@ class Handler(BaseHTTPRequestHandler):
         document = self.store.documents.get(did)
         if document is None or document["service"] != query.get("service"):
             return self.fault(404, "NoSuchResource")
+        if query.get("part") == "thumbnail":
+            if not document["mediaType"].startswith("image/"):
+                return self.fault(404, "NoSuchResource")
+            return self.send(200, document["data"], document["mediaType"])
         self.send(200, {"taskId": self.store.add_task("RETRIEVE", did)})
 
     def get_profile_setting(self, account, query):
@@ -332,6 +342,18 @@ class Handler(BaseHTTPRequestHandler):
     def post_profile_setting(self, account, query):
         self.store.profiles[account["user"]] = self.body()
         self.send(200)
+
+
+def png(width, height, rgb):
+    """A PNG image of one colour."""
+    def chunk(kind, data):
+        return struct.pack(">I", len(data)) + kind + data + struct.pack(">I", zlib.crc32(kind + data) & 0xFFFFFFFF)
+    rows = b"".join(b"\x00" + bytes(rgb) * width for _ in range(height))
+    return (b"\x89PNG\r\n\x1a\n" + chunk(b"IHDR", struct.pack(">IIBBBBB", width, height, 8, 2, 0, 0, 0))
+            + chunk(b"IDAT", zlib.compress(rows)) + chunk(b"IEND", b""))
+
+
+ICON = png(32, 32, (0, 90, 170))
 
 
 def now():

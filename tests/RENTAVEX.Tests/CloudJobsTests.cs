@@ -202,7 +202,7 @@ namespace RENTAVEX.Tests
         }
 
         [Fact]
-        public void Favourites_AreAddedToTheCloudProfile_ReadBack_AndDeleted()
+        public void Favourites_AreAddedToTheCloudProfile_ReadBack_Updated_AndDeleted()
         {
             CYMERELFavoriteSettingsUtils favourites = CYMERELFavoriteSettingsUtils.Instance;
             ScanFavortiteItem item = new ScanFavortiteItem { ScanSettingName = "Office", ColorSetting = "Color", Resolution = "300", DocumentSize = "A4", FileType = ".pdf" };
@@ -213,6 +213,13 @@ namespace RENTAVEX.Tests
             favourites.DHUserProfile = new Model.MyObject.UserProfile();
             Assert.Equal(USER_PROFILES_STATE.SYNC_SUCESS, favourites.InitUserProfile());
             Assert.Contains("\"Office\"", favourites.GetDataFavoriteSettings().DHData);
+
+            item.Resolution = "600";
+            Assert.Equal(USER_PROFILES_STATE.SYNC_SUCESS, favourites.SynUserProfile(false));
+            Assert.Equal(USER_PROFILES_STATE.SYNC_SUCESS, favourites.InitUserProfile());
+            string profile = favourites.GetDataFavoriteSettings().DHData;
+            Assert.Contains("\"Resolution\":{\"Value\":600}", profile);
+            Assert.DoesNotContain("300", profile);
 
             Assert.Equal(USER_PROFILES_STATE.SYNC_SUCESS, favourites.SynUserProfile(true));
             Assert.Equal(USER_PROFILES_STATE.SYNC_SUCESS, favourites.InitUserProfile());
