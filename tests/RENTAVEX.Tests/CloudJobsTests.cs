@@ -122,9 +122,11 @@ namespace RENTAVEX.Tests
         [Fact]
         public void TextRecognition_UploadsProcessesWaitsAndDownloadsTheResult_AMissingTaskLeavesNoFile()
         {
-            ClouldResult<UserAvailableProcesses> processes;
-            Assert.True(DocHubManagerCtrl.GetUserAvailableProcesses(out processes));
-            Assert.Contains("text/vcard", processes.ReadObject().availableProcesses.Single(p => p.process == "OCR").output.Select(o => o.mediaType));
+            SaveAsFileCollectionData.Reset();
+            SaveAsFileCollectionData.IsInitOCR = true;
+            SaveAsFileCollectionData.Instance.InitDataOCR();
+            Assert.Contains("application/pdf;searchable", SaveAsFileCollectionData.GetListData().Where(t => t.IsOCR).Select(t => t.FileType));
+            Assert.True(SaveAsFileCollectionData.IsVcardAvaiable);
 
             string url = DocHubManagerCtrl.CreateInputDocumentUri("application/pdf");
             using (var client = new WebClient())
