@@ -277,7 +277,7 @@ namespace TELRORIX
         public static readonly string DEFAULT_SCAN_STATUS_SCAN_COMPLETE = "SCAN_COMPLETE";
         public static readonly string DEFAULT_SCAN_STATUS_STOPPED = "STOPPED";
         public static readonly string DEFAULT_SCAN_STATUS_UPLOADING = "UPLOADING";
-        public static readonly string DEFAULT_SCAN_DOUBLE_S = "//";
+        public static readonly string DEFAULT_SCAN_DOUBLE_S = "\\";
         /// <summary>Scanner error codes that end a scan.</summary>
         public static readonly List<int> ARR_ERRORS = new List<int> { -1, -2, -3, -4, -5, -6, -7, -8, -9, -10, -11, -12 };
         /// <summary>File types (extensions) a scan is saved as on this PC.</summary>

@@ -39,6 +39,6 @@ namespace TELRORIX
         BLANK_PAGE_OR_ENHANCEMENT = 16,
         NOTICE_AND_ENHANCEMENT = 17,
         WHITE_FRAME_REMOVAL = 18,
-        TITLE = 19,
+        TITLE = SCAN_NAME,
     }
 }

@@ -189,14 +189,14 @@ namespace RENTAVEX.Tests
             browse.OnExcuteFunctionComplete += (error, text) => done.Add(error);
             DlgSelectFolderCloudCtrl picker = new DlgSelectFolderCloudCtrl(new List<BrowseFilePage> { page });
 
-            Assert.True(picker.SelectionChangeItemService("storage1", "CYMEREL_ROOT_CONTAINER//scans//receipts", "receipts", "receipts", "Scans\\Receipts"));
+            Assert.True(picker.SelectionChangeItemService("storage1", "CYMEREL_ROOT_CONTAINER\\scans\\receipts", "receipts", "receipts", "Scans\\Receipts"));
             browse.UploadAllFile(Scan("bill.pdf", "%PDF bill"), picker.ListServiceUpload, "bill.pdf", ".pdf");
             ClouldResult<ListContainer> folder;
             string error;
             Assert.True(DocHubManagerCtrl.GetDocuments("storage1", "receipts", out folder, out error));
             Assert.Contains("\"bill.pdf\"", Read(folder));
 
-            picker.SelectionChangeItemService("storage1", "CYMEREL_ROOT_CONTAINER//gone", "gone", "gone", "Gone");
+            picker.SelectionChangeItemService("storage1", "CYMEREL_ROOT_CONTAINER\\gone", "gone", "gone", "Gone");
             browse.UploadAllFile(Scan("bill.pdf", "%PDF bill"), picker.ListServiceUpload, "bill.pdf", ".pdf");
             Assert.Equal(2, done.Count);
             Assert.Equal(BROWSEFILEERROR.SUCCESS, done[0]);
@@ -208,7 +208,7 @@ namespace RENTAVEX.Tests
         {
             CYMERELFavoriteSettingsUtils favourites = CYMERELFavoriteSettingsUtils.Instance;
             ScanFavortiteItem item = new ScanFavortiteItem { ScanSettingName = "Office", ColorSetting = "Color", Resolution = "300", DocumentSize = "A4", FileType = ".pdf" };
-            item.ServiceSaveFile.Add(new ItemService { Name = "Document storage", PathName = "Scans", PathId = "scans", ServiceId = "storage1" });
+            item.ServiceSaveFile.Add(new ItemService { Name = "Document storage", PathName = "CYMEREL_ROOT_CONTAINER\\Scans\\", PathId = "CYMEREL_ROOT_CONTAINER\\scans\\", ServiceId = "storage1", Subject = string.Empty });
             favourites.ScanFavortiteItemSynData = item;
 
             Assert.Equal(USER_PROFILES_STATE.SYNC_SUCESS, favourites.SynUserProfile(false));
@@ -219,9 +219,17 @@ namespace RENTAVEX.Tests
             item.Resolution = "600";
             Assert.Equal(USER_PROFILES_STATE.SYNC_SUCESS, favourites.SynUserProfile(false));
             Assert.Equal(USER_PROFILES_STATE.SYNC_SUCESS, favourites.InitUserProfile());
-            string profile = favourites.GetDataFavoriteSettings().DHData;
-            Assert.Contains("\"Resolution\":{\"Value\":600}", profile);
-            Assert.DoesNotContain("300", profile);
+            var read = new List<ScanFavortiteItem>();
+            foreach (dynamic node in favourites.GetDataFavoriteSettings().GetDHDataObject()["scan"])
+            {
+                ScanFavortiteItem one = new ScanFavortiteItem();
+                Assert.True(favourites.ApplyCYMERELSettingData(node, ref one, TELRORIX.CYMEREL_FAVORITE_ROOT_KEY.SCAN));
+                read.Add(one);
+            }
+            Assert.Equal("Office", read.Single().ScanSettingName);
+            Assert.Equal("600", read.Single().Resolution);
+            Assert.Equal("storage1", read.Single().ServiceSaveFile.Single().ServiceId);
+            Assert.Equal("CYMEREL_ROOT_CONTAINER\\scans\\", read.Single().ServiceSaveFile.Single().PathId);
 
             Assert.Equal(USER_PROFILES_STATE.SYNC_SUCESS, favourites.SynUserProfile(true));
             Assert.Equal(USER_PROFILES_STATE.SYNC_SUCESS, favourites.InitUserProfile());
