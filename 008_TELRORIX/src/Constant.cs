@@ -347,11 +347,13 @@ namespace TELRORIX
         public static readonly string STR_TRUE = "true";
         public static readonly string CLICK_LOGIN = "ClickLogin";
         public static readonly string CYMEREL_LINK_PARAM = "CYMEREL_Link";
-        public static readonly string LOGIN_PATTERN = "^[^@\\s]+@[^@\\s]+\\.[^@\\s]+$";
-        public static readonly int LOGIN_EMAIL_MINLENGTH = 6;
-        public static readonly int LOGIN_EMAIL_MAXLENGTH = 254;
-        public static readonly int LOGIN_PASSWORD_MINLENGTH = 1;
-        public static readonly int LOGIN_PASSWORD_MAXLENGTH = 64;
+        public static readonly string LOGIN_PATTERN = @"^(?(\"")(\""[^\""]+?\""@)|"
+          + @"(([0-9a-z]((\.(?!\.))|[-!#\$%&'\*\+/=\?\^`\{\}\|~\w])*)(?<=[0-9a-z])@))"
+          + @"(?(\[)(\[(\d{1,3}\.){3}\d{1,3}\])|(([0-9a-z][-\w]*[0-9a-z]*\.)+[a-z0-9]{2,24}))$";
+        public static readonly int LOGIN_EMAIL_MINLENGTH = 3;
+        public static readonly int LOGIN_EMAIL_MAXLENGTH = 128;
+        public static readonly int LOGIN_PASSWORD_MINLENGTH = 6;
+        public static readonly int LOGIN_PASSWORD_MAXLENGTH = 32;
         /// <summary>Names of the process parameters and document attributes.</summary>
         public static readonly string OCR = "ocr";
         public static readonly string LANGUAGE = "language";

@@ -110,6 +110,8 @@ namespace RENTAVEX.Tests
 
             Assert.False(Utility.ValidateEmailAndPassword(CloudStandIn.User, string.Empty));
             Assert.False(Utility.ValidateEmailAndPassword(string.Empty, CloudStandIn.Password));
+            Assert.False(Utility.ValidateEmailAndPassword(CloudStandIn.User, "short"));
+            Assert.False(Utility.ValidateEmailAndPassword("scanner.example.com", CloudStandIn.Password));
             Assert.True(Utility.ValidateEmailAndPassword(CloudStandIn.User, CloudStandIn.Password));
             Assert.Equal(-1, DocHubManagerCtrl.LoginAsync(CloudStandIn.User, "wrong", m_Cloud.BaseUrl));
             Assert.Equal(-1, DocHubManagerCtrl.LoginAsync(CloudStandIn.User, CloudStandIn.Password, string.Empty));
