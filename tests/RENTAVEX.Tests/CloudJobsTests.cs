@@ -25,6 +25,7 @@ namespace RENTAVEX.Tests
         public const string Password = "secret1";
 
         private readonly Process m_Server;
+        private readonly string m_OldDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "rentavex-cloud-" + Guid.NewGuid().ToString("N"));
         public readonly string BaseUrl;
 
@@ -64,6 +65,7 @@ namespace RENTAVEX.Tests
 
         public void Dispose()
         {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", m_OldDataHome);
             m_Server.Kill();
             m_Server.Dispose();
             Directory.Delete(Folder, true);
