@@ -277,7 +277,7 @@ namespace TELRORIX
         public static readonly string DEFAULT_SCAN_STATUS_SCAN_COMPLETE = "SCAN_COMPLETE";
         public static readonly string DEFAULT_SCAN_STATUS_STOPPED = "STOPPED";
         public static readonly string DEFAULT_SCAN_STATUS_UPLOADING = "UPLOADING";
-        public static readonly string DEFAULT_SCAN_DOUBLE_S = "//";
+        public static readonly string DEFAULT_SCAN_DOUBLE_S = "\\";
         /// <summary>Scanner error codes that end a scan.</summary>
         public static readonly List<int> ARR_ERRORS = new List<int> { -1, -2, -3, -4, -5, -6, -7, -8, -9, -10, -11, -12 };
         /// <summary>File types (extensions) a scan is saved as on this PC.</summary>
@@ -304,12 +304,12 @@ namespace TELRORIX
 
         #region Document hub (001)
         /// <summary>Paths of the document hub's REST API under the setting BaseClouldPath.</summary>
-        public static readonly string URL_VALIDATION_USER = "/api/user/validate";
-        public static readonly string URL_GET_SERVICES = "/api/services";
-        public static readonly string URL_GET_CONTAINER = "/api/containers";
-        public static readonly string URL_SEARCH_DOCUMENTS = "/api/documents/search";
-        public static readonly string URL_GET_DOCUMENT_ATTR = "/api/documents/attributes";
-        public static readonly string URL_GET_DOCUMENT_TASKS = "/api/documents/tasks";
+        public static readonly string URL_VALIDATION_USER = "/CYMEREL_RS/user/validation";
+        public static readonly string URL_GET_SERVICES = "/CYMEREL_RS/services";
+        public static readonly string URL_GET_CONTAINER = "/CYMEREL_RS/container";
+        public static readonly string URL_SEARCH_DOCUMENTS = "/CYMEREL_RS/search";
+        public static readonly string URL_GET_DOCUMENT_ATTR = "/CYMEREL_RS/document";
+        public static readonly string URL_GET_DOCUMENT_TASKS = "/CYMEREL_RS/tasks";
         public static readonly int SET_CLOUD_TIMEOUT = 30;
         public static readonly string METHOD_POST = "POST";
         public static readonly string ACCEPT_ALL = "*/*";
@@ -322,20 +322,20 @@ namespace TELRORIX
         public static readonly string BREAK_LINE = "\r\n";
         public static readonly string CONTENT_DISPOSITION = "Content-Disposition: form-data; name=\"";
         public static readonly string CONTENT_TYPE = "Content-Type: ";
-        public static readonly string CONTENT_TYPE_APP_JSON = "Content-Type: application/json\r\n\r\n";
-        public static readonly string CONTENT_TYPE_APPLICATION_JSON = "Content-Type: application/json\r\n\r\n";
-        public static readonly string DEFAULT_SORT = "name";
-        public static readonly string TOKEN_EXPIRED = "TOKEN_EXPIRED";
-        public static readonly string UNAUTHORIZED_USER = "UNAUTHORIZED_USER";
-        public static readonly string SERVICE_NOT_RESPONDING = "SERVICE_NOT_RESPONDING";
-        public static readonly string NO_SUCH_RESOURCE = "NO_SUCH_RESOURCE";
-        public static readonly string USER_PASS_INCORRECT = "USER_PASS_INCORRECT";
+        public static readonly string CONTENT_TYPE_APP_JSON = "Content-Type: application/json";
+        public static readonly string CONTENT_TYPE_APPLICATION_JSON = "Content-Type: application/json";
+        public static readonly string DEFAULT_SORT = "acending:UPDATED";
+        public static readonly string TOKEN_EXPIRED = "csub:TokenExpired";
+        public static readonly string UNAUTHORIZED_USER = "csub:UnauthorizedUser";
+        public static readonly string SERVICE_NOT_RESPONDING = "ServiceNotResponding";
+        public static readonly string NO_SUCH_RESOURCE = "NoSuchResource";
+        public static readonly string USER_PASS_INCORRECT = "fxswpf:InternalError";
         public static readonly string STATUS_RETRIEVING = "RETRIEVING";
         public static readonly string STATUS_STORING = "STORING";
-        public static readonly string STATUS_COMPLETE = "COMPLETE";
+        public static readonly string STATUS_COMPLETE = "COMPLETED";
         public static readonly string STATUS_DOCUMENT_PROCESSING = "DOCUMENT_PROCESSING";
         public static readonly string STATUS_DOCUMENT_READY = "DOCUMENT_READY";
-        public static readonly string BROWSE_FILE_CONTAINER = "container";
+        public static readonly string BROWSE_FILE_CONTAINER = "CONTAINER";
         public static readonly string BROWSE_FILE_DOCUMENT = "document";
         public static readonly string BROWSE_FILE_DEFAULT_FILE_TYPE = "default";
         public static readonly string BROWSE_FILE_DEFAULT_COLOR = "#FF000000";
@@ -346,23 +346,25 @@ namespace TELRORIX
         public static readonly string IS_SUPPORTED = "IsSupported";
         public static readonly string STR_TRUE = "true";
         public static readonly string CLICK_LOGIN = "ClickLogin";
-        public static readonly string CYMEREL_LINK_PARAM = "{0}";
-        public static readonly string LOGIN_PATTERN = "^[^@\\s]+@[^@\\s]+\\.[^@\\s]+$";
-        public static readonly int LOGIN_EMAIL_MINLENGTH = 6;
-        public static readonly int LOGIN_EMAIL_MAXLENGTH = 254;
-        public static readonly int LOGIN_PASSWORD_MINLENGTH = 1;
-        public static readonly int LOGIN_PASSWORD_MAXLENGTH = 64;
+        public static readonly string CYMEREL_LINK_PARAM = "CYMEREL_Link";
+        public static readonly string LOGIN_PATTERN = @"^(?(\"")(\""[^\""]+?\""@)|"
+          + @"(([0-9a-z]((\.(?!\.))|[-!#\$%&'\*\+/=\?\^`\{\}\|~\w])*)(?<=[0-9a-z])@))"
+          + @"(?(\[)(\[(\d{1,3}\.){3}\d{1,3}\])|(([0-9a-z][-\w]*[0-9a-z]*\.)+[a-z0-9]{2,24}))$";
+        public static readonly int LOGIN_EMAIL_MINLENGTH = 3;
+        public static readonly int LOGIN_EMAIL_MAXLENGTH = 128;
+        public static readonly int LOGIN_PASSWORD_MINLENGTH = 6;
+        public static readonly int LOGIN_PASSWORD_MAXLENGTH = 32;
         /// <summary>Names of the process parameters and document attributes.</summary>
         public static readonly string OCR = "ocr";
         public static readonly string LANGUAGE = "language";
-        public static readonly string OUTPUT_FORMAT = "outputFormat";
+        public static readonly string OUTPUT_FORMAT = "output_format";
         public static readonly string PASSWORD = "password";
-        public static readonly string CORRECT_ORIENTATION = "correctOrientation";
-        public static readonly string CORRECT_SKEW = "correctSkew";
-        public static readonly string REMOVE_BLANK_PAGE = "removeBlankPage";
-        public static readonly string FILENAME = "fileName";
-        public static readonly string MEDIA_TYPE = "mediaType";
-        public static readonly string SUBJECT_EMAIL = "subject";
+        public static readonly string CORRECT_ORIENTATION = "correct_orientation";
+        public static readonly string CORRECT_SKEW = "correct_skew";
+        public static readonly string REMOVE_BLANK_PAGE = "remove_blank_page";
+        public static readonly string FILENAME = "FILENAME";
+        public static readonly string MEDIA_TYPE = "MEDIA_TYPE";
+        public static readonly string SUBJECT_EMAIL = "SUBJECT";
         public static readonly string VCARD_MEDIA_TYPE = "text/vcard";
         public static readonly string STR_TXT_EXTENSION = ".txt";
         public static readonly string STR_RTF_EXTENSION = ".rtf";
@@ -415,31 +417,31 @@ namespace TELRORIX
             { ".pdf", "pdf" }, { ".tiff", "tiff" }, { ".jpg", "jpeg" }, { ".png", "png" }, { ".bmp", "bmp" }, { ".gif", "gif" }
         };
         public static readonly string STR_NAME = "name";
-        public static readonly string STR_PARAM = "param";
-        public static readonly string STR_VALUE = "value";
+        public static readonly string STR_PARAM = "Param";
+        public static readonly string STR_VALUE = "Value";
         public static readonly string STR_VALUE_ON = "on";
         public static readonly string STR_VALUE_OFF = "off";
-        public static readonly string STR_SAVE_TO = "saveTo";
+        public static readonly string STR_SAVE_TO = "SaveTo";
         public static readonly string STR_CYMEREL = "cymerel";
         public static readonly string STR_SERVICE_ID = "serviceId";
         public static readonly string STR_CLOUD_NAME = "cloudName";
         public static readonly string STR_CONTAINER_ID = "containerId";
         public static readonly string STR_CONTAINER_PATH = "containerPath";
-        public static readonly string STR_LOCATION = "location";
+        public static readonly string STR_LOCATION = "Location";
         public static readonly string STR_FILE_PATH = "filePath";
         public static readonly string STR_SUBJECT = "subject";
-        public static readonly string STR_COLOR_MODE = "colorMode";
-        public static readonly string STR_RESOLUTION = "resolution";
-        public static readonly string STR_DENSITY = "density";
-        public static readonly string STR_CONTRAST = "contrast";
-        public static readonly string STR_ORIGINAL_SIZE = "originalSize";
-        public static readonly string STR_INPUT_SOURCE = "inputSource";
-        public static readonly string STR_DUPLEX = "duplex";
-        public static readonly string STR_FILE_FORMAT = "fileFormat";
-        public static readonly string STR_PDF_PASS = "pdfPassword";
-        public static readonly string STR_OCR_LANGUAGE = "ocrLanguage";
-        public static readonly string STR_BLANK_PAGE = "blankPage";
-        public static readonly string STR_ENHANCEMENT = "enhancement";
+        public static readonly string STR_COLOR_MODE = "ColorMode";
+        public static readonly string STR_RESOLUTION = "Resolution";
+        public static readonly string STR_DENSITY = "Density";
+        public static readonly string STR_CONTRAST = "Contrast";
+        public static readonly string STR_ORIGINAL_SIZE = "OriginalSize";
+        public static readonly string STR_INPUT_SOURCE = "InputSource";
+        public static readonly string STR_DUPLEX = "Duplex";
+        public static readonly string STR_FILE_FORMAT = "FileFormat";
+        public static readonly string STR_PDF_PASS = "PDFPassword";
+        public static readonly string STR_OCR_LANGUAGE = "OCRLanguage";
+        public static readonly string STR_BLANK_PAGE = "BlankPage";
+        public static readonly string STR_ENHANCEMENT = "Enhancement";
         #endregion
     }
 }
