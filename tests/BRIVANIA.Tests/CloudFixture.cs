@@ -51,7 +51,7 @@ namespace BRIVANIA.Tests
             BaseUrl = "http://127.0.0.1:" + port;
 
             File.WriteAllText(Path.Combine(bin, Constants.APP_SETTINGS_FILE), "[General]\nCYMEREL_Link=" + BaseUrl + "\nOCRProcess=" + BaseUrl + "/processor/ocr\n");
-            WpfShells.Install(Folder);
+            Suite.Tests.WpfShells.Install(Folder);
             Assert.NotNull(SbmService.Current);
         }
 

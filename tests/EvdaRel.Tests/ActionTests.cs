@@ -24,7 +24,7 @@ namespace EvdaRel.Tests
         public ActionTests()
         {
             FakeConnector.Install();
-            BRIVANIA.Tests.WpfShells.Install(Path.Combine(Path.GetTempPath(), "wpf-shells-" + Guid.NewGuid().ToString("N")));
+            Suite.Tests.WpfShells.Install();
         }
 
         private static ImageActionInformation Info()

@@ -34,7 +34,7 @@ namespace QUAVIVIA.Tests
                 "{6BDD1FC6}\\0003\tOther scanner\tAcme 9000\t\n");
             Environment.SetEnvironmentVariable("WIA_DEVICE_LIST", devices);
             InstallConnector();
-            WindowTypeForMono.Install();
+            Suite.Tests.WpfShells.Install();
         }
 
         public void Dispose()

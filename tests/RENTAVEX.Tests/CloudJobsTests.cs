@@ -33,7 +33,7 @@ namespace RENTAVEX.Tests
         {
             Directory.CreateDirectory(Folder);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Folder);
-            BRIVANIA.Tests.WpfShells.Install(Folder);
+            global::Suite.Tests.WpfShells.Install(Folder);
             File.WriteAllText(Path.Combine(Folder, "accounts.json"), "{\"accounts\":[{\"user\":\"" + User + "\",\"password\":\"" + Password + "\",\"services\":["
                 + "{\"id\":\"storage1\",\"name\":\"Storage\",\"description\":\"Document storage\",\"containers\":{\"scans\":\"Scans\",\"receipts\":{\"name\":\"Receipts\",\"parent\":\"scans\"}}},"
                 + "{\"id\":\"emailme\",\"name\":\"E-mail me\",\"description\":\"E-mail me\",\"email\":true}]}]}");

@@ -17,7 +17,7 @@ namespace RENTAVEX.Tests
 
         public HistoryTests()
         {
-            BRIVANIA.Tests.WpfShells.Install(Path.Combine(Path.GetTempPath(), "wpf-shells-" + Guid.NewGuid().ToString("N")));
+            global::Suite.Tests.WpfShells.Install();
         }
 
         public void Dispose()

@@ -108,7 +108,7 @@ namespace RENTAVEX.Tests
         [Fact]
         public void PluginOfThePluginsFolderAnswersTheSupportCheck()
         {
-            BRIVANIA.Tests.WpfShells.Install(Path.Combine(Path.GetTempPath(), "wpf-shells-" + Guid.NewGuid().ToString("N")));
+            global::Suite.Tests.WpfShells.Install();
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", _folder);
             File.WriteAllText(Path.Combine(_folder, "devices.txt"), "{6BDD1FC6}\\0001\tOffice scanner\tTorritix DS-100 Scanner\t1.0.7.0\n");
             Environment.SetEnvironmentVariable("WIA_DEVICE_LIST", Path.Combine(_folder, "devices.txt"));

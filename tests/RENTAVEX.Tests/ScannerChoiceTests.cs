@@ -21,7 +21,7 @@ namespace RENTAVEX.Tests
 
         public ScannerChoiceTests()
         {
-            BRIVANIA.Tests.WpfShells.Install(Path.Combine(Path.GetTempPath(), "wpf-shells-" + Guid.NewGuid().ToString("N")));
+            global::Suite.Tests.WpfShells.Install();
             if (!UriParser.IsKnownScheme("pack"))
             {
                 // WPF registers the scheme of its resource URIs (pack://application:,,,/...) when it loads.

@@ -30,7 +30,7 @@ namespace RENTAVEX.Tests
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(folder, "registry"));
             Environment.SetEnvironmentVariable("ALLUSERSPROFILE", Path.Combine(folder, "AllUsers"));
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(folder, "User"));
-            BRIVANIA.Tests.WpfShells.Install(folder);
+            global::Suite.Tests.WpfShells.Install(folder);
         }
 
         public void Dispose()

@@ -11,7 +11,6 @@ using EvdaRel.Common;
 using EvdaRel.Model.ImageAction;
 using EvdaRel.Model.Job;
 using EvdaRel.Model.SbmCommon.Loader;
-using QUAVIVIA.Tests;
 using SbmAction.Common;
 using SbmAction.Image.Model;
 using SbmAction.Image.Model.State;
@@ -35,7 +34,7 @@ namespace SbmAction.Tests
         {
             Directory.CreateDirectory(_folder);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", _folder);
-            WindowTypeForMono.Install();
+            Suite.Tests.WpfShells.Install();
             SetUp();
         }
 

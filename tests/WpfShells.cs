@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 
-namespace BRIVANIA.Tests
+namespace Suite.Tests
 {
     /// <summary>
     /// Mono has no WPF: the WPF types that the host and the connector name in their signatures and fields are
@@ -23,7 +23,7 @@ namespace BRIVANIA.Tests
                 " namespace System.Windows.Input { public class Cursor { } }" +
                 " namespace System.Windows { public enum Visibility { Visible, Hidden, Collapsed } public class RoutedEventArgs : System.EventArgs { } public delegate void RoutedEventHandler(object sender, RoutedEventArgs e); }" },
             { "PresentationFramework", "namespace System.Windows { public class FrameworkElement { public event RoutedEventHandler Loaded; } public class Window : FrameworkElement { } public class Style { }" +
-                " public class Application { public static Application Current { get { return new Application(); } } public object TryFindResource(object key) { return null; }" +
+                " public class Application : System.Windows.Threading.DispatcherObject { public static Application Current { get { return new Application(); } } public object TryFindResource(object key) { return null; }" +
                 " public static void LoadComponent(object component, System.Uri resourceLocator) { } } public class StartupEventArgs : System.EventArgs { public string[] Args { get; set; } } }" +
                 " namespace System.Windows.Controls { public class UserControl : System.Windows.FrameworkElement { } }" },
         };
@@ -34,12 +34,13 @@ namespace BRIVANIA.Tests
         /// Builds the empty types first (building them while the runtime waits for them would block it), each
         /// assembly against those built before it.
         /// </summary>
-        public static void Install(string folder)
+        public static void Install(string folder = null)
         {
             if (_built.Count > 0)
             {
                 return;
             }
+            folder = folder ?? Path.Combine(Path.GetTempPath(), "wpf-shells-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             List<string> references = new List<string> { "System.dll", "WindowsBase.dll" };
             foreach (KeyValuePair<string, string> source in _sources)
