@@ -21,6 +21,7 @@ namespace TALRETIX.Tests
     {
         private const string ModuleId = "{6D1F0C2A-5B7E-4C1D-9A3E-2F8B4C6D0E11}";
         private const string Installer = "Stand-in installer.";
+        private const string VendorModuleId = "{3C9A7E52-1F4B-4D8E-B6A0-7E2D5C1B9F34}";
         private readonly DataFolders m_folders = new DataFolders();
         private readonly HttpListener m_server = new HttpListener();
         private readonly string m_url;
@@ -57,12 +58,21 @@ namespace TALRETIX.Tests
             }
         }
 
-        /// <summary>Server data: the dashboard module at serverVersion; settings with the installed version and mode.</summary>
-        private void Prepare(string serverVersion, string automatic)
+        /// <summary>Server data: the dashboard module at serverVersion (and the vendor module of the supported model MODEL-X100
+        /// at vendorVersion); settings with the installed version and mode.</summary>
+        private void Prepare(string serverVersion, string automatic, string vendorVersion = null)
         {
             const string head = "<?xml version=\"1.0\" encoding=\"utf-8\"?><root><header><format_version>1.0</format_version><file_type>{0}</file_type></header><body>{1}</body></root>";
             string www = Path.Combine(m_folders.Root, "www");
-            File.WriteAllText(Path.Combine(www, "top.xml"), string.Format(head, "group", "<group id=\"common\" href=\"common/group.xml\" />"));
+            File.WriteAllText(Path.Combine(www, "top.xml"), string.Format(head, "group", "<group id=\"common\" href=\"common/group.xml\" />" +
+                (vendorVersion == null ? string.Empty : "<group id=\"MODEL-X100\" href=\"MODEL-X100/group.xml\" />")));
+            if (vendorVersion != null)
+            {
+                Directory.CreateDirectory(Path.Combine(www, "MODEL-X100"));
+                File.WriteAllText(Path.Combine(www, "MODEL-X100", "group.xml"), string.Format(head, "group", "<module id=\"" + VendorModuleId + "\" href=\"tools.xml\" />"));
+                File.WriteAllText(Path.Combine(www, "MODEL-X100", "tools.xml"), string.Format(head, "file", "<file href=\"toolssetup.exe\"><description lang=\"en\">Printer tools</description><version>" +
+                    vendorVersion + "</version><verify size=\"64\" /><execution><extract type=\"\" par=\"\" log=\"\" /><exec-command com=\"toolssetup.exe\" par=\"/S\" dir=\"\" /></execution></file>"));
+            }
             File.WriteAllText(Path.Combine(www, "common", "group.xml"), string.Format(head, "group", "<module id=\"" + ModuleId + "\" href=\"dashboard.xml\" />"));
             File.WriteAllText(Path.Combine(www, "common", "dashboard.xml"), string.Format(head, "file",
                 "<file href=\"setup.exe\"><description lang=\"en\">Dashboard</description><version>" + serverVersion + "</version><verify size=\"" + Installer.Length +
@@ -133,6 +143,25 @@ namespace TALRETIX.Tests
             Assert.EndsWith("RENVELINUpdate/2.0.0.0/setup.exe", Downloaded);
             Assert.Equal(Installer, File.ReadAllText(Downloaded));
             Assert.Equal(string.Empty, Read(m_folders.Data("RENVELINRequest.ini"), "RENVELIN", "Command"));
+        }
+
+        /// <summary>The vendor plug-in (SW dlls/dlf0s001) answers for its installed module, in the group of the supported model.</summary>
+        [Fact]
+        public void Check_writes_the_vendor_module_that_the_plug_in_has_older()
+        {
+            File.WriteAllText(BRATEVEXUtility.GetCurrentPathApp("SW dlls/dlf0s001/InstalledSoftware.txt"), "Installed vendor software\n" + VendorModuleId + "\t1.0.0.0\n");
+            Prepare("1.0.0.0", "0", "2.0.0.0");
+            Start();
+            string module = Path.Combine(m_folders.Data("Softwares"), VendorModuleId + ".ini");
+            WaitFor(() => File.Exists(module));
+            Assert.Equal("1", Read(module, "COMMONSOFTWARE", "IsVendorInstall"));
+            Assert.Equal("1.0.0.0", Read(module, "COMMONSOFTWARE", "CurrentVersion"));
+            Assert.Equal("2.0.0.0", Read(module, "COMMONSOFTWARE", "LastestVersion"));
+            Assert.Equal(m_url + "MODEL-X100/", Read(module, "COMMONSOFTWARE", "Http"));
+            Assert.Equal("toolssetup.exe", Read(module, "COMMONSOFTWARE", "File"));
+            Assert.Equal("64", Read(module, "COMMONSOFTWARE", "Verify"));
+            Assert.Equal("/S", Read(module, "COMMONSOFTWARE", "ExecPar"));
+            Assert.False(File.Exists(ModuleFile));
         }
 
         [Fact]
