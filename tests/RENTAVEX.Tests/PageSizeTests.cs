@@ -34,6 +34,7 @@ namespace RENTAVEX.Tests
             Assert.Equal(10, custom.Width);
             Assert.Equal(10, custom.Height);
             Assert.NotEqual(Constant.PAGESIZE_A4, custom.PageSize);
+            Assert.Equal("Custom", custom.DisplayName);
         }
 
         [Fact]
