@@ -451,7 +451,13 @@ namespace RENTAVEX.Common
                     if (IsTextId(id))
                     {
                         string text = LocalizeHelper.Content(id);
-                        if (framework is TextBlock)
+                        if (framework is TextBlock && ((TextBlock)framework).Inlines.Count > 0)
+                        {
+                            // Its runs (such as the sign-up and skip links of Login) stay: the text goes in a run before them.
+                            TextBlock textBlock = (TextBlock)framework;
+                            textBlock.Inlines.InsertBefore(textBlock.Inlines.FirstInline, new System.Windows.Documents.Run(text + " "));
+                        }
+                        else if (framework is TextBlock)
                         {
                             ((TextBlock)framework).Text = text;
                         }
