@@ -12,7 +12,8 @@ namespace RENTAVEX.Tests
 {
     /// <summary>
     /// The default scanner of My Actions: the scanners come from DLDPHUTS.dll (the stand-in stubs/DLDPHUTS, which
-    /// lists the devices of the file named by WIA_DEVICE_LIST), and the choice is kept in the user settings.
+    /// lists the devices of the file named by WIA_DEVICE_LIST), the supported ones are those of the model files shipped
+    /// in SupportPrinters beside the program, and the choice is kept in the user settings.
     /// </summary>
     public class ScannerChoiceTests : IDisposable
     {
@@ -30,10 +31,9 @@ namespace RENTAVEX.Tests
             _devices = Path.Combine(_folders.Root, "devices.txt");
             Environment.SetEnvironmentVariable("WIA_DEVICE_LIST", _devices);
             Assert.True(new InitSetting().GetAppConfig());
-            AppSettings.CreateInstance().LstCurrentPrinter = new List<CurrentPrinter>
-            {
-                new CurrentPrinter { SysOName = "DS-100", SysOScanName = new List<string> { "DS-100" } },
-            };
+            CurrentPrinter model = Assert.Single(AppSettings.CreateInstance().LstCurrentPrinter);
+            Assert.Equal("MODEL-X100", model.SysOName);
+            Assert.Equal(new[] { "MODEL-X100" }, model.SysOScanName);
         }
 
         public void Dispose()
@@ -49,12 +49,12 @@ namespace RENTAVEX.Tests
         public void SupportedScannersAreListed_TheFirstByNameIsTheDefault_TheChoiceIsSaved()
         {
             File.WriteAllText(_devices, "# id, name, description, driver version\n" +
-                "{6BDD1FC6}\\0002\tZimmer scanner\tTorritix DS-100 Scanner\t1.0.7.0\n" +
+                "{6BDD1FC6}\\0002\tZimmer scanner\tExample MODEL-X100 Scanner\t1.0.7.0\n" +
                 "{6BDD1FC6}\\0003\tOther scanner\tOther Brand X1\t2.0\n" +
-                "{6BDD1FC6}\\0001\tBüro scanner\tTorritix DS-100 Scanner\t1.0.7.0\n");
+                "{6BDD1FC6}\\0001\tBüro scanner\tExample MODEL-X100 Scanner\t1.0.7.0\n");
 
             DeviceInfo device = new DeviceManager().Devices.Last();
-            Assert.Equal(new[] { "{6BDD1FC6}\\0001", "Büro scanner", "Torritix DS-100 Scanner", "Büro scanner" },
+            Assert.Equal(new[] { "{6BDD1FC6}\\0001", "Büro scanner", "Example MODEL-X100 Scanner", "Büro scanner" },
                 new[] { device.ID, device.Name, device.Description, device.FriendlyName });
             Assert.False(device.IsNetwork);
 
@@ -77,7 +77,7 @@ namespace RENTAVEX.Tests
         [Fact]
         public void UnpluggedScannerIsOffline_NoScannerGivesNoDefault()
         {
-            File.WriteAllText(_devices, "{6BDD1FC6}\\0001\tBüro scanner\tTorritix DS-100 Scanner\t1.0.7.0\n");
+            File.WriteAllText(_devices, "{6BDD1FC6}\\0001\tBüro scanner\tExample MODEL-X100 Scanner\t1.0.7.0\n");
             DeviceInfo device = Assert.Single(new DeviceManager().Devices);
             File.WriteAllText(_devices, string.Empty);
 
