@@ -288,7 +288,7 @@ namespace RENTAVEX
         WIA_DETECT_ERROR = 121,
         MSG_CANT_SCAN_NOW = 122,
         MSG_EN_SUCCESS = 1,
-        SCANNER_OK = 1,
+        SCANNER_OK = -1,
     }
 
     /// <summary>

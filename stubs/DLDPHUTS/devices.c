@@ -6,7 +6,7 @@
 #include "../WinNativeCore/devicelist.h"
 
 #define DEVICE_RECORD_SIZE 1024 /* characters the caller reserves per device */
-#define SCANNER_OK 1
+#define SCANNER_OK -1
 #define MSG_WIA_ERROR_OFFLINE 5
 
 typedef void (*message_callback)(const uint16_t *message, int line);

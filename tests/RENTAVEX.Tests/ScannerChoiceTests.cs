@@ -43,7 +43,7 @@ namespace RENTAVEX.Tests
 
         /// <summary>
         /// MyActions lists the supported scanners that answer, then takes the saved default or else the first by
-        /// name and saves it; PrinterOrScannerSel saves the one the user picks.
+        /// name and saves it; PrinterOrScannerSel saves the one the user picks. The scan screen finds it connected.
         /// </summary>
         [Fact]
         public void SupportedScannersAreListed_TheFirstByNameIsTheDefault_TheChoiceIsSaved()
@@ -65,6 +65,7 @@ namespace RENTAVEX.Tests
 
             Assert.True(myAction.GetScannerDefault());
             Assert.Equal("{6BDD1FC6}\\0001", myAction.m_Data.CurrentSccanner.Id);
+            Assert.True(new AdjustScanner(myAction.m_Data.CurrentSccanner).IsConnectDevice());
             myAction.SetScannerDefault(myAction.m_Data.m_ScanList[0]);
             Assert.True(new InitSetting().GetAppConfig());
             Assert.Equal("{6BDD1FC6}\\0002", UserSettings.Instance.CurrentDefaultScannerPort);
@@ -83,6 +84,7 @@ namespace RENTAVEX.Tests
 
             var myAction = new MyActionCtrl();
             Assert.Equal(SCANERRORCODE.MSG_WIA_ERROR_OFFLINE, myAction.ConnectDevice(device));
+            Assert.False(new AdjustScanner(new Entity.Scanner { Id = device.ID }).IsConnectDevice());
             var codes = new List<int>();
             myAction.AddNewFavoritecomplete += (code, state) => codes.Add(code);
             myAction.GetScanner();
