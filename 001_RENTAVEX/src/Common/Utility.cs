@@ -116,8 +116,8 @@ namespace RENTAVEX.Common
             }
         }
 
-        /// <summary>True when the current user is granted the right on the folder (and no rule denies it).</summary>
-        public static bool CheckAccessControlType(DirectoryInfo directoryInfo, FileSystemRights rights)
+        /// <summary>True when the current user is granted the right on the file or folder (and no rule denies it).</summary>
+        public static bool CheckAccessControlType(FileSystemInfo directoryInfo, FileSystemRights rights)
         {
             try
             {
@@ -126,7 +126,8 @@ namespace RENTAVEX.Common
                     return false;
                 }
                 WindowsIdentity user = WindowsIdentity.GetCurrent();
-                AuthorizationRuleCollection rules = directoryInfo.GetAccessControl().GetAccessRules(true, true, typeof(SecurityIdentifier));
+                FileSystemSecurity security = directoryInfo is FileInfo ? (FileSystemSecurity)((FileInfo)directoryInfo).GetAccessControl() : ((DirectoryInfo)directoryInfo).GetAccessControl();
+                AuthorizationRuleCollection rules = security.GetAccessRules(true, true, typeof(SecurityIdentifier));
                 bool allow = false;
                 foreach (FileSystemAccessRule rule in rules)
                 {
@@ -152,7 +153,7 @@ namespace RENTAVEX.Common
 
         public static bool CheckAccessControlType(string path, FileSystemRights rights)
         {
-            return CheckAccessControlType(new DirectoryInfo(path), rights);
+            return CheckAccessControlType(File.Exists(path) ? (FileSystemInfo)new FileInfo(path) : new DirectoryInfo(path), rights);
         }
 
         /// <summary>Whether Explorer shows hidden files (HKCU Explorer\Advanced "Hidden" = 1).</summary>
