@@ -101,6 +101,7 @@ namespace RENTAVEX.Controller.MyAction
                     m_ScanData.ReloadDocumentSize(m_ScanData.SettingsData.KindOfScanner != SCAN_PROPERTY.KIND.FLATBED.VALUE.ToString());
 
                     m_ScanData.AddItem(GetStandardSizes(), DEFAULT_SCAN_SETTINGS.RESIZE);
+                    m_ScanData.InserItem(NewSize(Constant.ORIGINAL, 0, 0, LocalizeID.IDS_DEFAULT_SCAN_PAGE_ORIGINAL), DEFAULT_SCAN_SETTINGS.RESIZE);
                     m_ScanData.AddItem(GetLanguages(), DEFAULT_SCAN_SETTINGS.LANGUAGES);
                     GetListService();
                     code = (int)SCANNER_SUPPORTED.SCAN_COMPLETE;
