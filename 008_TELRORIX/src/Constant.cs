@@ -373,7 +373,8 @@ namespace TELRORIX
         {
             { ".pdf", "application/pdf" }, { ".tif", "image/tiff" }, { ".tiff", "image/tiff" }, { ".jpg", "image/jpeg" },
             { ".jpeg", "image/jpeg" }, { ".png", "image/png" }, { ".bmp", "image/bmp" }, { ".txt", "text/plain" },
-            { ".rtf", "application/rtf" }, { ".vcf", "text/vcard" },
+            { ".rtf", "application/rtf" }, { ".vcf", "text/vcard" }, { ".gif", "image/gif" },
+            { ".doc", "application/msword" }, { ".xls", "application/vnd.ms-excel" },
             { ".docx", "application/vnd.openxmlformats-officedocument.wordprocessingml.document" },
             { ".xlsx", "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet" },
             { ".pptx", "application/vnd.openxmlformats-officedocument.presentationml.presentation" }
@@ -383,6 +384,8 @@ namespace TELRORIX
         {
             { "application/pdf", ".pdf" }, { "image/tiff", ".tiff" }, { "image/jpeg", ".jpg" }, { "image/png", ".png" },
             { "image/bmp", ".bmp" }, { "text/plain", ".txt" }, { "application/rtf", ".rtf" }, { "text/vcard", ".vcf" },
+            { "image/gif", ".gif" }, { "application/pdf;searchable", ".pdf" }, { "application/pdf;secured", ".pdf" },
+            { "application/msword", ".doc" }, { "application/vnd.ms-excel", ".xls" },
             { "application/vnd.openxmlformats-officedocument.wordprocessingml.document", ".docx" },
             { "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", ".xlsx" },
             { "application/vnd.openxmlformats-officedocument.presentationml.presentation", ".pptx" }

@@ -154,11 +154,25 @@ namespace RENTAVEX.Tests
         {
             string url = DocHubManagerCtrl.CreateUploadUrl(AppSettings.CreateInstance().ScanEmailLink, "CYMEREL_ROOT_CONTAINER");
             Assert.True(DocHubManagerCtrl.UploadImage(url, new Dictionary<string, string>(), "Scan.pdf", Scan("Scan.pdf", "%PDF scan"), "My scan"));
+            Assert.True(DocHubManagerCtrl.UploadImage(url, new Dictionary<string, string>(), "Photo.gif", Scan("Photo.gif", "GIF89a"), "My photo"));
             Assert.True(DocHubManagerCtrl.UploadImageWithOcr(url, new Dictionary<string, string>(), "Card", Scan("Card.pdf", "%PDF card"), "eng", false, false, false, TELRORIX.Constant.VCARD_MEDIA_TYPE, "Card of Ann", string.Empty));
 
             string[] mails = Directory.GetFiles(m_Cloud.Folder, "*.eml").Select(File.ReadAllText).ToArray();
             Assert.Contains(mails, m => m.Contains("To: " + CloudStandIn.User) && m.Contains("Subject: My scan") && m.Contains("application/pdf") && m.Contains("filename=\"Scan.pdf\""));
             Assert.Contains(mails, m => m.Contains("Subject: Card of Ann") && m.Contains("text/vcard"));
+            Assert.Contains(mails, m => m.Contains("Subject: My photo") && m.Contains("image/gif"));
+        }
+
+        [Fact]
+        public void CloudDocuments_OfTextRecognitionAndImages_ShowTheExtensionOfTheirMediaType()
+        {
+            string[] types = { "application/msword", "application/vnd.ms-excel", "application/pdf;searchable", "image/gif", "application/x-other" };
+            Assert.Equal(new[] { ".doc", ".xls", ".pdf", ".gif", "**" }, types.Select(type =>
+            {
+                Child document = (Child)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(Child));
+                document.attributes = new List<RENTAVEX.Entity.Attribute> { new RENTAVEX.Entity.Attribute("urn:cymerel:MEDIA_TYPE", type) };
+                return document.extension;
+            }));
         }
 
         [Fact]
