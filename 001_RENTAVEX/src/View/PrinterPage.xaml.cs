@@ -157,9 +157,9 @@ namespace RENTAVEX.View
         {
             try
             {
-                if (!string.IsNullOrEmpty(printer.iconPath) && System.IO.File.Exists(printer.iconPath))
+                if (!string.IsNullOrEmpty(printer.iconPath))
                 {
-                    imgPrinter.Source = Utility.BitmapFromUri(printer.iconPath);
+                    imgPrinter.Source = System.IO.File.Exists(printer.iconPath) ? Utility.BitmapFromUri(printer.iconPath) : new System.Windows.Media.Imaging.BitmapImage(new Uri(printer.iconPath));
                 }
             }
             catch (Exception ex)
@@ -172,7 +172,7 @@ namespace RENTAVEX.View
         public void ShowMessageWarning(PrinterSetting printer)
         {
             bool warning = "Visible".Equals(printer.isWarning) && printer.AlertDescription != null;
-            tblWarning.Text = warning ? string.Join(Environment.NewLine, printer.AlertDescription.Select(a => a.ToString())) : string.Empty;
+            tblWarning.Text = warning ? string.Join(Environment.NewLine, printer.AlertDescription.Select(a => a.AlertString)) : string.Empty;
             tblWarning.Visibility = warning ? Visibility.Visible : Visibility.Collapsed;
         }
 
