@@ -1,7 +1,11 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using TELRORIX.Common;
 using TELRORIX.Communicate;
 using TELRORIX.Entity;
+using TELRORIX.UpdateFactory;
 using TELRORIX.XmlHelper;
 using Xunit;
 
@@ -74,6 +78,20 @@ namespace TELRORIX.Tests
         public void MalformedXmlFromTheServerGivesNoFiles()
         {
             Assert.Null(ReadXmlServer.ReadFile(new System.Collections.Generic.List<IF.SwList.sw>(), m_suite.Server.Url + "broken.xml"));
+        }
+
+        [Fact]
+        public void AutomaticPrinterCheck_StoresItsTimeWhereTheMainPageReadsIt()
+        {
+            Assert.True(Firmware.SetPathFirmWare());
+            General.Instance.UpdateServiceLastCheck = string.Empty;
+
+            new AutoUpdateFW().Start(ReadXmlServer.ReadAll());
+
+            Assert.True(SpinWait.SpinUntil(() => File.Exists(Firmware.m_FirmWare), 10000));
+            General.Instance.UpdateServiceLastCheck = string.Empty;
+            Assert.True(SpinWait.SpinUntil(() => Firmware.ReadGeneral() && General.Instance.UpdateServiceLastCheck != string.Empty, 10000));
+            Assert.InRange(DateTime.Now - Convert.ToDateTime(General.Instance.UpdateServiceLastCheck), TimeSpan.Zero, TimeSpan.FromMinutes(1));
         }
 
         [Theory]

@@ -14,7 +14,7 @@ namespace TELRORIX.UpdateFactory
     /// Automatic check of the printers' software (the dashboard's main page starts it once the update
     /// interval has passed): in the background each known printer is compared with the update list of the
     /// server; a printer with a newer version joins BRATEVEXUtility.ListPrinter, and the time of the
-    /// check is kept as General.UpdateServiceLastCheck.
+    /// check is kept as General.UpdateServiceLastCheck (Firmware.ini), where the main page reads it.
     /// </summary>
     public class AutoUpdateFW
     {
@@ -66,6 +66,7 @@ namespace TELRORIX.UpdateFactory
                     m_Updater.CheckForUpdate(m_Worker, printer, CreateUpdateInfor(printer), files, true);
                 }
                 General.Instance.UpdateServiceLastCheck = DateTime.Now.ToString(CultureInfo.CurrentCulture);
+                Firmware.WriteGeneral();
                 LogCtrl.WritelogInfo(LogMessage.AUTO_UPDATE_COMPLETE + General.Instance.UpdateServiceLastCheck);
             }
             catch (Exception ex)
