@@ -79,6 +79,7 @@ namespace RENTAVEX.View
                 if (Initialize())
                 {
                     LoadDataInForm();
+                    LoadScanButtonManager();
                     IDS_SETTING_CONTENT_BTNMANAGER.Visibility = System.Windows.Visibility.Collapsed;
                     IDS_SETTING_SCAN_PROFILE.Visibility = System.Windows.Visibility.Collapsed;
 
