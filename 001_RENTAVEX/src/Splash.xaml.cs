@@ -253,7 +253,7 @@ namespace RENTAVEX
             BRATEVEXUtility.DeleteIPAddressFolder();
 
             ////Define current folder run application (folder contain ExEndAppCtrl, Tool_Adjustscanner, Adjust_Scanner, Setting_File
-            AdjustScanner.m_Path = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+            AdjustScanner.m_Path = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + @"\";
 
             return true;
         }

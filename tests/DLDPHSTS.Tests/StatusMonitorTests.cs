@@ -79,6 +79,13 @@ namespace DLDPHSTS.Tests
             Assert.False(Directory.Exists(folder));
         }
 
+        [Fact]
+        public void The_status_file_goes_into_the_temp_folder_handed_out()
+        {
+            // The status library writes there; the dashboard deletes that folder at each start.
+            File.WriteAllText(LogCtrl.m_pathTempFolder + "PrinterStatus.xml", "<status/>");
+        }
+
         public void Dispose()
         {
             m_folders.Dispose();

@@ -672,7 +672,7 @@ namespace RENTAVEX.View
                     // to the shared e-mail temp folder.
                     if (downloadType == DOWNLOADTYPE.DEFAULT)
                     {
-                        filePath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + Utility.GetFolderTemp(Constant.DEFAULT_DOCHUB_DOC);
+                        filePath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + @"\" + Utility.GetFolderTemp(Constant.DEFAULT_DOCHUB_DOC);
                     }
                     else if(downloadType == DOWNLOADTYPE.DOWNLOAD)
                     {

@@ -17,11 +17,16 @@ namespace TELRORIX.Common
         private static bool m_isAllUser;
 
         /// <summary>
-        /// Temp folder of the program (ends with a separator, so a file name can follow).
+        /// Temp folder of the program (ends with a separator, so a file name can follow), created when missing.
         /// </summary>
         public static string m_pathTempFolder
         {
-            get { return BRATEVEXUtility.GetUserPath() + BRATEVEXUtility.GetFolderTemp(Constant.DATA_TEMP_FOLDER); }
+            get
+            {
+                string folder = BRATEVEXUtility.GetUserPath() + BRATEVEXUtility.GetFolderTemp(Constant.DATA_TEMP_FOLDER);
+                BRATEVEXUtility.CreateFolderTemp(folder);
+                return folder;
+            }
         }
 
         /// <summary>
