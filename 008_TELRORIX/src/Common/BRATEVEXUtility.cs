@@ -474,11 +474,11 @@ namespace TELRORIX.Common
         #endregion
 
         /// <summary>Starts a program with its arguments; true when it started.</summary>
-        public static bool Install(string path, string arguments)
+        public static bool Install(string path, string arguments, bool noWindow = false)
         {
             try
             {
-                using (var process = Process.Start(new ProcessStartInfo(path, arguments) { UseShellExecute = false }))
+                using (var process = Process.Start(new ProcessStartInfo(path, arguments) { UseShellExecute = false, CreateNoWindow = noWindow }))
                 {
                     return process != null;
                 }
@@ -497,7 +497,7 @@ namespace TELRORIX.Common
         /// <summary>Starts the printer-icon tool (LORRENIX.exe beside the program), which refreshes the printers' icons.</summary>
         public static bool CallLORRENIX()
         {
-            return Install(GetCurrentPathApp("LORRENIX.exe"), string.Empty);
+            return Install(GetCurrentPathApp("LORRENIX.exe"), string.Empty, true);
         }
 
         /// <summary>Starts the updater of the vendor software (the dashboard closes itself right after).</summary>
