@@ -98,6 +98,10 @@ namespace RENTAVEX.View
                 ScanUtils.SetCropData();
                 this.lstPreviewImage.IsEnabled = false;
                 this.LockControlWhenSaveOrDelete(false);
+                // The save reads these toggles from the settings, which SaveSetting refreshes only in default or browse mode.
+                this.defaultScanCtrl.m_ScanData.SettingsData.IsSaveEachFile = this.chkIsSaveEachFile.IsChecked == true ? Constant.ON : Constant.OFF;
+                this.defaultScanCtrl.m_ScanData.SettingsData.BlankPageRemovable = this.tglBlankPage.IsChecked == false ? Constant.OFF : Constant.ON;
+                this.defaultScanCtrl.m_ScanData.SettingsData.ImageEnhancement = this.tglImageEnhance.IsChecked == true ? Constant.ON : Constant.OFF;
                 if (!isVcard)
                 {
                     // Settings are stored before the image save starts. If storing fails, every
