@@ -30,6 +30,7 @@ namespace BRIVANIA.Common
                 m_appSettings.CYMEREL_Link_SignUp = Value(general, "CYMEREL_Link_SignUp");
                 m_appSettings.CYMEREL_Link_ForgotPass = Value(general, "CYMEREL_Link_ForgotPass");
                 m_appSettings.OCRProcess = Value(general, "OCRProcess");
+                m_appSettings.ProcessName = Value(general, "ProcessName");
                 Dictionary<string, string> links;
                 m_appSettings.LinkSupports = ini.TryGetValue(Constants.LINK_SUPPORT, out links) ? new List<string>(links.Values) : new List<string>();
                 return true;

@@ -30,9 +30,12 @@ namespace BRIVANIA.Common
 
         #region desktop app
 
+        /// <summary>
+        /// Whether the desktop app (the dashboard, ProcessName of setting.ini) runs.
+        /// </summary>
         public static bool IsRENVELINRunning()
         {
-            return Process.GetProcessesByName(Constants.RENVELIN).Length > 0;
+            return Process.GetProcessesByName(Entity.AppSettings.CreateInstance().ProcessName).Length > 0;
         }
 
         /// <summary>
@@ -52,7 +55,7 @@ namespace BRIVANIA.Common
                 }
                 if (!string.IsNullOrEmpty(installLocation))
                 {
-                    Process.Start(Path.Combine(installLocation, Constants.RENVELIN + ".exe"), string.Format(Constants.FORMAT_ARGUMENTS, locationId));
+                    Process.Start(Path.Combine(installLocation, Entity.AppSettings.CreateInstance().ProcessName + ".exe"), string.Format(Constants.FORMAT_ARGUMENTS, locationId));
                 }
             }
             catch (Exception ex)
