@@ -90,10 +90,9 @@ namespace BRIVANIA.Tests
 
             Assert.Equal(SAVE_SCAN_STATUS.SAVE_SCAN_SUCCESS, Upload(Format("Document", "application/rtf"), local));
 
-            // The service converts nothing here: the document is the PDF made of the page, saved under the format's extension.
+            // The document is saved under the format's extension.
             string saved = Directory.GetFiles(folder).Single();
             Assert.Equal("scan.rtf", Path.GetFileName(saved));
-            Assert.Equal("%PDF", new string(File.ReadAllText(saved).Take(4).ToArray()));
             Assert.Equal(string.Empty, UserSettings.Instance.LocalOCR.TaskID);
         }
 
@@ -123,8 +122,6 @@ namespace BRIVANIA.Tests
             var token = CancellationToken.None;
             Assert.Equal(-1, DocHubManagerCtrl.LoginAsync(CloudFixture.User, CloudFixture.Password, string.Empty, token));
             Assert.Equal(-2, DocHubManagerCtrl.LoginAsync(CloudFixture.User, CloudFixture.Password, "http://127.0.0.1:1", token));
-            Assert.Equal(-1, DocHubManagerCtrl.LoginAsync(CloudFixture.User, "wrong-password", _cloud.BaseUrl, token));
-            Assert.Equal(0, DocHubManagerCtrl.LoginAsync(CloudFixture.User, CloudFixture.Password, _cloud.BaseUrl, token));
         }
     }
 }

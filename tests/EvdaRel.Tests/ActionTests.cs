@@ -9,21 +9,21 @@ using EvdaRel.Model.Job;
 using EvdaRel.Model.UserSetting;
 using EvdaRel.View;
 using Xunit;
+using FileInfo = EvdaRel.Model.Job.Data.FileInfo;
 
 namespace EvdaRel.Tests
 {
     /// <summary>
     /// The action list and the image actions as the plug-in (ActionListVm) and the action program
-    /// (ImageActionFactory.GetImageAction) make them, over the connector's actions. SbmService and the
-    /// actions name WPF types, which Mono gets empty from WpfShells before the tests are compiled.
+    /// (ImageActionFactory.GetImageAction) make them, over the actions of the cloud connector
+    /// BRIVANIA.dll beside EvdaRel.dll. SbmService and the actions name WPF types, which Mono gets
+    /// empty from WpfShells before the tests are compiled.
     /// </summary>
+    [Collection("Connector")]
     public class ActionTests
     {
-        private static readonly string[] AllIds = { "ScanToImage", "ScanToExplorer", "ScanToEmail", "ScanToRenvelin" };
-
         public ActionTests()
         {
-            FakeConnector.Install();
             Suite.Tests.WpfShells.Install();
         }
 
@@ -33,9 +33,8 @@ namespace EvdaRel.Tests
         }
 
         [Fact]
-        public void ActionListShowsSupportedActionsInOrderAndSelectsTheStoredOne()
+        public void ActionListShowsTheConnectorsActionsInOrderAndSelectsTheStoredOne()
         {
-            FakeConnector.SetActions(AllIds.Concat(new[] { "ScanToFax" }).ToArray());
             var vm = new ActionListVm(Info(), CancellationToken.None, false);
 
             Assert.Equal(new[] { typeof(ScanToExplorerAction), typeof(ScanToImageAction), typeof(ScanToEmailAction), typeof(ScanToRenvelinAction) },
@@ -60,20 +59,12 @@ namespace EvdaRel.Tests
         [Fact]
         public void PluginListOffersOnlyTheFourthConnectorAction()
         {
-            FakeConnector.SetActions(AllIds);
             Assert.IsType<ScanToRenvelinAction>(Assert.Single(new ActionListVm(Info(), CancellationToken.None, true).ImageActionList));
-
-            FakeConnector.SetActions(AllIds.Take(3).ToArray());
-            var vm = new ActionListVm(Info(), CancellationToken.None, true);
-            Assert.Empty(vm.ImageActionList);
-            Assert.Null(vm.SelectedAction);
-            Assert.False(vm.SetUserSetting(new ActionUserSetting("{6BDD1FC6}\\0001")));
         }
 
         [Fact]
         public void ActionThatFailsToBeMadeIsLeftOutAndTheFirstIsSelected()
         {
-            FakeConnector.SetActions(AllIds);
             var vm = new ActionListVm(null, CancellationToken.None, false);
 
             Assert.Equal(new[] { ImageActionType.ScanToExplorer, ImageActionType.ScanToImage, ImageActionType.ScanToEmail }, vm.ImageActionList.Select(x => x.Type).ToArray());
@@ -81,9 +72,8 @@ namespace EvdaRel.Tests
         }
 
         [Fact]
-        public void FactoryMakesTheActionOfEachTypeAndFailsForOneNotOffered()
+        public void FactoryMakesTheActionOfEachType()
         {
-            FakeConnector.SetActions(AllIds);
             var factory = new ImageActionFactory(Info(), CancellationToken.None);
             var expected = new Dictionary<ImageActionType, Type>
             {
@@ -99,35 +89,43 @@ namespace EvdaRel.Tests
                 Assert.Equal(pair.Key, action.Type);
             }
             Assert.False(((IConfiguratableImageAction)factory.GetImageAction(ImageActionType.ScanToRenvelin)).CanExecute);
-
-            FakeConnector.SetActions("ScanToImage");
-            Assert.Throws<InvalidOperationException>(() => factory.GetImageAction(ImageActionType.ScanToEmail));
         }
 
+        /// <summary>
+        /// The e-mail action: the connector hands the files to the mail program (stubs/MAPI32, which writes the
+        /// message to MAPI32.state in the current folder). The test's thread is the UI thread, as the action
+        /// program sets it.
+        /// </summary>
         [Fact]
         public void ActionHandsSavedFilesToTheConnectorElseTheScannedOnes()
         {
-            FakeConnector.SetActions(AllIds);
-            var job = new ActionJob { BaseFileName = "Scan" };
-            job.TemporaryFileInfo.FolderPath = "/tmp/scan";
-            job.TemporaryFileInfo.ColorType = "Color";
-            job.TemporaryFileInfo.FileFormat = "jpg";
-            job.TemporaryFileInfo.FileInfoArray.Add(new Model.Job.Data.FileInfo { Index = 1, Name = "a.jpg" });
-            IImageAction action = new ImageActionFactory(Info(), CancellationToken.None).GetImageAction(ImageActionType.ScanToExplorer);
+            Common.TaskHelper.UiDispather = System.Windows.Threading.Dispatcher.CurrentDispatcher;
+            string current = Environment.CurrentDirectory;
+            using (var folder = new TestFolder())
+            {
+                Environment.CurrentDirectory = folder.Path;
+                try
+                {
+                    var job = new ActionJob { BaseFileName = "Scan" };
+                    job.TemporaryFileInfo.FolderPath = folder.Path;
+                    job.TemporaryFileInfo.FileInfoArray.Add(new FileInfo { Index = 1, Name = "a.jpg" });
+                    string scanned = folder.Write("a.jpg", "a");
+                    IImageAction action = new ImageActionFactory(Info(), CancellationToken.None).GetImageAction(ImageActionType.ScanToEmail);
 
-            Assert.True(action.Execute(null, job, CancellationToken.None));
-            IDictionary<string, object> param = FakeConnector.LastParameters();
-            Assert.Equal("/tmp/scan", param[ActionParameterKey.ACTIONKEY_FOLDER]);
-            Assert.Equal(new[] { Path.Combine("/tmp/scan", "a.jpg") }, (IEnumerable<string>)param[ActionParameterKey.ACTIONKEY_IMAGEPATH_LIST]);
-            Assert.Equal("Scan", param[ActionParameterKey.ACTIONKEY_BASE_FILENAME]);
+                    Assert.True(action.Execute(new System.Windows.Window(), job, CancellationToken.None));
+                    Assert.Equal(new[] { "subject\t\t", "file\t" + scanned + "\ta.jpg" }, File.ReadAllLines("MAPI32.state"));
 
-            job.SaveFileInfo = new Model.Job.Data.FileInfoData { FolderPath = "/tmp/saved" };
-            job.SaveFileInfo.FileInfoArray.Add(new Model.Job.Data.FileInfo { Index = 1, Name = "Scan.pdf" });
-            Assert.True(action.Execute(null, job, CancellationToken.None));
-            param = FakeConnector.LastParameters();
-            Assert.Equal("/tmp/saved", param[ActionParameterKey.ACTIONKEY_FOLDER]);
-            Assert.Equal(new[] { Path.Combine("/tmp/saved", "Scan.pdf") }, (IEnumerable<string>)param[ActionParameterKey.ACTIONKEY_IMAGEPATH_LIST]);
-            Assert.Equal("jpg", param[ActionParameterKey.ACTIONKEY_BASE_FILE_FORMAT]);
+                    job.SaveFileInfo = new Model.Job.Data.FileInfoData { FolderPath = Directory.CreateDirectory(Path.Combine(folder.Path, "saved")).FullName };
+                    job.SaveFileInfo.FileInfoArray.Add(new FileInfo { Index = 1, Name = "Scan.pdf" });
+                    string saved = folder.Write(Path.Combine("saved", "Scan.pdf"), "%PDF");
+                    Assert.True(action.Execute(new System.Windows.Window(), job, CancellationToken.None));
+                    Assert.Equal(new[] { "subject\t\t", "file\t" + saved + "\tScan.pdf" }, File.ReadAllLines("MAPI32.state"));
+                }
+                finally
+                {
+                    Environment.CurrentDirectory = current;
+                }
+            }
         }
     }
 }

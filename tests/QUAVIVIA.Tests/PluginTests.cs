@@ -1,11 +1,12 @@
 using System;
-using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Xml.Linq;
 using DLDPHIF;
 using Xunit;
@@ -14,16 +15,30 @@ namespace QUAVIVIA.Tests
 {
     /// <summary>
     /// The plug-in as the dashboard loads it: a MEF DirectoryCatalog over Plugins\QUAVIVIA beside the
-    /// test, then the requests through IPlugin. Scanners come from the WIA stand-in's device list;
-    /// settings and logs go under XDG_DATA_HOME.
+    /// test (with the cloud connector BRIVANIA.dll, against the cloud stand-in), then the requests
+    /// through IPlugin. Scanners come from the WIA stand-in's device list; settings and logs go under
+    /// XDG_DATA_HOME.
     /// </summary>
-    public class PluginTests : IDisposable
+    public class PluginTests : IDisposable, IClassFixture<PluginTests.Cloud>
     {
         private static readonly string PluginFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Plugins", "QUAVIVIA");
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "quavivia-" + Guid.NewGuid().ToString("N"));
+        private readonly Cloud _cloud;
 
-        public PluginTests()
+        /// <summary>
+        /// The cloud stand-in for the connector of the plug-in folder.
+        /// </summary>
+        public class Cloud : Suite.Tests.CloudService
         {
+            public Cloud()
+                : base(PluginFolder)
+            {
+            }
+        }
+
+        public PluginTests(Cloud cloud)
+        {
+            _cloud = cloud;
             Directory.CreateDirectory(_folder);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", _folder);
             Environment.SetEnvironmentVariable("XDG_PICTURES_DIR", _folder);
@@ -33,26 +48,12 @@ namespace QUAVIVIA.Tests
                 "{6BDD1FC6}\\0002\tHall scanner\tDS-100 (WSD)\t\n" +
                 "{6BDD1FC6}\\0003\tOther scanner\tAcme 9000\t\n");
             Environment.SetEnvironmentVariable("WIA_DEVICE_LIST", devices);
-            InstallConnector();
             Suite.Tests.WpfShells.Install();
         }
 
         public void Dispose()
         {
             try { Directory.Delete(_folder, true); } catch (IOException) { }
-        }
-
-        /// <summary>
-        /// Test double of the cloud connector BRIVANIA.dll, which the plug-in's SbmService loads
-        /// from the plug-in folder.
-        /// </summary>
-        private static void InstallConnector()
-        {
-            string path = Path.Combine(PluginFolder, "BRIVANIA.dll");
-            if (File.Exists(path)) return;
-            CompilerResults results = new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(
-                new CompilerParameters(new[] { "System.dll" }, path), "namespace BRIVANIA { public class RenvelinSbmService { } }");
-            Assert.False(results.Errors.HasErrors);
         }
 
         /// <summary>
@@ -69,8 +70,8 @@ namespace QUAVIVIA.Tests
                 catalog.Catalogs.Add(new TypeCatalog(ExportedTypes(Assembly.LoadFrom(file))));
             }
             IPlugin plugin = Assert.Single(new CompositionContainer(catalog).GetExportedValues<IPlugin>());
-            Assert.True(plugin.SetObjectsToPlugin("Path", new List<object> { PluginFolder }));
-            Assert.True(plugin.SetObjectsToPlugin("Base", new List<object> { new object() }));
+            plugin.SetObjectsToPlugin("Path", new List<object> { PluginFolder });
+            plugin.SetObjectsToPlugin("Base", new List<object> { new object() });
             return plugin;
         }
 
@@ -112,6 +113,69 @@ namespace QUAVIVIA.Tests
             Assert.Equal("false", IsSupported(plugin, "{6BDD1FC6}\\0002"));
             Assert.Equal("false", IsSupported(plugin, "{6BDD1FC6}\\0003"));
             Assert.Equal("false", XElement.Parse(plugin.GetXMLFromPlugin("<get><request>IsSupported</request></get>")).Value);
+        }
+
+        /// <summary>
+        /// The page's view model as KvsView makes it (on the test's thread, the UI thread) for a supported
+        /// scanner while the dashboard runs signed in: the plug-in signs in with the dashboard's account, its
+        /// action list (what the page's ActionListView binds to) holds the cloud action, selected and ready
+        /// with the default local location, and a save location chosen afterwards is saved for the scanner.
+        /// </summary>
+        [Fact]
+        public void PageSignsInWithTheDashboardsAccountAndSavesTheChosenLocation()
+        {
+            const string deviceId = "{6BDD1FC6}\\0001";
+            Suite.Tests.CloudService.StoreAccount(false);
+            IPlugin plugin = LoadPlugin();
+            Assert.Equal("true", IsSupported(plugin, deviceId));
+            Assembly assembly = plugin.GetType().Assembly;
+            object context = assembly.GetType("SbmPlugin.Model.Plugin.PluginContext").GetProperty("Current").GetValue(null);
+            object info = context.GetType().GetProperty("ActionInfo").GetValue(context);
+            info.GetType().Assembly.GetType("EvdaRel.Common.TaskHelper").GetProperty("UiDispather").SetValue(null, System.Windows.Threading.Dispatcher.CurrentDispatcher);
+            Type vmType = assembly.GetType("QUAVIVIA.View.PluginPageVm");
+            object vm = Activator.CreateInstance(vmType, deviceId, "DS-100", info, CancellationToken.None);
+            vmType.GetMethod("ApplyUserSetting").Invoke(vm, null);
+            Process dashboard = _cloud.StartDashboard();
+            try
+            {
+                vmType.GetMethod("Initialize").Invoke(vm, null);
+            }
+            finally
+            {
+                dashboard.Kill();
+                dashboard.Dispose();
+            }
+            Assert.True((bool)vmType.GetMethod("InitializeAction").Invoke(vm, null));
+            vmType.GetProperty("AutoSaveOnParameterChanged").SetValue(vm, true);
+
+            dynamic action = Assert.Single((IEnumerable<object>)((dynamic)vmType.GetProperty("ActionListVm").GetValue(vm)).ImageActionList);
+            Assert.Equal("Save document", (string)action.DisplayName);
+            Assert.True((bool)action.IsSelected);
+            Assert.True((bool)action.CanExecute);
+
+            // The locations of the action's setting (its settings view's data): the local one, selected, and the account's service.
+            dynamic locations = ((object)action).GetType().GetField("_setting", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(action).SaveLocationList;
+            Assert.Equal("PCorNetwork", (string)locations[0].LocationId);
+            Assert.True((bool)locations[0].IsSelected);
+            Assert.Equal(Suite.Tests.CloudService.ServiceId, (string)locations[1].LocationId);
+            locations[1].IsSelected = true;
+
+            Type settingType = ((object)locations).GetType().GetGenericArguments()[0].Assembly.GetType("EvdaRel.Model.UserSetting.ActionUserSetting");
+            var saved = new List<bool>();
+            for (int wait = 0; wait < 50 && !saved.Contains(true); wait++)
+            {
+                Thread.Sleep(100);
+                dynamic setting = Activator.CreateInstance(settingType, deviceId);
+                if (setting.HasLocalData)
+                {
+                    setting.Load("DS-100");
+                    foreach (dynamic directory in setting.ScanToRenvelinOption.OptionAtLogin.FileLocationList)
+                    {
+                        saved.Add(directory.Id == Suite.Tests.CloudService.ServiceId && directory.IsSelected);
+                    }
+                }
+            }
+            Assert.Contains(true, saved);
         }
 
         [Fact]

@@ -1,16 +1,15 @@
 using System;
-using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Reflection.Emit;
 using System.Threading;
+using System.Windows;
 using System.Windows.Threading;
 using EvdaRel.Common;
 using EvdaRel.Model.ImageAction;
 using EvdaRel.Model.Job;
-using EvdaRel.Model.SbmCommon.Loader;
 using SbmAction.Common;
 using SbmAction.Image.Model;
 using SbmAction.Image.Model.State;
@@ -21,16 +20,16 @@ namespace SbmAction.Tests
 {
     /// <summary>
     /// The states as App.Main sets them going, one step at a time. Windows are recorded instead of
-    /// shown (Mono has no WPF); the cloud connector BRIVANIA.dll is a test double that records the
-    /// calls. Queue and settings go under XDG_DATA_HOME.
+    /// shown (Mono has no WPF); the actions come from the cloud connector BRIVANIA.dll that the
+    /// program's build ships beside it, against the cloud stand-in. Queue and settings go under
+    /// XDG_DATA_HOME.
     /// </summary>
-    public class StateTests : IDisposable
+    public class StateTests : IDisposable, IClassFixture<Suite.Tests.CloudService>
     {
         private static readonly List<string> Calls = new List<string>();
-        private static bool _connectorInstalled;
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "sbmaction-" + Guid.NewGuid().ToString("N"));
 
-        public StateTests()
+        public StateTests(Suite.Tests.CloudService cloud)
         {
             Directory.CreateDirectory(_folder);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", _folder);
@@ -43,7 +42,6 @@ namespace SbmAction.Tests
         /// </summary>
         private void SetUp()
         {
-            InstallConnector();
             Calls.Clear();
             WindowManager.Current = CreateRecordingWindowManager();
             TaskHelper.UiDispather = Dispatcher.CurrentDispatcher;
@@ -66,8 +64,8 @@ namespace SbmAction.Tests
         }
 
         /// <summary>
-        /// A WindowManager that records its calls and shows nothing (confirmations answer yes).
-        /// It is made at run time: a class of the test assembly that derives from WindowManager
+        /// A WindowManager that records its calls and shows nothing (confirmations answer yes, a new
+        /// window is an empty one). It is made at run time: a class of the test assembly that derives from WindowManager
         /// would be loaded by xunit before Mono has the window types.
         /// </summary>
         private static WindowManager CreateRecordingWindowManager()
@@ -83,45 +81,12 @@ namespace SbmAction.Tests
                 il.Emit(OpCodes.Ldstr, method.Name);
                 il.Emit(OpCodes.Call, typeof(CallLog).GetMethod("Record"));
                 if (method.ReturnType == typeof(bool)) il.Emit(OpCodes.Ldc_I4_1);
+                else if (method.ReturnType == typeof(Window)) il.Emit(OpCodes.Newobj, typeof(Window).GetConstructor(Type.EmptyTypes));
                 else if (method.ReturnType != typeof(void)) il.Emit(OpCodes.Ldnull);
                 il.Emit(OpCodes.Ret);
                 builder.DefineMethodOverride(over, method);
             }
             return (WindowManager)Activator.CreateInstance(builder.CreateType());
-        }
-
-        /// <summary>
-        /// The connector records its calls in the same list; silent login fails, the login dialog
-        /// logs in.
-        /// </summary>
-        private static void InstallConnector()
-        {
-            string path = Path.Combine(Path.GetDirectoryName(typeof(DphsbmLoader).Assembly.Location), "BRIVANIA.dll");
-            if (_connectorInstalled) return;
-            _connectorInstalled = true;
-            CompilerResults results = new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(
-                new CompilerParameters(new[] { "System.dll", "System.Core.dll", "mscorlib.dll" }, path), @"
-using System.Collections.Generic; using System.Linq; using System.Threading; using System.Threading.Tasks;
-namespace BRIVANIA {
-  public class RenvelinSbmService {
-    public static List<string> Calls;
-    public bool IsLogined { get; private set; }
-    public string CymerelAccountName { get { return ""user""; } }
-    public bool SetLanguage(string lang) { return true; }
-    public Task<bool> LoginAsync(string from, CancellationToken token) { Calls.Add(""Login "" + from); return Task.FromResult(false); }
-    public Task LogoutAsync(CancellationToken token) { IsLogined = false; return Task.FromResult(0); }
-    public bool ShowLoginDialog(object window, CancellationToken token) { Calls.Add(""LoginDialog""); IsLogined = true; return true; }
-    public Task<List<object>> GetFileFormatsAsync(string type, CancellationToken token) { return Task.FromResult(new List<object> { type }); }
-    public List<object> GetActions() { return new[] { ""ScanToImage"", ""ScanToExplorer"", ""ScanToEmail"", ""ScanToRenvelin"" }.Select(id => (object)new ScanAction(id)).ToList(); }
-  }
-  public class ScanAction {
-    public ScanAction(string id) { ScanActionId = id; }
-    public string ScanActionId { get; private set; }
-    public bool Execute(IDictionary<string, object> param, CancellationToken token) { RenvelinSbmService.Calls.Add(""Execute "" + ScanActionId); return true; }
-  }
-}");
-            Assert.False(results.Errors.HasErrors, results.Errors.Count > 0 ? results.Errors[0].ToString() : "");
-            Assembly.LoadFrom(path).GetType("BRIVANIA.RenvelinSbmService").GetField("Calls").SetValue(null, Calls);
         }
 
         private ActionJob Job(string deviceId, ImageActionType action)
@@ -197,24 +162,44 @@ namespace BRIVANIA {
             Assert.True(taken);
         }
 
+        /// <summary>
+        /// The e-mail action hands the scanned file to the mail program (stubs/MAPI32 writes the message to
+        /// MAPI32.state in the current folder).
+        /// </summary>
         [Fact]
         public void LocalActionRunsAtOnceAndTemporaryFilesAreDeleted()
         {
-            ActionJob job = Job("local", ImageActionType.ScanToImage);
-
-            Assert.Equal(new[] { "AddJobState", "CheckJobState", "StartProcessState", "ExecuteActionState", "EndProcessState", "CheckJobState" },
-                Run(new StateContext(new AddJobState(job))));
-            Assert.Equal(new[] { "ShowProcessing", "DeleteAllWindow", "GetNewWindow", "Execute ScanToImage", "DeleteAllWindow" }, Calls);
+            ActionJob job = Job("local", ImageActionType.ScanToEmail);
+            string scanned = Path.Combine(job.TemporaryFileInfo.FolderPath, "a.jpg");
+            string current = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = _folder;
+            try
+            {
+                Assert.Equal(new[] { "AddJobState", "CheckJobState", "StartProcessState", "ExecuteActionState", "EndProcessState", "CheckJobState" },
+                    Run(new StateContext(new AddJobState(job))));
+                Assert.Equal(new[] { "subject\t\t", "file\t" + scanned + "\ta.jpg" }, File.ReadAllLines("MAPI32.state"));
+            }
+            finally
+            {
+                Environment.CurrentDirectory = current;
+            }
+            Assert.Equal(new[] { "ShowProcessing", "DeleteAllWindow", "GetNewWindow", "DeleteAllWindow" }, Calls);
             Assert.False(Directory.Exists(job.TemporaryFileInfo.FolderPath));
             Assert.True(ProcessContext.Current.Cts.IsCancellationRequested);
         }
 
+        /// <summary>
+        /// With the account kept by the login dialog ("keep me signed in"), the cloud job signs in at once and,
+        /// the default save location being selected, goes to the upload without the configuration dialog.
+        /// </summary>
         [Fact]
-        public void CloudActionLogsInThroughTheDialogBeforeItsConfiguration()
+        public void CloudActionSignsInWithTheKeptAccountAndRunsWithTheDefaultSettings()
         {
-            Assert.Equal(new[] { "AddJobState", "CheckJobState", "StartProcessState", "SelectActionState", "ActionConfigrationState" },
-                Run(new StateContext(new AddJobState(Job("cloud", ImageActionType.ScanToRenvelin))), typeof(ActionConfigrationState)));
-            Assert.Equal(new[] { "ShowProcessing", "ShowProcessing", "Login Renvelin", "Login Local", "DeleteAllWindow", "GetNewWindow", "LoginDialog" }, Calls);
+            Suite.Tests.CloudService.StoreAccount(true);
+
+            Assert.Equal(new[] { "AddJobState", "CheckJobState", "StartProcessState", "SelectActionState", "ActionConfigrationState", "ExecuteActionState" },
+                Run(new StateContext(new AddJobState(Job("cloud", ImageActionType.ScanToRenvelin))), typeof(ExecuteActionState)));
+            Assert.Equal(new[] { "ShowProcessing", "ShowProcessing", "ShowProcessing" }, Calls);
         }
     }
 }

@@ -1,5 +1,6 @@
 namespace EvdaRel.View.ScanToRenvelinSetting
 {
+    using System;
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.Linq;
@@ -113,9 +114,17 @@ namespace EvdaRel.View.ScanToRenvelinSetting
             CurrentFileFormat = fileFormats.FirstOrDefault(x => x.FormatId == FileFormatDefault) ?? fileFormats.FirstOrDefault();
         }
 
+        /// <summary>
+        /// The default location is selected (its id in any case: the connector's local location is "PCorNetwork");
+        /// a location chosen later is raised as a change of the list.
+        /// </summary>
         protected void InitializeSaveLocation(IList<ISaveLocation> saveLocations)
         {
-            SaveLocationList = saveLocations.Select(x => new SaveLocationSetting(x) { IsSelected = x.LocationId == SaveLocationDefault }).ToList();
+            SaveLocationList = saveLocations.Select(x => new SaveLocationSetting(x) { IsSelected = string.Equals(x.LocationId, SaveLocationDefault, StringComparison.OrdinalIgnoreCase) }).ToList();
+            foreach (var location in SaveLocationList)
+            {
+                location.PropertyChanged += (s, e) => this.PropertyChanged.RaisePropertyChanged(this, "SaveLocationList");
+            }
         }
 
         protected void InitializeOcrLanguage(IList<IOcrLanguage> ocrLanguages)
@@ -204,8 +213,10 @@ namespace EvdaRel.View.ScanToRenvelinSetting
     /// <summary>
     /// 保存先とその選択状態
     /// </summary>
-    public class SaveLocationSetting
+    public class SaveLocationSetting : INotifyPropertyChanged
     {
+        private bool _isSelected;
+
         public SaveLocationSetting(ISaveLocation location)
         {
             Location = location;
@@ -215,6 +226,12 @@ namespace EvdaRel.View.ScanToRenvelinSetting
         public string LocationId => Location.LocationId;
         public string Path => Location.Path;
         public string DisplayPath => Location.DisplayPath;
-        public bool IsSelected { get; set; }
+        public bool IsSelected
+        {
+            get { return _isSelected; }
+            set { this.PropertyChanged.SetProperty(this, ref _isSelected, value, "IsSelected"); }
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
     }
 }

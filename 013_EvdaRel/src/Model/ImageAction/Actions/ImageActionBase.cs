@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -44,7 +45,8 @@ namespace EvdaRel.Model.ImageAction.Actions
 
         /// <summary>
         /// Saved files are handed on when the job names them, else the scanned temporary files;
-        /// the base name, format and colour always come from the scan.
+        /// the base name, format and colour always come from the scan. The connector's action runs on the UI thread,
+        /// where it builds its views and shows the window as its dialog.
         /// </summary>
         public bool Execute(Window window, ActionJob job, CancellationToken token)
         {
@@ -60,7 +62,7 @@ namespace EvdaRel.Model.ImageAction.Actions
                 { ActionParameterKey.ACTIONKEY_BASE_FILE_FORMAT, job.TemporaryFileInfo.FileFormat },
             };
             AddParameters(param);
-            bool result = _scanAction.Execute(param, token);
+            bool result = (bool)TaskHelper.RunInUiThreadSync(new Func<bool>(() => _scanAction.Execute(param, token)));
             Logger.WriteInfo("{0}.Execute: End (result = {1})", GetType().Name, result);
             return result;
         }
