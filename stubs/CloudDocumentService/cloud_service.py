@@ -31,6 +31,8 @@ Endpoints (all /CYMEREL_RS ones need HTTP Basic auth of an account; errors are J
   GET  /CYMEREL_RS/document?service=&id=&part=thumbnail an image document's bytes (not scaled); 404 for others
   GET  /CYMEREL_RS/profile/setting                      the account's profile text as stored (empty when none)
   POST /CYMEREL_RS/profile/setting                      the body becomes the account's profile text
+  GET  /, /signup, /forgotpassword                      plain pages of the service's site (CYMEREL_Link and its
+                                                        sign-up and forgot-password links; no auth, no form)
 A service with "email": true is the "e-mail me" service: a file uploaded into it is mailed to the account,
 written as <n>.eml (To: the account, Subject: the SUBJECT attribute, the file attached) into --outbox.
 
@@ -169,6 +171,8 @@ class Handler(BaseHTTPRequestHandler):
                 return self.get_file(parts[1])
             if parts[0] == "icons" and method == "GET":
                 return self.send(200, ICON, "image/png")
+            if parts[0] in PAGES and method == "GET":
+                return self.send(200, PAGES[parts[0]], "text/html; charset=utf-8")
             if parts[0] != "CYMEREL_RS":
                 return self.fault(404, "NoSuchResource")
             account = self.account()
@@ -354,6 +358,11 @@ def png(width, height, rgb):
 
 
 ICON = png(32, 32, (0, 90, 170))
+PAGES = {name: ("<!DOCTYPE html><html><head><title>%s</title></head><body><h1>%s</h1><p>%s</p></body></html>"
+                % (title, title, text)).encode()
+         for name, title, text in [("", "Document service", "The cloud document service stand-in."),
+                                   ("signup", "Sign up", "Accounts of the stand-in are given in its JSON file (--data)."),
+                                   ("forgotpassword", "Forgot password", "Passwords of the stand-in are given in its JSON file (--data).")]}
 
 
 def now():
