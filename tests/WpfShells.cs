@@ -25,7 +25,7 @@ namespace Suite.Tests
             { "PresentationFramework", "namespace System.Windows { public class FrameworkElement { public event RoutedEventHandler Loaded; } public class Window : FrameworkElement { } public class Style { }" +
                 " public class Application : System.Windows.Threading.DispatcherObject { public static Application Current { get { return new Application(); } } public object TryFindResource(object key) { return null; }" +
                 " public static void LoadComponent(object component, System.Uri resourceLocator) { } } public class StartupEventArgs : System.EventArgs { public string[] Args { get; set; } } }" +
-                " namespace System.Windows.Controls { public class UserControl : System.Windows.FrameworkElement { } }" },
+                " namespace System.Windows.Controls { public class UserControl : System.Windows.FrameworkElement { } public class Page : System.Windows.FrameworkElement { } }" },
         };
 
         private static readonly Dictionary<string, Assembly> _built = new Dictionary<string, Assembly>();

@@ -74,9 +74,10 @@ namespace RENTAVEX
     {
         LOCAL = 0,
         CSBSERVICE = 1,
-        LOCALSERVICE = 2,
+        // The browse page's file commands name the local page LOCALSERVICE or CONTAINER.
+        LOCALSERVICE = 0,
+        CONTAINER = 0,
         ALL = 3,
-        CONTAINER = 4,
     }
 
     /// <summary>
@@ -222,10 +223,11 @@ namespace RENTAVEX
         FAVORITES_CHANGE = 0,
         SCANNER_CHANGE = 1,
         ACTION_CHANGE = 2,
-        ADD_NEW_FAVOURITE_ITEM = 10,
-        ADD_NEW_FAVORITE_ITEM_COMPLETE = 11,
-        CREATE_NEW_SCANCATION = 12,
-        GET_SCANNER_COMPLETE = 13,
+        // The codes that MyActionCtrl reports through AddNewFavoritecomplete.
+        ADD_NEW_FAVOURITE_ITEM = 1,
+        ADD_NEW_FAVORITE_ITEM_COMPLETE = 2,
+        CREATE_NEW_SCANCATION = 3,
+        GET_SCANNER_COMPLETE = 4,
     }
 
     internal enum PIXELFORMAT

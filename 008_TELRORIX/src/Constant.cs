@@ -390,9 +390,9 @@ namespace TELRORIX
             { "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", ".xlsx" },
             { "application/vnd.openxmlformats-officedocument.presentationml.presentation", ".pptx" }
         };
-        /// <summary>Sort key of each column of the file list (name, update, size, type).</summary>
-        public static readonly string[] MAPPING_COLUMN = { "name", "updated", "size", "type" };
-        public static readonly string[] MAPPING_COLUMN_HEADER = { "IDS_COL_NAME", "IDS_COL_UPDATE", "IDS_COL_SIZE", "IDS_COL_TYPE" };
+        /// <summary>Sort key and header key of each column of the file list, indexed by BROWSEFILECOLUMN (TYPE = 1 .. LOCATION = 5).</summary>
+        public static readonly string[] MAPPING_COLUMN = { null, "type", "name", "update", "size", "location" };
+        public static readonly string[] MAPPING_COLUMN_HEADER = { null, "IDS_COL_TYPE", "IDS_COL_NAME", "IDS_COL_MODIFIED", "IDS_COL_SIZE", "IDS_COL_LOCATION" };
         /// <summary>Language of the dashboard and the language tag of the document hub.</summary>
         public static readonly Dictionary<string, string> MAPPING_LANGUAGES = new Dictionary<string, string>
         {

@@ -11,10 +11,9 @@ namespace TELRORIX
         PRINT = 0,
         DOWNLOAD = 1,
         EMAIL = 2,
-        // used by 001
+        // used by 001: DEFAULT opens the file; the download page mails the files of EMAIL as ATTACH_FILE
         DEFAULT = 3,
-        BROWSE_FILE = 4,
         DOCHUB = 5,
-        ATTACH_FILE = 6,
+        ATTACH_FILE = EMAIL,
     }
 }

@@ -194,7 +194,7 @@ namespace RENTAVEX.Tests
             document.service = "storage1";
             document.id = id;
             string folder = Path.Combine(Root, "Downloads");
-            Assert.Equal(DOWNLOADERROR.SUCCESS, new Controller.DocHubDownload.DownloadCtrl(TELRORIX.DOWNLOADTYPE.BROWSE_FILE, folder).StartDownload(document, "got.pdf", out error));
+            Assert.Equal(DOWNLOADERROR.SUCCESS, new Controller.DocHubDownload.DownloadCtrl(TELRORIX.DOWNLOADTYPE.DOWNLOAD, folder).StartDownload(document, "got.pdf", out error));
             Assert.Equal("%PDF march", File.ReadAllText(Path.Combine(folder, "got.pdf")));
         }
 

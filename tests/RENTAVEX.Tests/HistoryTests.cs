@@ -1,15 +1,19 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using RENTAVEX.Controller.BrowseFile;
 using RENTAVEX.Entity;
+using TELRORIX;
 using Xunit;
 
 namespace RENTAVEX.Tests
 {
     /// <summary>
     /// The browse page's history (BrowseFilePageCtrl keeps one a tab): moving back, dropping the pages
-    /// after the cursor, and the folder that "Scan to this folder" takes from the current page.
+    /// after the cursor, the folder that "Scan to this folder" takes from the current page, the sort of its
+    /// columns; and the local page of the browser.
     /// </summary>
     public class HistoryTests : IDisposable
     {
@@ -69,6 +73,57 @@ namespace RENTAVEX.Tests
             Assert.Equal(new[] { "root" }, history.ListHistory.Select(p => p.FolderCurrentId));
             history.CheckRemoveCYMERELHistory("unknown");
             Assert.Single(history.ListHistory);
+        }
+
+        /// <summary>
+        /// BrowseFileCtrl makes the local page; the browse page opens, e-mails, uploads and copies a file as a
+        /// local one (LOCALSERVICE) and shows Copy and Upload (CONTAINER) on the page of that type.
+        /// </summary>
+        [Fact]
+        public void TheLocalPageIsTheOneWhoseFilesAreTreatedAsLocal()
+        {
+            Directory.CreateDirectory(_folder);
+            FolderBrowserDialog dialog = null;
+            new BrowseFileCtrl(ref dialog, _folder);
+            BrowseFilePage local = DataBrowseFile.Instance.ListBrowseFilePages.Last(p => p.ServerID == _folder);
+            Assert.Equal(BROWSEFILETYPE.LOCALSERVICE, local.BrowseFileType);
+            Assert.Equal(BROWSEFILETYPE.CONTAINER, local.BrowseFileType);
+        }
+
+        /// <summary>
+        /// A click on a column's header sorts by that column (TypeColumn), and the arrow goes on the column whose
+        /// header key MAPPING_COLUMN_HEADER gives for it (the keys of the list's columns).
+        /// </summary>
+        [Fact]
+        public void EachColumnSortsTheList_AndItsArrowGoesOnItsHeader()
+        {
+            var history = new HistoryBrowseFileItem();
+            BROWSEFILECOLUMN[] columns = Enum.GetValues(typeof(BROWSEFILECOLUMN)).Cast<BROWSEFILECOLUMN>().ToArray();
+            Assert.Equal(new[] { "IDS_COL_TYPE", "IDS_COL_NAME", "IDS_COL_MODIFIED", "IDS_COL_SIZE", "IDS_COL_LOCATION" },
+                columns.Select(c => Constant.MAPPING_COLUMN_HEADER[(int)c]));
+            try
+            {
+                Comparison<Child> comparison = null;
+                foreach (BROWSEFILECOLUMN column in columns)
+                {
+                    history.TypeColumn = column;
+                    Assert.True(history.CreateSortComparison(ref comparison), column.ToString());
+                }
+                history.TypeColumn = BROWSEFILECOLUMN.SIZE;
+                Assert.True(history.CreateSortComparison(ref comparison));
+                var children = new[] { "8192", "2048" }.Select(size =>
+                {
+                    Child child = (Child)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(Child));
+                    child.attributes = new List<RENTAVEX.Entity.Attribute> { new RENTAVEX.Entity.Attribute("file:attr:SIZE", size) };
+                    return child;
+                }).ToList();
+                children.Sort(comparison);
+                Assert.Equal(new long?[] { 2, 8 }, children.Select(c => c.size));
+            }
+            finally
+            {
+                history.TypeColumn = BROWSEFILECOLUMN.TYPE;
+            }
         }
     }
 }

@@ -42,7 +42,7 @@ namespace RENTAVEX.Tests
         }
 
         /// <summary>
-        /// MyActions lists the supported scanners that answer, then takes the saved default or else the first by
+        /// MyActions lists the supported scanners that answer (its scanner-found codes), then takes the saved default or else the first by
         /// name and saves it; PrinterOrScannerSel saves the one the user picks. The scan screen finds it connected.
         /// </summary>
         [Fact]
@@ -59,9 +59,13 @@ namespace RENTAVEX.Tests
             Assert.False(device.IsNetwork);
 
             var myAction = new MyActionCtrl();
+            var codes = new List<int>();
+            myAction.AddNewFavoritecomplete += (code, state) => codes.Add(code);
             myAction.GetScanner();
             myAction.threadGetScanner.Join();
             Assert.Equal(new[] { "Zimmer scanner", "Büro scanner" }, myAction.m_Data.m_ScanList.Select(s => s.Name));
+            // MyActions shows the scanner panel on these codes.
+            Assert.Equal(new[] { (int)MYACTION_MODE.CREATE_NEW_SCANCATION, (int)MYACTION_MODE.CREATE_NEW_SCANCATION, (int)MYACTION_MODE.GET_SCANNER_COMPLETE }, codes);
 
             Assert.True(myAction.GetScannerDefault());
             Assert.Equal("{6BDD1FC6}\\0001", myAction.m_Data.CurrentSccanner.Id);
@@ -90,7 +94,7 @@ namespace RENTAVEX.Tests
             myAction.GetScanner();
             myAction.threadGetScanner.Join();
             Assert.Empty(myAction.m_Data.m_ScanList);
-            Assert.Equal(new[] { 4 }, codes);
+            Assert.Equal(new[] { (int)MYACTION_MODE.GET_SCANNER_COMPLETE }, codes);
             Assert.True(myAction.GetScannerDefault());
             Assert.Null(myAction.m_Data.CurrentSccanner);
         }

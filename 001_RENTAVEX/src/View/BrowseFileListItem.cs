@@ -1622,9 +1622,9 @@ namespace RENTAVEX.View
             {
                 if (this.listDataPreview.SelectedIndex > -1)
                 {
-                    // CommandParameter values from the XAML menus are 1 for print, 2 for upload, 3
-                    // for copy and 4 for e-mail. 0 (Open) and any other value fall to the default
-                    // open/download.
+                    // CommandParameter values from the XAML menus are MENUTYPE's: 0 for print, 2 for
+                    // upload, 3 for copy and 4 for e-mail. 1 (Open) and any other value fall to the
+                    // default open/download.
                     int value = Convert.ToInt32(((System.Windows.Controls.MenuItem)sender).CommandParameter);
                     switch ((MENUTYPE)value)
                     {

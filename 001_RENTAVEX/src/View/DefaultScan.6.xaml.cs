@@ -236,7 +236,7 @@ namespace RENTAVEX.View
                         }
                         if (cboPagesSize.SelectedItem != null && type == SCANTAG.CROP)
                         {
-                            cboResize.SelectedItem = _tmpDocument;
+                            cboPagesSize.SelectedItem = _tmpDocument;
 
                         }
                     }

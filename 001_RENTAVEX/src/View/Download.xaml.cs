@@ -223,7 +223,7 @@ namespace RENTAVEX.View
                         // Set title of dialog download
                         this.Dispatcher.BeginInvoke((ThreadStart)delegate()
                         {
-                            if (m_DownloadData.Type == DOWNLOADTYPE.DOWNLOAD)
+                            if (m_DownloadData.Type == DOWNLOADTYPE.DEFAULT)
                             {
                                 txtDownload.Content = LocalizeHelper.Content(LocalizeID.IDS_OPEN_FILE);
                             }
@@ -247,7 +247,7 @@ namespace RENTAVEX.View
                             fileNameDisplay = fileNameDisplay.Substring(0, fileNameDisplay.LastIndexOf("."));
                         }
 
-                        if (m_DownloadData.Type == DOWNLOADTYPE.DOWNLOAD)
+                        if (m_DownloadData.Type == DOWNLOADTYPE.DEFAULT)
                         {
                             fileType = ".pdf";
                         }
@@ -293,7 +293,7 @@ namespace RENTAVEX.View
                         }
 
                         // Open file when type download is open file
-                        if (error == DOWNLOADERROR.NO_ERROR && m_DownloadData.Type == DOWNLOADTYPE.DOWNLOAD && !IsRequestCancel)
+                        if (error == DOWNLOADERROR.NO_ERROR && m_DownloadData.Type == DOWNLOADTYPE.DEFAULT && !IsRequestCancel)
                         {
                             // Open-type downloads are launched one by one as each file finishes,
                             // but only while no cancel has been requested.
@@ -314,7 +314,7 @@ namespace RENTAVEX.View
                     }
 
                     // Open forder save much file download
-                    if (m_DownloadData.Type == DOWNLOADTYPE.BROWSE_FILE && !IsRequestCancel && !errorOccur)
+                    if (m_DownloadData.Type == DOWNLOADTYPE.DOWNLOAD && !IsRequestCancel && !errorOccur)
                     {
                         // The folder is opened only when every file succeeded and no cancel
                         // happened, so a single failure suppresses it.
