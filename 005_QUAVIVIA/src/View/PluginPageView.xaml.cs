@@ -19,6 +19,9 @@ namespace QUAVIVIA.View
         public PluginPageView()
         {
             InitializeComponent();
+            txtTitle.Text = EvdaRel.Multilingual.Resources.UID_PLUGIN_TEXT_TITLE_SELECTACTION;
+            txtParameterSetting.Text = EvdaRel.Multilingual.Resources.UID_TEXT_PARAMETER_SETTING;
+            cbxShowAction.Content = EvdaRel.Multilingual.Resources.UID_PLUGIN_TEXT_SKIP_ACTIONSETTING;
 
             Logger.WriteInfo("PluginPageView.Start Initialize");
             string driverVersion = string.Empty;
