@@ -86,7 +86,8 @@ namespace BRIVANIA.Common
                     string text = string.IsNullOrEmpty(name) ? string.Empty : LocalizeHelper.Content(name);
                     if (!string.IsNullOrEmpty(text))
                     {
-                        if (element is TextBlock) ((TextBlock)element).Text = text;
+                        // A text block that holds runs keeps them; they take their parts of its text (DialogLogin.ShowLearnMore splits IDS_LOGIN_SIGNUP at '|').
+                        if (element is TextBlock) { if (((TextBlock)element).Inlines.Count == 0) ((TextBlock)element).Text = text; }
                         else if (element is Run) ((Run)element).Text = text;
                         else if (element is ContentControl) ((ContentControl)element).Content = text;
                     }
