@@ -186,14 +186,17 @@ namespace BRIVANIA.View
                     m_UserSetting.LogonUserName = username;
                     m_UserSetting.LogonPassword = password;
                     SaveAccount(username, password);
-                    // txtEmail and the account list belong to the UI thread, and this method runs
-                    // on a separate STA thread.
-                    txtEmail.Clear();
-                    AccountCYMEREL.Read();
-                    foreach (Account item in AccountCYMEREL.Instance.listAccount)
+                    // txtEmail belongs to the UI thread and this method runs on a separate STA
+                    // thread, so the account list is refilled through the dispatcher.
+                    this.Dispatcher.BeginInvoke(new ThreadStart(() =>
                     {
-                        txtEmail.AddItem(new AutoCompleteEntry(item.UserName, null));
-                    }
+                        txtEmail.Clear();
+                        AccountCYMEREL.Read();
+                        foreach (Account item in AccountCYMEREL.Instance.listAccount)
+                        {
+                            txtEmail.AddItem(new AutoCompleteEntry(item.UserName, null));
+                        }
+                    }));
 
                     // Reads RememberLogon again at this point, so a Keep-login click made while
                     // the request is running still takes effect.
