@@ -364,7 +364,8 @@ namespace DLDPHCM
                 if (software.IsVendorInstall.Equals("0") || software.IsVendorInstall.Equals("2"))
                 {
                     var processInfo = new ProcessStartInfo();
-                    processInfo.FileName = Path.Combine(software.PathEXE, software.ExecDir, software.ExecCom);
+                    // PathEXE is the installer itself unless the module extracts itself (UpdateSW.ExtraExe).
+                    processInfo.FileName = software.ExtractType != "self" ? software.PathEXE : Path.Combine(software.PathEXE, software.ExecDir, software.ExecCom);
                     if (!String.IsNullOrEmpty(software.ExecPar))
                     {
                         processInfo.Arguments = software.ExecPar;

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
 using TELRORIX.Common;
 using TELRORIX.Communicate;
 using TELRORIX.UpdateSW;
@@ -12,9 +14,9 @@ using Xunit;
 namespace DLDPHCM.Tests
 {
     /// <summary>
-    /// What the install prompt does without a window. MainWindow derives from the WPF Window, which Mono lacks, so
-    /// its type cannot load here: its module list and skip marking are followed through the TELRORIX calls it makes,
-    /// on module files in the form the update service (007) writes them.
+    /// What the install prompt does without a window, on module files in the form the update service (007) writes
+    /// them. MainWindow derives from the WPF Window, which Mono lacks: its module list and skip marking are followed
+    /// through the TELRORIX calls it makes; its install runs in the class itself, loaded over the empty WPF types.
     /// </summary>
     public sealed class InstallPromptTests : IDisposable
     {
@@ -24,6 +26,7 @@ namespace DLDPHCM.Tests
         {
             Assert.True(new InitSetting().GetAppConfig());
             Directory.CreateDirectory(m_folders.Data("Softwares"));
+            WpfShells.Install();
         }
 
         /// <summary>A module file as the service leaves it after a download.</summary>
@@ -66,6 +69,24 @@ namespace DLDPHCM.Tests
             Assert.Equal("3.1.0.0", next.Single(x => x.ModuleID == "{A}").ListExcludeVersion);
             Assert.Equal(installer, next.Single(x => x.ModuleID == "{A}").PathEXE);
             Assert.Equal(string.Empty, next.Single(x => x.ModuleID == "{B}").ListExcludeVersion);
+        }
+
+        /// <summary>
+        /// Install on the prompt, for a module that does not extract itself: its PathEXE is the downloaded installer,
+        /// which is started with the module's parameters.
+        /// </summary>
+        [Fact]
+        public void Install_starts_the_downloaded_installer_of_a_module()
+        {
+            string installer = Path.Combine(m_folders.Root, "setup.exe"), ran = Path.Combine(m_folders.Root, "ran.txt");
+            File.WriteAllText(installer, "#!/bin/sh\necho \"$@\" > '" + ran + "'\n");
+            Process.Start("chmod", "+x \"" + installer + "\"").WaitForExit();
+            WriteModule("{A}", "Scan plug-in", "3.1.0.0", installer);
+
+            object window = FormatterServices.GetUninitializedObject(typeof(MainWindow));
+            MethodInfo install = typeof(MainWindow).GetMethod("InstallSoftware", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.True((bool)install.Invoke(window, new object[] { SoftwareUtils.ReadAllFiles().Single() }));
+            Assert.Equal("/S", File.ReadAllText(ran).Trim());
         }
 
         [Theory]
