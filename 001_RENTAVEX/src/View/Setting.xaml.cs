@@ -671,7 +671,8 @@ namespace RENTAVEX.View
                 if (software.IsVendorInstall.Equals("2"))
                 {
                     ProcessStartInfo start = new ProcessStartInfo();
-                    start.FileName = System.IO.Path.Combine(software.PathEXE, software.ExecDir, software.ExecCom);
+                    // PathEXE is the installer itself unless the module extracts itself (UpdateSW.ExtraExe).
+                    start.FileName = software.ExtractType != "self" ? software.PathEXE : System.IO.Path.Combine(software.PathEXE, software.ExecDir, software.ExecCom);
                     if (!string.IsNullOrEmpty(software.ExecPar))
                     {
                         start.Arguments = software.ExecPar;
