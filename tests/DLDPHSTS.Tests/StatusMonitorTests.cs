@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using TELRORIX.Common;
 using TELRORIX.Entity;
@@ -84,6 +85,26 @@ namespace DLDPHSTS.Tests
         {
             // The status library writes there; the dashboard deletes that folder at each start.
             File.WriteAllText(LogCtrl.m_pathTempFolder + "PrinterStatus.xml", "<status/>");
+        }
+
+        [Fact]
+        public void A_printer_on_a_WSD_port_is_kept_with_the_address_its_port_resolves_to()
+        {
+            // LoadPrinterName after the spooler's queues: grouped by port, then matched by driver; the address of a
+            // WSD port comes from ZALLETRA's getIpAddress (stand-in: the WSD port of stubs/ZALLETRA/NetworkPrinters.txt).
+            var queues = new List<PrinterSetting>
+            {
+                new PrinterSetting { nameOS = "Office", portName = "WSD-7c3e5a10-0d2b-4f8e-9a61-2b4c6d8e0f13", driverName = "Example MODEL-X100 PCL" },
+                new PrinterSetting { nameOS = "Hall", portName = "WSD-00000000-0000-0000-0000-000000000000", driverName = "Example MODEL-X100 PCL" },
+            };
+            var printers = new List<PrinterSetting>();
+            foreach (PrinterSetting queue in PrinterUtil.SortPrinterListWithPortName(queues, AppSettings.CreateInstance().LstCurrentPrinter))
+            {
+                PrinterUtil.CompareDriverName(ref printers, queue, AppSettings.CreateInstance().LstCurrentPrinter, false);
+            }
+
+            PrinterSetting kept = Assert.Single(printers);
+            Assert.Equal(new[] { "Office", "NetWork", "127.0.0.1", "MODEL-X100" }, new[] { kept.nameOS, kept.modeConnect, kept.ipv4Address, kept.PrinterModelName });
         }
 
         public void Dispose()
