@@ -107,6 +107,22 @@ namespace DLDPHSTS.Tests
             Assert.Equal(new[] { "Office", "NetWork", "127.0.0.1", "MODEL-X100" }, new[] { kept.nameOS, kept.modeConnect, kept.ipv4Address, kept.PrinterModelName });
         }
 
+        [Fact]
+        public void The_default_printers_status_comes_from_its_models_library()
+        {
+            // The model's library is vendorDLL of its SupportPrinters INI, in dlls beside the program (stand-in stubs/ModelStatus).
+            var printer = new PrinterSetting { nameOS = "Office", modeConnect = "NetWork", PrinterModelName = "MODEL-X100", driverName = "Example MODEL-X100 PCL", portName = "WSD-7c3e5a10-0d2b-4f8e-9a61-2b4c6d8e0f13" };
+            printer.vendorDLL = PrinterUtil.GetInforPrinterFromINI(printer.PrinterModelName).vendorDLL;
+
+            LoadDynamicDLL.GetPrinterStatus(ref printer);
+
+            Assert.Equal("Out of paper", printer.printerStatus);
+            TonerStatus toner = Assert.Single(printer.TonerStatus);
+            Assert.Equal("black", toner.TonerColorBar);
+            Assert.Equal(40, toner.TonerColorValue);
+            Assert.Equal("Tray 1 is empty [024-950]", Assert.Single(printer.AlertDescription).AlertString);
+        }
+
         public void Dispose()
         {
             m_folders.Dispose();
