@@ -45,6 +45,7 @@ namespace TELRORIX.UpdateFactory
                 portName = printer.portName,
                 driverName = printer.driverName,
                 modeConnect = printer.modeConnect,
+                vendorDLL = printer.vendorDLL,
                 usbPortAddress = printer.usbPortAddress,
                 ipv4Address = printer.ipv4Address,
                 ipv6Address = printer.ipv6Address
