@@ -261,10 +261,10 @@ namespace TELRORIX
         public static readonly string PAGESIZE_LETTER = "Letter";
         public static readonly string PAGESIZE_LEGAL = "Legal";
         public static readonly string PAGESIZE_LEGAL_14 = "Legal 14";
-        /// <summary>WIA data types: colour, greyscale, black and white.</summary>
-        public static readonly int DEFAULT_SCAN_PROPER_COLOR = 3;
+        /// <summary>WIA intents (the current intent, where 001 keeps the colour setting): colour, greyscale, black and white.</summary>
+        public static readonly int DEFAULT_SCAN_PROPER_COLOR = 1;
         public static readonly int DEFAULT_SCAN_PROPER_GRAYSCALE = 2;
-        public static readonly int DEFAULT_SCAN_PROPER_MONOCHROME = 0;
+        public static readonly int DEFAULT_SCAN_PROPER_MONOCHROME = 4;
         public static readonly string DEFAULT_SCAN_PROPER_STRING_COLOR = "Color";
         public static readonly string DEFAULT_SCAN_PROPER_STRING_GRAYSCALE = "Grayscale";
         public static readonly string DEFAULT_SCAN_PROPER_STRING_MONOCHROME = "Black and White";
