@@ -11,6 +11,7 @@
 
 typedef void (*message_callback)(const uint16_t *message, int line);
 static message_callback on_message;
+int wia_device_open; /* the scanner that CreateDeviceAndCheckConnect found, until Release */
 
 void GetMessageError(message_callback callback)
 {
@@ -75,10 +76,12 @@ int CreateDeviceAndCheckConnect(const char *deviceId)
     uint16_t id[DEVICE_FIELD_SIZE];
     wia_device_entry entry;
     utf8_to_utf16(deviceId ? deviceId : "", id, DEVICE_FIELD_SIZE);
-    return find_wia_device(id, &entry) ? SCANNER_OK : MSG_WIA_ERROR_OFFLINE;
+    wia_device_open = find_wia_device(id, &entry);
+    return wia_device_open ? SCANNER_OK : MSG_WIA_ERROR_OFFLINE;
 }
 
-/* The device made by CreateDeviceAndCheckConnect holds nothing here. */
+/* Closes the device that CreateDeviceAndCheckConnect opened. */
 void Release(void)
 {
+    wia_device_open = 0;
 }
