@@ -11,7 +11,7 @@ namespace Suite.Tests
     /// given to the runtime as empty types, so that the classes load and their non-WPF jobs run. The dashboard's
     /// start (001) also needs a window's Loaded event and LoadComponent, which do nothing, and the Startup
     /// event's arguments; its entities name Visibility, Stretch, image (which cannot be frozen) and style types, and Application.Current's
-    /// TryFindResource finds nothing.
+    /// TryFindResource finds nothing; the page edits' ScanUtils holds the crop adorner.
     /// </summary>
     public static class WpfShells
     {
@@ -25,7 +25,7 @@ namespace Suite.Tests
             { "PresentationFramework", "namespace System.Windows { public class FrameworkElement { public event RoutedEventHandler Loaded; } public class Window : FrameworkElement { } public class Style { }" +
                 " public class Application : System.Windows.Threading.DispatcherObject { public static Application Current { get { return new Application(); } } public object TryFindResource(object key) { return null; }" +
                 " public static void LoadComponent(object component, System.Uri resourceLocator) { } } public class StartupEventArgs : System.EventArgs { public string[] Args { get; set; } } }" +
-                " namespace System.Windows.Controls { public class UserControl : System.Windows.FrameworkElement { } }" },
+                " namespace System.Windows.Controls { public class UserControl : System.Windows.FrameworkElement { } } namespace System.Windows.Documents { public class Adorner : System.Windows.FrameworkElement { } }" },
         };
 
         private static readonly Dictionary<string, Assembly> _built = new Dictionary<string, Assembly>();
