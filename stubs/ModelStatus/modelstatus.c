@@ -8,7 +8,7 @@
  * community record answers only to that community, as a network printer does.
  */
 #define _GNU_SOURCE
-#include <dlfcn.h>
+#include "../ZALLETRA/beside.h"
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
@@ -36,23 +36,11 @@ static int next_record(FILE *file, const char *kind, char *line, char **field)
     return 0;
 }
 
-static FILE *open_data(void)
-{
-    Dl_info self;
-    char path[LINE_SIZE], *slash;
-    if (!dladdr((void *)open_data, &self) || !self.dli_fname)
-        return NULL;
-    snprintf(path, sizeof path, "%s", self.dli_fname);
-    slash = strrchr(path, '/');
-    snprintf(slash ? slash + 1 : path, sizeof path - (size_t)(slash ? slash + 1 - path : 0), "ModelStatus.txt");
-    return fopen(path, "r");
-}
-
 /* The target printer's first record of this kind whose first value is key (NULL: any); 0 if none,
    or if the printer does not answer to the community that was set. */
 static int find(const char *kind, const char *key, char *line, char **field)
 {
-    FILE *file = open_data();
+    FILE *file = open_beside("ModelStatus.txt");
     int n = 0, answers = 1;
     if (!file)
         return 0;
@@ -79,7 +67,7 @@ int PiSetTargetPrinter(const char *printerName)
     FILE *file;
     int known;
     community[0] = 0;
-    if (!keep(target, printerName) || !(file = open_data()))
+    if (!keep(target, printerName) || !(file = open_beside("ModelStatus.txt")))
         return 0;
     known = next_record(file, NULL, line, field) > 0;
     fclose(file);
@@ -120,7 +108,7 @@ static int write_status(const char *filePath)
 {
     char path[LINE_SIZE], line[LINE_SIZE], *field[FIELDS];
     FILE *file, *out;
-    if (!find(NULL, NULL, line, field) || !keep(path, filePath) || !(file = open_data()))
+    if (!find(NULL, NULL, line, field) || !keep(path, filePath) || !(file = open_beside("ModelStatus.txt")))
         return 0;
     for (char *c = path; *c; c++)
         if (*c == '\\')

@@ -12,26 +12,13 @@
  * Every call returns 1 on success, 0 on failure.
  */
 #define _GNU_SOURCE
-#include <dlfcn.h>
+#include "beside.h"
 #include "../WinNativeCore/devicelist.h"
 
 #define FIELDS 8
 #define LINE_SIZE 4096
 #define OUT_SIZE 0xc1c /* bytes of the callers' SNMP buffers */
 #define PROPERTY_SIZE 0x200 /* characters of the smaller property buffer (ipAddressWSD) */
-
-/* The data file beside this library. */
-static FILE *open_printers(void)
-{
-    Dl_info self;
-    char path[LINE_SIZE], *slash;
-    if (!dladdr((void *)open_printers, &self) || !self.dli_fname)
-        return NULL;
-    snprintf(path, sizeof path, "%s", self.dli_fname);
-    slash = strrchr(path, '/');
-    snprintf(slash ? slash + 1 : path, sizeof path - (size_t)(slash ? slash + 1 - path : 0), "NetworkPrinters.txt");
-    return fopen(path, "r");
-}
 
 /* The next record of this kind whose first field is key: its number of fields, 0 at the end. */
 static int next_record(FILE *file, const char *kind, const char *key, char *line, char **field)
@@ -51,7 +38,7 @@ static int next_record(FILE *file, const char *kind, const char *key, char *line
 /* The first record of this kind whose next fields are key and key2: its number of fields, else 0. */
 static int find(const char *kind, const char *key, const char *key2, char *line, char **field)
 {
-    FILE *file = key && key2 ? open_printers() : NULL;
+    FILE *file = key && key2 ? open_beside("NetworkPrinters.txt") : NULL;
     int n = 0;
     if (!file)
         return 0;
@@ -115,7 +102,7 @@ int Printer_GetNextMib_From_Address(const char *address, const char *community, 
                                     unsigned char *data, int *length)
 {
     char line[LINE_SIZE], *field[FIELDS], next[LINE_SIZE] = "", value[LINE_SIZE] = "";
-    FILE *file = oid && reachable(address, community) ? open_printers() : NULL;
+    FILE *file = oid && reachable(address, community) ? open_beside("NetworkPrinters.txt") : NULL;
     if (!file)
         return 0;
     while (next_record(file, "mib", address, line, field) >= 4)
