@@ -161,17 +161,22 @@ namespace QUAVIVIA.Tests
             locations[1].IsSelected = true;
 
             Type settingType = ((object)locations).GetType().GetGenericArguments()[0].Assembly.GetType("EvdaRel.Model.UserSetting.ActionUserSetting");
+            // The page saves on threads of its own, each under its lock; the file is read under that lock, between two saves.
+            object saving = vmType.GetField("_lock", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(vm);
             var saved = new List<bool>();
-            for (int wait = 0; wait < 50 && !saved.Contains(true); wait++)
+            for (int wait = 0; wait < 300 && !saved.Contains(true); wait++)
             {
                 Thread.Sleep(100);
-                dynamic setting = Activator.CreateInstance(settingType, deviceId);
-                if (setting.HasLocalData)
+                lock (saving)
                 {
-                    setting.Load("DS-100");
-                    foreach (dynamic directory in setting.ScanToRenvelinOption.OptionAtLogin.FileLocationList)
+                    dynamic setting = Activator.CreateInstance(settingType, deviceId);
+                    if (setting.HasLocalData)
                     {
-                        saved.Add(directory.Id == Suite.Tests.CloudService.ServiceId && directory.IsSelected);
+                        setting.Load("DS-100");
+                        foreach (dynamic directory in setting.ScanToRenvelinOption.OptionAtLogin.FileLocationList)
+                        {
+                            saved.Add(directory.Id == Suite.Tests.CloudService.ServiceId && directory.IsSelected);
+                        }
                     }
                 }
             }

@@ -120,6 +120,19 @@ namespace TALRETIX.Tests
             Assert.True(done());
         }
 
+        /// <summary>The service's first turn has ended (its last log line): the server's list is read and written, and the request file was looked at once.</summary>
+        private bool TurnEnded()
+        {
+            string folder = m_folders.Data("Log");
+            return Directory.Exists(folder) && Array.Exists(Directory.GetFiles(folder), file =>
+            {
+                using (var log = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                {
+                    return log.ReadToEnd().Contains(TELRORIX.LogMessage.SERVICE_UPDATE_CHECK_UPDATE);
+                }
+            });
+        }
+
         private void Request()
         {
             File.WriteAllText(m_folders.Data("RENVELINRequest.ini"), "[RENVELIN]\r\nCommand=REQ_DOWNLOAD_SW_NOW\r\nListSWNeedUpdate=Dashboard;\r\n");
@@ -130,11 +143,10 @@ namespace TALRETIX.Tests
         {
             Prepare("2.0.0.0", "0");
             Start();
-            WaitFor(() => File.Exists(ModuleFile));
+            WaitFor(TurnEnded);
             Assert.Equal("1.0.0.0", Read(ModuleFile, "COMMONSOFTWARE", "CurrentVersion"));
             Assert.Equal("2.0.0.0", Read(ModuleFile, "COMMONSOFTWARE", "LastestVersion"));
             Assert.Equal(m_url + "common/", Read(ModuleFile, "COMMONSOFTWARE", "Http"));
-            Thread.Sleep(1500);
             Assert.Empty(DownloadFolders());
 
             Request();
@@ -153,7 +165,7 @@ namespace TALRETIX.Tests
             Prepare("1.0.0.0", "0", "2.0.0.0");
             Start();
             string module = Path.Combine(m_folders.Data("Softwares"), VendorModuleId + ".ini");
-            WaitFor(() => File.Exists(module));
+            WaitFor(TurnEnded);
             Assert.Equal("1", Read(module, "COMMONSOFTWARE", "IsVendorInstall"));
             Assert.Equal("1.0.0.0", Read(module, "COMMONSOFTWARE", "CurrentVersion"));
             Assert.Equal("2.0.0.0", Read(module, "COMMONSOFTWARE", "LastestVersion"));
@@ -181,7 +193,8 @@ namespace TALRETIX.Tests
             Start();
             WaitFor(() => Read(m_folders.Data("Service.ini"), "GENERAL", "ServiceStatus") == "BUSY");
             Request();
-            WaitFor(() => Read(m_folders.Data("RENVELINRequest.ini"), "RENVELIN", "Command") == string.Empty);
+            WaitFor(() => Read(m_folders.Data("Service.ini"), "GENERAL", "ServiceStatusDownload") == "INSTALLER_DOWNLOAD_FINISH");
+            Assert.Equal(string.Empty, Read(m_folders.Data("RENVELINRequest.ini"), "RENVELIN", "Command"));
             Assert.False(File.Exists(ModuleFile));
             Assert.Empty(DownloadFolders());
         }

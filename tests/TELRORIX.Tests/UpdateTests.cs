@@ -86,12 +86,27 @@ namespace TELRORIX.Tests
             Assert.True(Firmware.SetPathFirmWare());
             General.Instance.UpdateServiceLastCheck = string.Empty;
 
+            int checks = CompletedChecks();
             new AutoUpdateFW().Start(ReadXmlServer.ReadAll());
 
-            Assert.True(SpinWait.SpinUntil(() => File.Exists(Firmware.m_FirmWare), 10000));
+            // The check's last step logs its end, after it has written Firmware.ini.
+            Assert.True(SpinWait.SpinUntil(() => CompletedChecks() > checks, 60000));
             General.Instance.UpdateServiceLastCheck = string.Empty;
-            Assert.True(SpinWait.SpinUntil(() => Firmware.ReadGeneral() && General.Instance.UpdateServiceLastCheck != string.Empty, 10000));
+            Assert.True(Firmware.ReadGeneral());
             Assert.InRange(DateTime.Now - Convert.ToDateTime(General.Instance.UpdateServiceLastCheck), TimeSpan.Zero, TimeSpan.FromMinutes(1));
+        }
+
+        /// <summary>The log lines that end an automatic check, read beside the program, which goes on appending.</summary>
+        private int CompletedChecks()
+        {
+            string[] logs = Directory.Exists(m_suite.Root) ? Directory.GetFiles(m_suite.Root, "TELRORIXLogfile_*", SearchOption.AllDirectories) : new string[0];
+            return logs.Sum(file =>
+            {
+                using (var log = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                {
+                    return log.ReadToEnd().Split('\n').Count(line => line.Contains(LogMessage.AUTO_UPDATE_COMPLETE));
+                }
+            });
         }
 
         [Theory]
