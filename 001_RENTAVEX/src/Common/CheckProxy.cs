@@ -59,6 +59,7 @@ namespace RENTAVEX.Common
                     return status;
                 }
                 System.Net.HttpStatusCode errorCode = response.StatusCode;
+                response.Close();
                 // Only 407 from the proxy opens the credential dialog; every other HTTP error
                 // status ends as SERVER_ERROR with no retry.
                 if (errorCode == System.Net.HttpStatusCode.ProxyAuthenticationRequired)
@@ -124,6 +125,7 @@ namespace RENTAVEX.Common
                 }
                 LogCtrl.WritelogInfo(LogMessage.CHECK_PROXY_IS_NEED_PROXY_2);
                 System.Net.HttpStatusCode errorCode = response.StatusCode;
+                response.Close();
                 // This overload shows no dialog; a 407 is returned to the caller as
                 // PROXY_AUTHENTICATION_REQUIRED so it can decide how to ask for credentials.
                 if (errorCode == System.Net.HttpStatusCode.ProxyAuthenticationRequired)
