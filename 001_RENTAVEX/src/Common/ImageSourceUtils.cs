@@ -50,8 +50,9 @@ namespace RENTAVEX.Common
                     extension = type == Constant.BROWSE_FILE_CONTAINER ? "folder" : mode == BROWSEFILEEMODE.LIST ? uri : extension;
 
                 #region STEP 1
-                // The static list is read here without a lock. GetBitmapImageInImageSource holds a
-                // lock on the same list, but this method does not.
+                // The static list is read here under the same lock that GetBitmapImageInImageSource
+                // holds on it.
+                lock (m_ImageSource)
                 foreach (ImageSources item in m_ImageSource)
                 {
                     if (item.ImageID.Equals(extension))
@@ -70,7 +71,9 @@ namespace RENTAVEX.Common
                         // A failed thumbnail load yields null and is not cached, so the same uri
                         // is tried again on the next call.
                         if (images2 != null)
-                            m_ImageSource.Add(images2);
+                            lock (m_ImageSource)
+                                m_ImageSource.Add(images2);
+                        return images2;
                     }
                 }
                 #endregion
@@ -80,7 +83,8 @@ namespace RENTAVEX.Common
                 {
                     System.Windows.Media.ImageSource source = Utility.ConvertUriImageToBitmapImage(new System.Uri(Constant.IMG_DEFAULT_FOLDER), DECODEPIXEL.BROWSE_FILE);
                     ImageSources src2 = new ImageSources() { ImageID = "folder", Bitmap = source };
-                    m_ImageSource.Add(src2);
+                    lock (m_ImageSource)
+                        m_ImageSource.Add(src2);
                     return src2;
                 }
                 #endregion
@@ -109,6 +113,7 @@ namespace RENTAVEX.Common
                     extension = mode == BROWSEFILEEMODE.LIST ? uri : extension;
 
                 #region STEP 1
+                lock (m_ImageSource)
                 foreach (ImageSources item in m_ImageSource)
                 {
                     if (item.ImageID.Equals(extension))
@@ -139,7 +144,8 @@ namespace RENTAVEX.Common
                         Bitmap = source,
                         Stretch = System.Windows.Media.Stretch.None
                     };
-                    m_ImageSource.Add(items);
+                    lock (m_ImageSource)
+                        m_ImageSource.Add(items);
                     return items;
                 }
 
@@ -292,7 +298,8 @@ namespace RENTAVEX.Common
                                     // The response stream is decoded into a System.Drawing image
                                     // and then converted, and only a successful conversion is
                                     // cached.
-                                    var image = Image.FromStream(GetThumbnailResult.Response.HttpResponse.GetResponseStream());
+                                    using (var stream = GetThumbnailResult.Response.HttpResponse.GetResponseStream())
+                                    using (var image = Image.FromStream(stream))
                                     if (Utility.ConvertImageToBitmapImage(image, out BitmapImage bitmap))
                                     {
                                         m_ImageSource.Add(new ImageSources
@@ -311,7 +318,8 @@ namespace RENTAVEX.Common
                                     // Thumbnail decoding failed, so the full image is fetched by
                                     // uri and used in its place.
                                     DocHubManagerCtrl.GetImage(uri, out GetThumbnailResult); //Trường hợp này bug do file bị lỗi ==> get icon listview
-                                    var icon = Image.FromStream(GetThumbnailResult.Response.HttpResponse.GetResponseStream());
+                                    using (var iconStream = GetThumbnailResult.Response.HttpResponse.GetResponseStream())
+                                    using (var icon = Image.FromStream(iconStream))
                                     if (Utility.ConvertImageToBitmapImage(icon, out BitmapImage bitmap1))
                                     {
                                         m_ImageSource.Add(new ImageSources
