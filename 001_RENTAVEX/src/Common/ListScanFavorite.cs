@@ -156,10 +156,11 @@ namespace RENTAVEX.Common
                 return false;
             }
 
-            // Deleting removes the file through the item, but it does not remove the item from
-            // ListScanFavortite; a Reload is needed to bring the list back in line.
+            // Deleting removes the file through the item, and then removes the item from
+            // ListScanFavortite.
             if (item.Delete())
             {
+                listScanFavortite.Remove(item);
                 return true;
             }
 
