@@ -32,6 +32,7 @@ namespace RENTAVEX.Controller.BrowseFile
 
         private Thread m_threadBrowse;
         private ThreadStart m_threadStart;
+        private readonly object m_GateLock = new object();
 
         public HistoryBrowseFileItem m_HistoryBrowseFileItem = new HistoryBrowseFileItem();
 
@@ -779,11 +780,15 @@ namespace RENTAVEX.Controller.BrowseFile
         {
             // This waits for any running load to end, asking it to cancel each second. Only then
             // does this load take the gate, so two loads never write history at once.
-            while (!m_HistoryBrowseFileItem.InitThreadCompleted)
+            lock (m_GateLock)
             {
-                m_HistoryBrowseFileItem.RequestCancel = true;
-                LogCtrl.WritelogInfo(LogMessage.BROWSE_FILE_PAGE_CONTROL_GET_CHILD_DOCUMENT);
-                Thread.Sleep(1000);
+                while (!m_HistoryBrowseFileItem.InitThreadCompleted)
+                {
+                    m_HistoryBrowseFileItem.RequestCancel = true;
+                    LogCtrl.WritelogInfo(LogMessage.BROWSE_FILE_PAGE_CONTROL_GET_CHILD_DOCUMENT);
+                    Thread.Sleep(1000);
+                }
+                m_HistoryBrowseFileItem.InitThreadCompleted = false;
             }
 
             BROWSEFILEERROR errorMode = BROWSEFILEERROR.SUCCESS;
@@ -1084,12 +1089,16 @@ namespace RENTAVEX.Controller.BrowseFile
         private void GetChildDocumentCYMERELServer(string service, string id, string serviceName, bool isRemoveHistory)
         {
             // This waits for the running load to finish, telling it to cancel each second. Only
-            // then are InitThreadCompleted and RequestCancel reset for this request.
-            while (!m_HistoryBrowseFileItem.InitThreadCompleted)
+            // then does this request take the gate, so two loads never write history at once.
+            lock (m_GateLock)
             {
-                m_HistoryBrowseFileItem.RequestCancel = true;
-                LogCtrl.WritelogInfo(LogMessage.BROWSE_FILE_PAGE_CONTROL_GET_CHILD_DOCUMENT_CSBSEVER);
-                Thread.Sleep(1000);
+                while (!m_HistoryBrowseFileItem.InitThreadCompleted)
+                {
+                    m_HistoryBrowseFileItem.RequestCancel = true;
+                    LogCtrl.WritelogInfo(LogMessage.BROWSE_FILE_PAGE_CONTROL_GET_CHILD_DOCUMENT_CSBSEVER);
+                    Thread.Sleep(1000);
+                }
+                m_HistoryBrowseFileItem.InitThreadCompleted = false;
             }
 
             string error = string.Empty;
