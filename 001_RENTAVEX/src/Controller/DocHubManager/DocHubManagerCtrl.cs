@@ -755,8 +755,8 @@ namespace RENTAVEX.Controller.DocHubManager
             {
                 LogCtrl.WritelogWarning(e);
 
-                WebException web = (WebException)e;
-                ret = GetErrorCode(web);
+                WebException web = e as WebException;
+                ret = web != null ? GetErrorCode(web) : DOCHUBERROR.SERVICE_NOT_RESPONDING;
 
                 LogCtrl.WritelogInfo("DocHubManagerCtrl/ Get service error = " + ret.ToString());
             }
@@ -1407,14 +1407,6 @@ namespace RENTAVEX.Controller.DocHubManager
 
                 using (StreamWriter requestWriter = new StreamWriter(sendrequest.GetRequestStream()))
                 {
-                    StringBuilder request = new StringBuilder(Constant.DOUBLE_HYPHEN);
-                    request.Append(Constant.BOUNDARY);
-                    request.Append(Constant.BREAK_LINE);
-                    request.Append(Constant.CONTENT_TYPE_APPLICATION_JSON);
-                    request.Append(Constant.BREAK_LINE);
-                    request.Append(Constant.BREAK_LINE);
-                    requestWriter.Write(request.ToString());
-
                     string param = SetProcessDocumentParam(fileUrl, lang, correctSkew, correctOrientation, removeBlankPage, passWord, outputFormat);
                     requestWriter.Write(param);
 
@@ -1538,7 +1530,7 @@ namespace RENTAVEX.Controller.DocHubManager
                 {
                     using (Stream stream = webResponse.GetResponseStream())
                     {
-                        using (FileStream fileStream = new FileStream(filePath, FileMode.OpenOrCreate, FileAccess.Write))
+                        using (FileStream fileStream = new FileStream(filePath, FileMode.Create, FileAccess.Write))
                         {
                             byte[] buffer = new byte[4096];
                             int count = 0;
@@ -2099,7 +2091,7 @@ namespace RENTAVEX.Controller.DocHubManager
                         // ReadTimeout limits each single Read call, not the whole download. A slow
                         // but steady stream can take longer than this value in total.
                         stream.ReadTimeout = timeOut * 1000;
-                        using (FileStream fileStream = new FileStream(path + "\\" + fileName, FileMode.OpenOrCreate, FileAccess.Write))
+                        using (FileStream fileStream = new FileStream(path + "\\" + fileName, FileMode.Create, FileAccess.Write))
                         {
                             byte[] buffer = new byte[4096];
                             int count = 0;
@@ -2131,6 +2123,10 @@ namespace RENTAVEX.Controller.DocHubManager
                 }
                 else
                 {
+                    if (taskhttpResult.Response != null && taskhttpResult.Response.HttpResponse != null)
+                    {
+                        taskhttpResult.Response.HttpResponse.Close();
+                    }
                     ret = DOWNLOADERROR.CANCEL;
                     return ret;
                 }
@@ -2272,7 +2268,7 @@ namespace RENTAVEX.Controller.DocHubManager
                             timeOut = 60;
 
                         stream.ReadTimeout = timeOut * 1000;
-                        using (FileStream fileStream = new FileStream(path + "\\" + fileName, FileMode.OpenOrCreate, FileAccess.Write))
+                        using (FileStream fileStream = new FileStream(path + "\\" + fileName, FileMode.Create, FileAccess.Write))
                         {
                             byte[] buffer = new byte[4096];
                             int count = 0;
@@ -2301,6 +2297,10 @@ namespace RENTAVEX.Controller.DocHubManager
                 }
                 else
                 {
+                    if (taskhttpResult.Response != null && taskhttpResult.Response.HttpResponse != null)
+                    {
+                        taskhttpResult.Response.HttpResponse.Close();
+                    }
                     ret = DOWNLOADERROR.CANCEL;
                     return ret;
                 }
