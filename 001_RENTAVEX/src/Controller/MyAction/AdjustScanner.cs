@@ -358,9 +358,12 @@ namespace RENTAVEX.Controller.MyAction
                         {
                             errorcode = "005";
                             LogCtrl.WritelogWarning(String.Format(LogMessage.DEFAULT_SCAN_SET_DATA_ERROR, errorcode));
-                            // A false return ends the scan with no event raised, so subscribers
-                            // hear nothing for this case.
+                            // A false return ends the scan and subscribers receive 0.
                             Status = Constant.DEFAULT_SCAN_STATUS_SCAN_COMPLETE;
+                            if (mg != null)
+                            {
+                                mg(0);
+                            }
                             return;
                         }
                     }
@@ -401,6 +404,10 @@ namespace RENTAVEX.Controller.MyAction
                             errorcode = "014";
                             LogCtrl.WritelogWarning(String.Format(LogMessage.DEFAULT_SCAN_SET_DATA_ERROR, errorcode));
                             Status = Constant.DEFAULT_SCAN_STATUS_SCAN_COMPLETE;
+                            if (mg != null)
+                            {
+                                mg(0);
+                            }
                             return;
                         }
                     }
@@ -498,6 +505,12 @@ namespace RENTAVEX.Controller.MyAction
                         else
                         {
                             int countFirst = ListFileData.ListData.Count;
+                            int lastIndex;
+                            if (m_ScanData.iSScanAnother && countFirst > 0
+                                && int.TryParse(ListFileData.ListData[countFirst - 1].ImageFile.Replace(".tiff", ""), out lastIndex))
+                            {
+                                countFirst = lastIndex;
+                            }
                             string newFileNameFirst = Path.Combine(m_ScanData.OutPutPath, (countFirst+1).ToString() + ".tiff");
                             // If the conversion fails, the native file name is kept as it is.
                             if (Utility.ChangeResolutionOfImage(fileName, newFileNameFirst, m_ScanData.lXres, m_ScanData.lColor))
@@ -717,6 +730,10 @@ namespace RENTAVEX.Controller.MyAction
                 if (result == 39 || result == 112)
                 {
                     code = SCANERRORCODE.IDS_CONTENT_INSUFFICIENT;
+                }
+                else
+                {
+                    code = SCANERRORCODE.MSG_WIA_ERROR_OTHER;
                 }
             }
             catch (Exception exception)
