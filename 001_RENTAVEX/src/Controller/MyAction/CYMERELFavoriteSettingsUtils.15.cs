@@ -35,7 +35,7 @@ namespace RENTAVEX.Controller.MyAction
                     // The first segment of cymerelName is taken as the service name. "Svc\Folder"
                     // gives "CYMEREL_ROOT_CONTAINER\Folder\".
                     string service = cymerelName.Split('\\')[0];
-                    resRenvelinName = cymerelName.Replace(service, "CYMEREL_ROOT_CONTAINER") + "\\";
+                    resRenvelinName = "CYMEREL_ROOT_CONTAINER" + cymerelName.Substring(service.Length) + "\\";
                 }
                 else
                 {
