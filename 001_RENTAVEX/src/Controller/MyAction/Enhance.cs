@@ -118,6 +118,12 @@ namespace RENTAVEX.Controller.MyAction
             {
                 if (IsInit)
                 {
+                    // An earlier build still sees the flag set here, so it stops; wait for it
+                    // to end before a new build starts.
+                    if (m_threadMain != null && m_threadMain.IsAlive)
+                    {
+                        m_threadMain.Join();
+                    }
                     // Cleared before the thread starts, because InitThread stops its loop as soon
                     // as it sees this flag set.
                     IsInit = false;

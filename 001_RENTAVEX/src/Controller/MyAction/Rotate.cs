@@ -57,6 +57,12 @@ public sealed class Rotate : IScanActionBase
         {
             if (IsInit)
             {
+                // An earlier load still sees the flag set here, so it stops; wait for it to end
+                // before a new load starts.
+                if (m_threadMain != null && m_threadMain.IsAlive)
+                {
+                    m_threadMain.Join();
+                }
                 IsInit = false;
                 if (!Directory.Exists(path))
                 {
