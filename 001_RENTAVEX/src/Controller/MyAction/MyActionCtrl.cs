@@ -434,8 +434,8 @@ namespace RENTAVEX.Controller.MyAction
             string PathIcoFile = Path.Combine(m_Data.PathFileIco, Constant.ICO + item);
             if (!File.Exists(PathIcoFile))
             {
-              // File.Create returns an open stream that is never disposed here.
-              File.Create(PathIcoFile);
+              // File.Create returns an open stream, which is disposed at once.
+              File.Create(PathIcoFile).Dispose();
             }
           }
           m_Data.IsCreateIcon = true;
