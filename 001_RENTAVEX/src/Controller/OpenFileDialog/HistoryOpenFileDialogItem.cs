@@ -26,8 +26,8 @@ namespace RENTAVEX.Controller.OpenFileDialog
         public string NameError = String.Empty;
 
         /// <summary>
-        /// Values above Count are ignored. Setting Index also copies ServerID and ServerName from
-        /// the page at the new index.
+        /// -1 means no current page; other values outside the list are ignored. Setting Index also
+        /// copies ServerID and ServerName from the page at the new index.
         /// </summary>
         public int Index
         {
@@ -39,11 +39,14 @@ namespace RENTAVEX.Controller.OpenFileDialog
             {
                 lock (listHistory)
                 {
-                    if (value == -1 || value <= listHistory.Count)
+                    if (value >= -1 && value < listHistory.Count)
                     {
                         SetProperty(ref index, value);
-                        ServerID = listHistory[index].ServerID;
-                        ServerName = listHistory[index].ServerName;
+                        if (index > -1)
+                        {
+                            ServerID = listHistory[index].ServerID;
+                            ServerName = listHistory[index].ServerName;
+                        }
                     }
                 }
             }
@@ -196,7 +199,7 @@ namespace RENTAVEX.Controller.OpenFileDialog
         /// <summary>
         /// This cuts from the first page whose FolderCurrentId equals folderID through to the end,
         /// including that page. An empty folderID cuts from index 1 and keeps only the first page.
-        /// Nothing changes when index is -1.
+        /// Nothing changes when index is -1 or when no page has that folderID.
         /// </summary>
         public void CheckRemoveCYMERELHistory(string folderID)
         {
@@ -211,7 +214,7 @@ namespace RENTAVEX.Controller.OpenFileDialog
                 }
             }
             
-            if(index > -1)
+            if(index > -1 && (indexRemove > -1 || string.IsNullOrEmpty(folderID)))
             {
                 if(string.IsNullOrEmpty(folderID))
                 {
