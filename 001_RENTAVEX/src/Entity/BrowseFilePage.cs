@@ -193,14 +193,13 @@ namespace RENTAVEX.Entity
             if (color.Equals(Constant.BROWSE_FILE_DEFAULT_COLOR))
             {
                 SetProperty<string>(ref colorFound, Constant.BROWSE_FILE_DEFAULT_COLOR, "ColorFound");
-                // The notification names "displaySeverName" in lowercase, which does not match the
-                // property name DisplaySeverName.
-                SetProperty<string>(ref displaySeverName, ServerName, "displaySeverName");
+                // The notification names the property DisplaySeverName.
+                SetProperty<string>(ref displaySeverName, ServerName, "DisplaySeverName");
             }
             else
             {
                 SetProperty<string>(ref colorFound, Constant.BROWSE_FILE_SEARCH_COLOR, "ColorFound");
-                SetProperty<string>(ref displaySeverName, ServerName + " (" + totalFile + " " + FileFound + ")", "displaySeverName");
+                SetProperty<string>(ref displaySeverName, ServerName + " (" + totalFile + " " + FileFound + ")", "DisplaySeverName");
             }
             TotalFile = totalFile;
             if (display == true)
