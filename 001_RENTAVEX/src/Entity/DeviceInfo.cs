@@ -67,7 +67,7 @@ namespace RENTAVEX.Entity
             {
                 // The native call runs on its own thread so this method can poll it and give up
                 // after a fixed wait instead of blocking.
-                Thread t2 = new Thread(() => { iResult = NativeMethods.CreateDeviceAndCheckConnect(ID); });
+                Thread t2 = new Thread(() => { iResult = ConnectNative(); });
                 t2.Name = "ThreadConnectedDevice";
                 t2.Start();
                 do
@@ -107,6 +107,23 @@ namespace RENTAVEX.Entity
            
             // Still 0 if the thread never assigned a result.
             return iResult;
+        }
+
+        /// <summary>
+        /// Runs the native connect on the worker thread and logs any exception it raises there.
+        /// </summary>
+        [HandleProcessCorruptedStateExceptions]
+        private int ConnectNative()
+        {
+            try
+            {
+                return NativeMethods.CreateDeviceAndCheckConnect(ID);
+            }
+            catch (Exception ex)
+            {
+                LogCtrl.WritelogError(ex);
+                return 0;
+            }
         }
 
     }
