@@ -14,6 +14,11 @@ namespace RENTAVEX.Entity
         private List<Child> _children = new List<Child>();
 
         /// <summary>
+        /// Lock object shared by the Add methods
+        /// </summary>
+        private readonly object _addLock = new object();
+
+        /// <summary>
         /// Geter, Setter children
         /// </summary>
         public List<Child> children
@@ -41,10 +46,9 @@ namespace RENTAVEX.Entity
             // holding the old list keeps a stable snapshot and SetProperty sees a different
             // reference.
             var newList = new List<Child>();
-            lock (_children)
+            lock (_addLock)
             {
-                // Guards against the children setter having stored null; the lock above still
-                // needs a non-null list.
+                // Guards against the children setter having stored null.
                 if (_children != null)
                 {
                     newList.AddRange(_children);
@@ -64,7 +68,7 @@ namespace RENTAVEX.Entity
             // Same copy-then-swap as the single-item Add; passing a null list throws from
             // AddRange.
             var newList = new List<Child>();
-            lock (_children)
+            lock (_addLock)
             {
                 if (_children != null)
                 {

@@ -6,6 +6,7 @@ namespace BRIVANIA.Entity
     public class ListContainer : PropertyChangeBase
     {
         private List<Child> _children = new List<Child>();
+        private readonly object _addLock = new object();
         public List<Child> children
         {
             get { return _children; }
@@ -21,10 +22,10 @@ namespace BRIVANIA.Entity
 
         public void Add(Child temp)
         {
-            // Locks the list object that is about to be replaced, so a caller that read the field
-            // after the swap locks a different object. A copy is built and swapped in so that
-            // SetProperty sees a new reference and raises change.
-            lock (_children)
+            // Locks a fixed object, so concurrent adds are serialized even though the list is
+            // replaced. A copy is built and swapped in so that SetProperty sees a new reference
+            // and raises change.
+            lock (_addLock)
             {
                 List<Child> abc = new List<Child>();
                 if (_children != null)
@@ -37,7 +38,7 @@ namespace BRIVANIA.Entity
 
         public void Add(List<Child> temp)
         {
-            lock (_children)
+            lock (_addLock)
             {
                 List<Child> abc = new List<Child>();
                 if (_children != null)
