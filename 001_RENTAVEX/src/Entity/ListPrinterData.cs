@@ -42,6 +42,7 @@ namespace RENTAVEX.Entity
         public string m_deviceUniqueID { get { return m_DeviceUniqueID; } set { SetProperty(ref m_DeviceUniqueID, value); } }
         public List<string> m_lstNameOSIgnore { get { return m_LstNameOSIgnore; } set { SetProperty(ref m_LstNameOSIgnore, value); } }
         private List<FilePrinterData> _listData = new List<FilePrinterData>();
+        private readonly object _listLock = new object();
         public List<FilePrinterData> ListData { get { return _listData; } }
 
         /// <summary>
@@ -51,7 +52,7 @@ namespace RENTAVEX.Entity
         public void Add(FilePrinterData temp)
         {
             List<FilePrinterData> l;
-            lock (_listData)
+            lock (_listLock)
             {
                 l = new List<FilePrinterData>();
                 if(_listData != null)
@@ -72,7 +73,7 @@ namespace RENTAVEX.Entity
             set
             {
                 List<FilePrinterData> l;
-                lock (_listData)
+                lock (_listLock)
                 {
                     l = new List<FilePrinterData>();
                     if (_listData != null)
@@ -120,7 +121,7 @@ namespace RENTAVEX.Entity
         public void Clear()
         {
             List<FilePrinterData> l;
-            lock (_listData)
+            lock (_listLock)
             {
                 current.m_name = null;
                 current.m_ipAddress = null;
