@@ -160,6 +160,23 @@ namespace RENTAVEX.Tests
             Assert.Empty(AdjustScanner.ListFileData.ListData);
         }
 
+        /// <summary>Deleting a page before the selected one: the selection follows that page, and an edit of it changes that page only.</summary>
+        [Fact]
+        public void DeletingAnEarlierPage_KeepsTheSelectedPageSelected()
+        {
+            var pages = new ListScanData();
+            var first = new FileScanData { ImageFile = "1.tiff" };
+            pages.Add(first);
+            pages.Add(new FileScanData { ImageFile = "2.tiff" });
+            pages.Add(new FileScanData { ImageFile = "3.tiff" });
+            pages.Index = 2;
+
+            pages.Remove(string.Empty, new List<FileScanData> { first });
+            Assert.Equal(1, pages.Index);
+            pages.Current = new FileScanData { ImageFile = "3b.tiff" };
+            Assert.Equal(new[] { "2.tiff", "3b.tiff" }, pages.ListData.Select(page => page.ImageFile));
+        }
+
         /// <summary>The rotate and crop tools: a turn by 90 degrees swaps width and height, a crop gives the cut's size in pixels.</summary>
         [Fact]
         public void RotationSwapsTheSides_CropGivesTheCutSize()

@@ -32,7 +32,7 @@ namespace RENTAVEX.Entity
             get { return index; }
             set
             {
-                lock (_listData)
+                lock (_listLock)
                 {
                     // A value equal to or above the page count is ignored. With three pages, 2
                     // selects the third page and 3 leaves Index as it was.
@@ -119,6 +119,7 @@ namespace RENTAVEX.Entity
         /// Content of Data
         /// </summary>
         private List<FileScanData> _listData = new List<FileScanData>();
+        private readonly object _listLock = new object();
 
         /// <summary>
         /// List Data FileScanData
@@ -132,7 +133,7 @@ namespace RENTAVEX.Entity
         public void Add(FileScanData temp)
         {
             List<FileScanData> l;
-            lock (_listData)
+            lock (_listLock)
             {
                 // A new list is swapped in, so a list taken earlier from ListData keeps its old
                 // content.
@@ -155,7 +156,7 @@ namespace RENTAVEX.Entity
             try
             {
                 bool rm = false;
-                lock (_listData)
+                lock (_listLock)
                 {
                     List<FileScanData> l = new List<FileScanData>();
                     if (_listData != null)
@@ -176,6 +177,10 @@ namespace RENTAVEX.Entity
 
                     SetProperty(ref _listData, l);
 
+                    if (!rm && index > -1)
+                    {
+                        SetProperty(ref index, l.IndexOf(current));
+                    }
                     if (rm)
                     {
                         // Sets the field directly and bypasses the Index setter, so no change
@@ -200,7 +205,7 @@ namespace RENTAVEX.Entity
             set
             {
                 List<FileScanData> l;
-                lock (_listData)
+                lock (_listLock)
                 {
                     l = new List<FileScanData>();
                     if (_listData != null)
@@ -224,9 +229,9 @@ namespace RENTAVEX.Entity
         public void Clear()
         {
             List<FileScanData> l;
-            lock (_listData)
+            lock (_listLock)
             {
-                // Goes through the Index setter, which locks the same list again. The lock is
+                // Goes through the Index setter, which takes the same lock again. The lock is
                 // reentrant on one thread.
                 Index = -1;
                 current.Height = 0;
@@ -244,7 +249,7 @@ namespace RENTAVEX.Entity
         public void ScanFeed()
         {
             List<FileScanData> l;
-            lock (_listData)
+            lock (_listLock)
             {
                 Index = -1;
                 current.Height = 0;
