@@ -168,6 +168,7 @@ namespace RENTAVEX.Entity
             this.WIA_SCAN_PAN_POSITION = new PropertyItem("2060");
             this.WIA_SCAN_TILT_POSITION = new PropertyItem("2061");
             this.WIA_SCAN_TIMER_MODE = new PropertyItem("2062");
+            this.WIA_SCAN_TIMER_VALUE = new PropertyItem("2063");
             this.WIA_SCAN_POWER_MODE = new PropertyItem("2046");
             this.WIA_SCAN_HORIZONTAL_BEDSIZE = new PropertyItem("3074");
             this.WIA_SCAN_VERTICAL_BEDSIZE = new PropertyItem("3075");
