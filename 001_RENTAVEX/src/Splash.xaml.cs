@@ -292,7 +292,7 @@ namespace RENTAVEX
                 keyName = @"SOFTWARE\Wow6432Node\Microsoft\Windows\CurrentVersion\Uninstall";
                 using (RegistryKey rk = Registry.LocalMachine.OpenSubKey(keyName))
                 {
-                    foreach (string skName in rk.GetSubKeyNames())
+                    foreach (string skName in rk != null ? rk.GetSubKeyNames() : new string[0])
                     {
                         using (RegistryKey sk = rk.OpenSubKey(skName))
                         {
