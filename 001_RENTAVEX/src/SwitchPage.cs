@@ -9,6 +9,7 @@ using TELRORIX.Common;
 using System.Collections.Generic;
 using System.Windows.Media.Imaging;
 using RENTAVEX.Common;
+using System.Windows.Threading;
 
 namespace RENTAVEX
 {
@@ -123,9 +124,9 @@ namespace RENTAVEX
             try
             {
                 this.dataMaster.DisplayName = "";// Null data master list.
-                // History is cleared first, so that Back cannot leave the main page once it is
-                // shown.
-                this.RemoveAllHistory();
+                // History is cleared once the pending navigation has completed, so that Back cannot
+                // leave the main page once it is shown.
+                this.mainWindow.Dispatcher.BeginInvoke(new Action(this.RemoveAllHistory), DispatcherPriority.Background);
                 // The main page is built once and reused. The favorite handler is attached only
                 // when the page is created, so it is never subscribed twice.
                 if (this.mainPage == null)
