@@ -502,9 +502,8 @@ namespace RENTAVEX.View
                 {
 
                     // Counts completion callbacks, one per service. Initialisation is treated as
-                    // done only when the count equals the number of services. Because the counter
-                    // is never reset, a later ReCreateCYMERELServer will push it past that number, and
-                    // the equality tests will not match again.
+                    // done only when the count equals the number of services. The counter is
+                    // reset by ReCreateCYMERELServer before the services are rebuilt.
                     CheckInit++;
                      
                     
@@ -1371,6 +1370,7 @@ namespace RENTAVEX.View
 
                     IDS_USERINFO_LOGOUT.Content = LocalizeHelper.Content(LocalizeID.IDS_USERINFO_LOGOUT);
                     txtUser_MenuConText.Text = ClouldContext.Current.UserName;
+                    CheckInit = 0;
                     this.m_browseFileCtrl.CreateCYMERELServer();
                 }
                 catch (Exception ex)
