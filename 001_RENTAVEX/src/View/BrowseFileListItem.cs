@@ -2008,7 +2008,14 @@ namespace RENTAVEX.View
                                        LogCtrl.WritelogWarning(ex);
                                        ShowMessageError(BROWSEFILEERROR.OUT_OF_MEMORY);
                                    }
-                                   _eventWait.Set();
+                                   catch (Exception ex)
+                                   {
+                                       LogCtrl.WritelogError(ex);
+                                   }
+                                   finally
+                                   {
+                                       _eventWait.Set();
+                                   }
                                }));
                         // This blocks the GetImage worker until the dispatcher callback calls Set.
                         // breakGetImage is written before Set, so the value read below is the one
