@@ -215,10 +215,10 @@ namespace RENTAVEX.View
                     // Stop scan thread when user click logout before scan.
                     defaultScanCtrl.m_ScanData.m_IsStopThread = true;
                     // Setting the stop flag alone is not enough: the loop polls every 100 ms until
-                    // the save or scan thread leaves the Running state. This blocks the UI thread,
+                    // the save or scan thread has finished. This blocks the UI thread,
                     // so the thread must not need a synchronous dispatcher call to finish, or
                     // logout would hang.
-                    while (m_threadMain != null && m_threadMain.ThreadState == ThreadState.Running)
+                    while (m_threadMain != null && m_threadMain.IsAlive)
                     {
                         Thread.Sleep(100);
                     }
@@ -378,7 +378,29 @@ namespace RENTAVEX.View
                     // control updates are marshalled back through Dispatcher.BeginInvoke.
                     Thread thread = new Thread(() =>
                     {
-                        ThreadRevert();
+                        try
+                        {
+                            ThreadRevert();
+                        }
+                        catch (Exception err)
+                        {
+                            LogCtrl.WritelogError(err);
+                            this.Dispatcher.BeginInvoke(new ThreadStart(() =>
+                            {
+                                LockAllControlInForm(true);
+                                ScanUtils.m_ScanUtilsData.IsRevert = true;
+                                ScanUtils.m_ScanUtilsData.IsEnable = true;
+                                ScanUtils.m_ScanUtilsData.IsEmail = true;
+                                if (AdjustScanner.ListFileData.ListData.Count() > 0)
+                                {
+                                    DisplayButtonDelete(Visibility.Visible);
+                                }
+                                if (expanderCrop.IsEnabled)
+                                {
+                                    ScanUtils.LockCrop(Visibility.Visible);
+                                }
+                            }));
+                        }
                     }) { Name = "DefaultScan_Revert" };
                     thread.Start();
                 }
@@ -591,10 +613,11 @@ namespace RENTAVEX.View
 
                 if (!string.IsNullOrEmpty(txtSubjectEmail))
                 {
+                    int caretIndex = txtSubject.SelectionStart;
                     txtSubject.Text = Utility.IsValidationSubjectEmail(txtSubjectEmail);
-                    // The caret is placed at the length of the text before validation. If
-                    // validation shortened it, the caret position may be past the new end.
-                    txtSubject.SelectionStart = txtSubjectEmail.Length;
+                    // The caret stays where it was, moved left by the characters validation removed
+                    // (they can only come from the text just typed or pasted before it).
+                    txtSubject.SelectionStart = Math.Max(0, caretIndex - (txtSubjectEmail.Length - txtSubject.Text.Length));
                 }
             }
             catch (Exception ex)

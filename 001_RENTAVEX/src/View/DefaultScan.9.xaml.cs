@@ -299,10 +299,9 @@ namespace RENTAVEX.View
             try
             {
                 imageHeader.PathImageFile = String.Empty;
-                // Only a thread in the Running state gets the stop flag. A thread that is sleeping
-                // or blocked reports a different state, so it is neither flagged nor waited for
-                // below.
-                if (m_threadMain != null && m_threadMain.ThreadState == System.Threading.ThreadState.Running)
+                // A worker that has not finished gets the stop flag, also while it sleeps or is
+                // blocked, and is waited for below.
+                if (m_threadMain != null && m_threadMain.IsAlive)
                 {
                     defaultScanCtrl.m_ScanData.m_IsStopThread = true;
                 }
@@ -310,10 +309,10 @@ namespace RENTAVEX.View
                 {
                     defaultScanCtrl.m_ScanData.m_IsStopThread = false;
                 }
-                // This loop blocks the UI thread until the worker leaves the Running state. Any
-                // work the worker marshals back to this dispatcher synchronously cannot run while
-                // the loop spins.
-                while (m_threadMain != null && m_threadMain.ThreadState == System.Threading.ThreadState.Running)
+                // This loop blocks the UI thread until the worker has finished. Any work the
+                // worker marshals back to this dispatcher synchronously cannot run while the loop
+                // spins.
+                while (m_threadMain != null && m_threadMain.IsAlive)
                 {
                     Thread.Sleep(100);
                 }
