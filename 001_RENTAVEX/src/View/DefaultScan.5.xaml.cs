@@ -231,8 +231,8 @@ namespace RENTAVEX.View
             sldBrightness.IsEnabled = true;
 
             Grp_SUBJECT.Visibility = Visibility.Collapsed;
-            cboFileType.IsEnabled = !AdjustScanner.ListFileData.ListData[0].IsVcard;
-            cboFileType.Opacity = AdjustScanner.ListFileData.ListData[0].IsVcard ? .5 : 1;
+            cboFileType.IsEnabled = !(AdjustScanner.ListFileData.ListData.Count > 0 && AdjustScanner.ListFileData.ListData[0].IsVcard);
+            cboFileType.Opacity = (AdjustScanner.ListFileData.ListData.Count > 0 && AdjustScanner.ListFileData.ListData[0].IsVcard) ? .5 : 1;
 
             ScanUtils.m_ScanUtilsData.IsRevert = true;
             ScanUtils.m_ScanUtilsData.IsEnable = true;
@@ -388,7 +388,7 @@ namespace RENTAVEX.View
                 settings.Contrast = Math.Round(sldContrast.Value, 0).ToString();
 
                 SaveAsFileType fileType = (SaveAsFileType) cboFileType.SelectedItem;
-                if (fileType.IsOCR)
+                if (fileType != null && fileType.IsOCR)
                 {
                     settings.FileTypeOCR = fileType != null ? fileType.FileType : Constant.PDF;
                     settings.FileType = string.Empty;
@@ -410,7 +410,7 @@ namespace RENTAVEX.View
                 {
                     // Outside business-card mode a leftover vCard file type is replaced by PDF, so
                     // a saved favourite never holds the vCard type without the mode.
-                    if (fileType.FileType.Equals(Constant.VCARD_MEDIA_TYPE))
+                    if (fileType != null && fileType.FileType.Equals(Constant.VCARD_MEDIA_TYPE))
                     {
                         settings.FileTypeOCR = string.Empty;
                         settings.FileType = Constant.PDF;
@@ -539,9 +539,9 @@ namespace RENTAVEX.View
                     int res_editted = Convert.ToInt32(AdjustScanner.ListFileData.Current.Resolution);
                     DocumentSize current_docSize = defaultScanCtrl.GetPageSizeName(SCANTAG.CROP, height_editted, width_editted, Convert.ToInt32(res_editted));
 
-                    // Saving, reverting and email are enabled only when both width and height
-                    // differ from the size detected for the edited image.
-                    if (docSize.Height != current_docSize.Height && docSize.Width != current_docSize.Width)
+                    // Saving, reverting and email are enabled when the width or the height
+                    // differs from the size detected for the edited image.
+                    if (docSize.Height != current_docSize.Height || docSize.Width != current_docSize.Width)
                     {
                         //Changged
                         ScanUtils.m_ScanUtilsData.IsRevert = true;
