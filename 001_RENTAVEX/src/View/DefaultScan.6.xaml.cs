@@ -771,7 +771,7 @@ namespace RENTAVEX.View
                         }
 
                         // These queued calls run after this method returns, which means after the
-                        // Scanning call and the status set below.
+                        // Scanning call; the NO_SCAN below is queued after them.
                         this.Dispatcher.BeginInvoke(new ThreadStart(() =>
                         {
                             this.ResetNoScan(true);
@@ -785,7 +785,10 @@ namespace RENTAVEX.View
                         // A scan that fails to start puts the status back to NO_SCAN here.
                         if (!defaultScanCtrl.Scanning(defaultScanCtrl.m_ScanData.SettingsData))
                         {
-                            this.SetFeatureStatusScan(TELRORIX.Constant.DEFAULT_SCAN_STATUS_NO_SCAN);
+                            this.Dispatcher.BeginInvoke(new ThreadStart(() =>
+                            {
+                                this.SetFeatureStatusScan(TELRORIX.Constant.DEFAULT_SCAN_STATUS_NO_SCAN);
+                            }));
                         }
                     }
                 }

@@ -95,8 +95,8 @@ namespace RENTAVEX.View
                         }
 
                         // Queued to the dispatcher, so the status becomes SCANNING after this
-                        // method returns. If Scanning fails at once, the NO_SCAN set below can be
-                        // overwritten later by this queued SCANNING.
+                        // method returns. If Scanning fails at once, the NO_SCAN set below is
+                        // queued after this SCANNING, so NO_SCAN is the final status.
                         this.Dispatcher.BeginInvoke(new ThreadStart(() =>
                         {
                             ResetNoScan(true);
@@ -115,7 +115,10 @@ namespace RENTAVEX.View
                         // not left empty.
                         if (!defaultScanCtrl.Scanning(defaultScanCtrl.m_ScanData.SettingsData))
                         {
-                            SetFeatureStatusScan(Constant.DEFAULT_SCAN_STATUS_NO_SCAN);
+                            this.Dispatcher.BeginInvoke(new ThreadStart(() =>
+                            {
+                                SetFeatureStatusScan(Constant.DEFAULT_SCAN_STATUS_NO_SCAN);
+                            }));
                             if (AdjustScanner.ListFileData.ListData.Count() > 0 && lstPreviewImage.SelectedIndex == -1)
                             {
                                 lstPreviewImage.SelectedIndex = 0;
