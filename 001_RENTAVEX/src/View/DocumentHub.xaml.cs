@@ -100,7 +100,7 @@ namespace RENTAVEX.View
             try
             {
                 // Xóa item
-                m_DocumentHubService.Clear();
+                this.Dispatcher.Invoke(new Action(() => m_DocumentHubService.Clear()));
                 if (ClouldContext.Current.Services != null)
                 {
                     if (ClouldContext.Current.Services.services == null)
@@ -129,7 +129,7 @@ namespace RENTAVEX.View
                             Icon = icon,
                             Name = item.name
                         };
-                        m_DocumentHubService.Add(documentHubService);
+                        this.Dispatcher.Invoke(new Action(() => m_DocumentHubService.Add(documentHubService)));
 
                         // The event is raised once per service, so the list refreshes as each icon
                         // arrives rather than after the whole loop.
