@@ -254,10 +254,8 @@ namespace RENTAVEX.View
                         else
                         {
                             // An extension of "**" means the suffix is taken from the name itself;
-                            // for "a.txt" with display name "a", Replace leaves ".txt". If the
-                            // base also appears earlier in the name, Replace removes those copies
-                            // too.
-                            fileType = child.extension.Equals("**") ? child.name.Replace(fileNameDisplay, "") : child.extension;
+                            // for "a.txt" with display name "a", the rest after the base is ".txt".
+                            fileType = child.extension.Equals("**") ? child.name.Substring(fileNameDisplay.Length) : child.extension;
                         }
 
                         // The name is cleaned after the type is appended, so characters in the
@@ -459,9 +457,18 @@ namespace RENTAVEX.View
             imagBack.IsEnabled = false;
             imagBack.Opacity = 0.5;
             this.IsRequestCancel = true;
-            // m_downloadCtrl is created only in InitControl, so pressing back before the page
-            // loads, or after the language setup failed, throws here.
-            this.m_downloadCtrl.requestCancel = this.IsRequestCancel;
+            // m_downloadCtrl is created only in InitControl, so it may not exist before the page
+            // loads or after the language setup failed.
+            if (this.m_downloadCtrl != null)
+            {
+                this.m_downloadCtrl.requestCancel = this.IsRequestCancel;
+            }
+            else
+            {
+                // No download thread was started, so nothing else returns to the file browser.
+                SwitchPage.Current.ForwardBrosweFile();
+                return;
+            }
             // The extra thread only posts a label update back to the UI thread, so the back button
             // itself never waits on the download.
             ThreadStart cancelThreadStart = new ThreadStart(CancelDownload);
