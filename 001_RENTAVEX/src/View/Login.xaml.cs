@@ -484,13 +484,16 @@ namespace RENTAVEX.View
                     // LogonPassword are set, and SaveEmailPasswordSuccess reads those two after
                     // they are set. Keep this order.
                     SaveAccount(username,password);
-                    txtEmail.Clear();
-                    AccountCYMEREL.Read();
-                    var _cls_listAc = AccountCYMEREL.Instance;
-                    foreach (Account _acc in _cls_listAc.listAccount)
+                    Dispatcher.Invoke(new System.Action(() =>
                     {
-                        txtEmail.AddItem(new AutoCompleteEntry(_acc.UserName));
-                    }
+                        txtEmail.Clear();
+                        AccountCYMEREL.Read();
+                        var _cls_listAc = AccountCYMEREL.Instance;
+                        foreach (Account _acc in _cls_listAc.listAccount)
+                        {
+                            txtEmail.AddItem(new AutoCompleteEntry(_acc.UserName));
+                        }
+                    }));
                     m_UserSetting.LogonUserName = username;
                     m_UserSetting.LogonPassword = password;
                     if (m_UserSetting.RememberLogon.Equals(Constant.SETTING_VALUE_1))
