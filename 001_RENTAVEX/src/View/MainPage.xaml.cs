@@ -657,8 +657,12 @@ namespace RENTAVEX.View
                     else
                     {
                         m_MyPrinter.m_isRefresh = false;
-                        // On the dispatcher, the scanner thread's state is polled every 100 ms.
+                        // On a worker thread, the scanner thread's state is polled every 100 ms.
                         // Refresh is enabled again only after that thread stops Running.
+                        new Thread(() =>
+                        {
+                        try
+                        {
                         var forceScannerThreadState = m_MyActions.m_myAction.threadGetScanner.ThreadState;
                         while (true)
                         {
@@ -678,6 +682,12 @@ namespace RENTAVEX.View
                             forceScannerThreadState = m_MyActions.m_myAction.threadGetScanner.ThreadState;
                             Thread.Sleep(100);
                         }
+                        }
+                        catch (Exception ex)
+                        {
+                            LogCtrl.WritelogError(ex);
+                        }
+                        }) { Name = "WaitScannerThread", IsBackground = true }.Start();
                     }
                 }), DispatcherPriority.Normal, null);
             }
@@ -797,6 +807,8 @@ namespace RENTAVEX.View
                 // m_currentPrinterView are separate PrinterView objects.
                 var tempPrinterViewShowAlert = m_currentPrinterView.ShallowCopy();
 
+                this.Dispatcher.Invoke(new Action(() =>
+                {
                 var tempPrinterPage = m_MyPrinter.m_itemsPrinter;
                 var Length = tempPrinterPage.Count;
 
@@ -815,6 +827,7 @@ namespace RENTAVEX.View
                         }
                     }
                 }
+                }));
 
                 // m_isErrPrStt is only recomputed when the status query succeeded. On a failed
                 // query it keeps its previous value.
@@ -825,7 +838,7 @@ namespace RENTAVEX.View
 
                 // The alert list is rebuilt from scratch on every poll. ShowAlert later adds
                 // printer and application entries on top of the firmware entries built here.
-                m_lstAlertDescription.Clear();
+                this.Dispatcher.Invoke(new Action(() => m_lstAlertDescription.Clear()));
 
                 var _swList = SoftwareUtils.ReadAllFiles();
                 if (_swList != null)
@@ -902,7 +915,7 @@ namespace RENTAVEX.View
                                     alertDescription.alert_driverName = printer.driverName;
                                     alertDescription.alert_modelName = printer.PrinterModelName;
 
-                                    m_lstAlertDescription.Add(alertDescription);
+                                    this.Dispatcher.Invoke(new Action(() => m_lstAlertDescription.Add(alertDescription)));
 
                                 }
                                 catch (Exception ex)
