@@ -59,14 +59,14 @@ namespace RENTAVEX.View
                     ShowOrHIdeOverlayUI(false);
                 this.Close();
             }
-            // Enter takes the affirmative answer; RetryCancel reports OK here, while its left
-            // button reports Retry.
+            // Enter takes the affirmative answer; RetryCancel reports Retry here, as its left
+            // button does.
             if (e.Key == Key.Return)
             {
                 if (MessageType == MessageUtils.MessageType.OKCancel)
                     MessageResult = MessageUtils.MessageResult.OK;
                 else if (MessageType == MessageUtils.MessageType.RetryCancel)
-                    MessageResult = MessageUtils.MessageResult.OK;
+                    MessageResult = MessageUtils.MessageResult.Retry;
                 if (MessageType == MessageUtils.MessageType.YesNo)
                     MessageResult = MessageUtils.MessageResult.Yes;
                 if (ShowOrHIdeOverlayUI != null)
