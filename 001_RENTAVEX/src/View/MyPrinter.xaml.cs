@@ -285,10 +285,12 @@ namespace RENTAVEX.View
                         LoadPrinterComplete(m_IsPrinter);
                     }
                 }
+                m_isRefresh = false;
                 LogCtrl.WritelogInfo("RefreshMyPrinter End");
             }
             catch (Exception ex)
             {
+                m_isRefresh = false;
                 LogCtrl.WritelogError(ex);
             }
         }
@@ -662,8 +664,8 @@ namespace RENTAVEX.View
                 defIpAdress.Text = string.Empty;
                 defStatus.Text = string.Empty;
 
-                // m_isRefresh stays true after being set, so UpdateStatusDefaultPrinter stops
-                // updating the page from then on.
+                // m_isRefresh stays true until the reload finishes, so UpdateStatusDefaultPrinter
+                // does not update the page meanwhile.
                 m_isRefresh = true;
 
                 //Delete IP address folder
