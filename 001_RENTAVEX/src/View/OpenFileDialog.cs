@@ -173,6 +173,8 @@ namespace RENTAVEX.View
                 if (listHistory.Count() == 1 || listHistory.Count() == 2)
                 {
                     this.txtPath.Text = @"\";
+                    this.m_IdPath = "CYMEREL_ROOT_CONTAINER" + this.txtPath.Text;
+                    this.m_Path = "CYMEREL_ROOT_CONTAINER" + this.txtPath.Text;
                 }
                 else
                 {
