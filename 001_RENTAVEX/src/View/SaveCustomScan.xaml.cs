@@ -358,7 +358,7 @@ namespace RENTAVEX.View
         /// <returns>result of the save</returns>
         public SAVE_CUSTOM_SCAN_ERROR SaveAsCustomCYMEREL()
         {
-            SAVE_CUSTOM_SCAN_ERROR result = SAVE_CUSTOM_SCAN_ERROR.OK;
+            SAVE_CUSTOM_SCAN_ERROR result = SAVE_CUSTOM_SCAN_ERROR.CREATE_FILE_FAIL;
             try
             {
                 CYMERELFavoriteSettingsUtils.Instance.ScanFavortiteItemSynData = m_ScanFavortiteItem;
