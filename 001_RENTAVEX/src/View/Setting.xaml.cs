@@ -857,7 +857,10 @@ namespace RENTAVEX.View
                     isStatus = TELRORIX.Communicate.ServiceINI.Instance.ServiceStatusDownload;
                     if (TELRORIX.PrinterController.PrinterUtil.CompareValue(isStatus, "INSTALLER_DOWNLOAD_FINISH"))
                     {
-                        updateInfo.Clear();
+                        if (updateInfo != null)
+                        {
+                            updateInfo.Clear();
+                        }
                         updateInfo = TELRORIX.Communicate.SoftwareUtils.ReadAllFiles();
                         if (updateInfo != null && updateInfo.Count > 0)
                         {
