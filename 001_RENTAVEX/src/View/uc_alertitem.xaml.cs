@@ -47,7 +47,7 @@ namespace RENTAVEX.View
                             if (listTempAlertCode[0].Contains(TELRORIX.Constant.URL_START) && listTempAlertCode[0].Contains(TELRORIX.Constant.URL_END))
                             {
                                 var nameLnk = listTempAlertCode[0].Substring(0, listTempAlertCode[0].IndexOf(TELRORIX.Constant.URL_START));
-                                var lnkContent = listTempAlertCode[0].Replace(nameLnk, "").Replace(TELRORIX.Constant.URL_START, "").Replace(TELRORIX.Constant.URL_END, "");
+                                var lnkContent = listTempAlertCode[0].Substring(nameLnk.Length).Replace(TELRORIX.Constant.URL_START, "").Replace(TELRORIX.Constant.URL_END, "");
                                 //Thay thế các kí tự trong link
                                 lnkContent = lnkContent.Replace(TELRORIX.Constant.BACKSLASH_1, "")
                                     .Replace(TELRORIX.Constant.BACKSLASH_2, "")
@@ -64,7 +64,7 @@ namespace RENTAVEX.View
                             else if (listTempAlertCode[0].Contains(TELRORIX.Constant.PDF_START) && listTempAlertCode[0].Contains(TELRORIX.Constant.PDF_END))
                             {
                                 var nameLnk = listTempAlertCode[0].Substring(0, listTempAlertCode[0].IndexOf(TELRORIX.Constant.PDF_START));
-                                var lnkContent = listTempAlertCode[0].Replace(nameLnk, "").Replace(TELRORIX.Constant.PDF_START, "").Replace(TELRORIX.Constant.PDF_END, "");
+                                var lnkContent = listTempAlertCode[0].Substring(nameLnk.Length).Replace(TELRORIX.Constant.PDF_START, "").Replace(TELRORIX.Constant.PDF_END, "");
                                 Run run2 = new Run(nameLnk);
                                 run2.MouseLeftButtonDown += run2_MouseLeftButtonDown;
                                 Hyperlink link2 = new Hyperlink(run2);
