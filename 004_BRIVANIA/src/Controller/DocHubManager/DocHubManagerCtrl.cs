@@ -272,8 +272,8 @@ namespace BRIVANIA.Controller.DocHubManager
             catch (Exception ex)
             {
                 BRIVANIA.Common.LogCtrl.WritelogError(ex);
-                WebException web = (WebException)ex;
-                status = GetErrorCode(web);
+                WebException web = ex as WebException;
+                status = web != null ? GetErrorCode(web) : DOCHUBERROR.SERVICE_NOT_RESPONDING;
             }
             return status;
         }
@@ -304,8 +304,8 @@ namespace BRIVANIA.Controller.DocHubManager
             catch (Exception ex)
             {
                 BRIVANIA.Common.LogCtrl.WritelogError(ex);
-                WebException web = (WebException)ex;
-                status = GetErrorCode(web);
+                WebException web = ex as WebException;
+                status = web != null ? GetErrorCode(web) : DOCHUBERROR.SERVICE_NOT_RESPONDING;
             }
             return status;
         }
@@ -334,8 +334,8 @@ namespace BRIVANIA.Controller.DocHubManager
             catch (Exception ex)
             {
                 BRIVANIA.Common.LogCtrl.WritelogError(ex);
-                WebException web = (WebException)ex;
-                status = GetErrorCode(web);
+                WebException web = ex as WebException;
+                status = web != null ? GetErrorCode(web) : DOCHUBERROR.SERVICE_NOT_RESPONDING;
             }
             return status;
         }
@@ -937,13 +937,6 @@ namespace BRIVANIA.Controller.DocHubManager
                 httpRequest.Accept = Constants.ACCEPT_ALL;
                 using (StreamWriter writer = new StreamWriter(httpRequest.GetRequestStream()))
 				{
-					StringBuilder builder = new StringBuilder(Constants.DOUBLE_HYPHEN);
-					builder.Append(Constants.BOUNDARY);
-					builder.Append(Constants.BREAK_LINE);
-					builder.Append(Constants.CONTENT_TYPE_APPLICATION_JSON);
-					builder.Append(Constants.BREAK_LINE);
-					builder.Append(Constants.BREAK_LINE);
-					writer.Write(builder.ToString());
 					string strPostData = SetProcessDocumentParam(fileUrl, lang, correctSkew, correctOrientation, removeBlankPage, passWord, outputFormat);
 					writer.Write(strPostData);
 					writer.Write(Constants.BREAK_LINE + Constants.DOUBLE_HYPHEN + Constants.BOUNDARY + Constants.DOUBLE_HYPHEN + Constants.BREAK_LINE);
@@ -1380,8 +1373,7 @@ namespace BRIVANIA.Controller.DocHubManager
         }
 
         /// <summary>
-        /// A WebException yields a result with no response, so ReadObject on it in LoginAsync then
-        /// fails.
+        /// A WebException is passed on to the caller, so LoginAsync can turn it into an error code.
         /// </summary>
         public static ClouldResult<ListService> GetServicesAsync()
         {
@@ -1396,6 +1388,7 @@ namespace BRIVANIA.Controller.DocHubManager
             }
             catch (WebException)
             {
+                throw;
             }
             return result;
         }
