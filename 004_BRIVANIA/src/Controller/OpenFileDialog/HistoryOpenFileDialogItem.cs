@@ -260,8 +260,11 @@ namespace BRIVANIA.Controller.OpenFileDialog
 
                 // Removes the matching page and everything after it, so the page that is added
                 // next takes its place.
-                listHistory.RemoveRange(remove, count - remove);
-                this.SetProperty(ref listHistory, listHistory, null);
+                if (remove > -1)
+                {
+                    listHistory.RemoveRange(remove, count - remove);
+                    this.SetProperty(ref listHistory, listHistory, null);
+                }
             }
         }
 
