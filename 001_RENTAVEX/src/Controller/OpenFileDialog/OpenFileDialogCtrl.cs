@@ -63,6 +63,7 @@ namespace RENTAVEX.Controller.OpenFileDialog
         ThreadStart m_threadStart;
 
         public RENTAVEX.Common.CopyFileUtils m_CopyFile;
+        private readonly object m_LoadLock = new object();
 
         /// <summary>
         /// The given page becomes the only history entry, at index 0.
@@ -263,11 +264,16 @@ namespace RENTAVEX.Controller.OpenFileDialog
         {
             // Same cancel-and-wait hand-over as InitCYMERELServer: an older load sees RequestCancel
             // and suppresses its result and event.
-            while (!this.m_HistoryOpenFileDialogItem.InitThreadCompleted)
+            lock (m_LoadLock)
             {
-                this.m_HistoryOpenFileDialogItem.RequestCancel = true;
-                LogCtrl.WritelogInfo("BrowseFilePageCtrl/GetChildDocumentCYMERELServer Stop thread");
-                Thread.Sleep(1000);
+                while (!this.m_HistoryOpenFileDialogItem.InitThreadCompleted)
+                {
+                    this.m_HistoryOpenFileDialogItem.RequestCancel = true;
+                    LogCtrl.WritelogInfo("BrowseFilePageCtrl/GetChildDocumentCYMERELServer Stop thread");
+                    Thread.Sleep(1000);
+                }
+
+                this.m_HistoryOpenFileDialogItem.InitThreadCompleted = false;
             }
 
             string error = string.Empty;
@@ -371,10 +377,15 @@ namespace RENTAVEX.Controller.OpenFileDialog
         /// </summary>
         void GetCurrentDocumentCYMERELServer()
         {
-            while (!this.m_HistoryOpenFileDialogItem.InitThreadCompleted)
+            lock (m_LoadLock)
             {
-                this.m_HistoryOpenFileDialogItem.RequestCancel = true;
-                Thread.Sleep(1000);
+                while (!this.m_HistoryOpenFileDialogItem.InitThreadCompleted)
+                {
+                    this.m_HistoryOpenFileDialogItem.RequestCancel = true;
+                    Thread.Sleep(1000);
+                }
+
+                this.m_HistoryOpenFileDialogItem.InitThreadCompleted = false;
             }
 
             string error = string.Empty;

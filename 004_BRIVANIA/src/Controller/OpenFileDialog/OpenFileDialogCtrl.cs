@@ -18,6 +18,7 @@ namespace BRIVANIA.Controller.OpenFileDialog
         private Thread m_threadBrowse;
         private ThreadStart m_threadStart;
         public CopyFileUtils m_CopyFile;
+        private readonly object m_LoadLock = new object();
 
         public event EventCompleteDelegate OnLoadDocumentComplete;
 
@@ -229,11 +230,16 @@ namespace BRIVANIA.Controller.OpenFileDialog
         private void GetChildDocumentCYMERELServer(string service, string id, string serviceName, bool isRemoveHistory)
         {
             // Same one-load-at-a-time wait as in the other loaders.
-            while (!this.m_HistoryOpenFileDialogItem.InitThreadCompleted)
+            lock (m_LoadLock)
             {
-                this.m_HistoryOpenFileDialogItem.RequestCancel = true;
-                LogCtrl.WritelogInfo("BrowseFilePageCtrl/GetChildDocumentCYMERELServer Stop thread");
-                Thread.Sleep(1000);
+                while (!this.m_HistoryOpenFileDialogItem.InitThreadCompleted)
+                {
+                    this.m_HistoryOpenFileDialogItem.RequestCancel = true;
+                    LogCtrl.WritelogInfo("BrowseFilePageCtrl/GetChildDocumentCYMERELServer Stop thread");
+                    Thread.Sleep(1000);
+                }
+
+                this.m_HistoryOpenFileDialogItem.InitThreadCompleted = false;
             }
 
             string message = string.Empty;
@@ -336,10 +342,15 @@ namespace BRIVANIA.Controller.OpenFileDialog
         /// </summary>
         private void GetCurrentDocumentCYMERELServer()
         {
-            while (!this.m_HistoryOpenFileDialogItem.InitThreadCompleted)
+            lock (m_LoadLock)
             {
-                this.m_HistoryOpenFileDialogItem.RequestCancel = true;
-                Thread.Sleep(1000);
+                while (!this.m_HistoryOpenFileDialogItem.InitThreadCompleted)
+                {
+                    this.m_HistoryOpenFileDialogItem.RequestCancel = true;
+                    Thread.Sleep(1000);
+                }
+
+                this.m_HistoryOpenFileDialogItem.InitThreadCompleted = false;
             }
 
             string message = string.Empty;
