@@ -202,10 +202,11 @@ namespace BRIVANIA.Controller.Upload
                     }
                     catch (Exception ex)
                     {
-                        // An exception here is recorded as a success for the local location.
+                        // An exception here is recorded as a failure for the local location.
                         LogCtrl.WritelogError(ex);
-                        Utility.PathSingleLocal = local.Path;
-                        m_lstServiceSuccess.Add(local.LocationId);
+                        Utility.PathSingleLocal = string.Empty;
+                        m_lstServiceError.Add(local.Path);
+                        statusSave = SAVE_SCAN_STATUS.SAVE_SCAN_ERROR;
                     }
                     finally
                     {
@@ -280,10 +281,12 @@ namespace BRIVANIA.Controller.Upload
                     catch (Exception ex)
                     {
                         LogCtrl.WritelogError(ex);
-                        // This handler reads local.Path, which is null when no local location was
-                        // chosen.
-                        Utility.PathSingleLocal = local.Path;
-                        m_lstServiceSuccess.Add(local.LocationId);
+                        // An exception here is recorded as a failure for every cloud location.
+                        foreach (var item in service)
+                        {
+                            m_lstServiceError.Add(item.DisplayName);
+                        }
+                        statusSave = SAVE_SCAN_STATUS.SAVE_SCAN_ERROR;
                     }
                     finally
                     {
