@@ -16,7 +16,7 @@ namespace RENTAVEX.Entity
             {
                 // When no keywords are set, the display name alone becomes the keyword list, built
                 // once on first read.
-                if (this.keywordStrings == null)
+                if (this.keywordStrings == null || this.keywordStrings.Length == 0)
                 {
                     this.keywordStrings = new string[] { this.displayString };
                 }
@@ -37,8 +37,7 @@ namespace RENTAVEX.Entity
         }
 
         /// <summary>
-        /// Passing null explicitly for keywords falls back to the display name. An empty params
-        /// list stays empty and matches nothing.
+        /// Passing no keywords, or null, falls back to the display name.
         /// </summary>
         public AutoCompleteEntry(string name, params string[] keywords)
         {

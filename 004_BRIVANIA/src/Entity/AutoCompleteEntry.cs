@@ -30,7 +30,7 @@ namespace BRIVANIA.Entity
             {
                 // Make it easy for simple Auto Complete Entries. Simply watch their
                 // Display Name
-                if (keywordStrings == null)
+                if (keywordStrings == null || keywordStrings.Length == 0)
                 {
                     keywordStrings = new string[] { displayString };
                 }
@@ -61,7 +61,7 @@ namespace BRIVANIA.Entity
         {
             displayString = name;
             // Stores the caller's params array itself. Passing no keywords gives an empty array
-            // rather than null, so the display-name fallback then never applies.
+            // rather than null, which the getter treats the same as null.
             keywordStrings = keywords;
         }
 
