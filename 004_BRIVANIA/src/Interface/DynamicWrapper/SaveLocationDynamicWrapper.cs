@@ -16,7 +16,7 @@ namespace BRIVANIA.Interface.DynamicWrapper
     {
         /// <summary>
         /// Takes a snapshot of the wrapped object's members; setters write through to that object
-        /// by reflection but do not refresh the cached fields.
+        /// by reflection, and both path updates re-read the cached fields after the write.
         /// </summary>
         public SaveLocationDynamicWrapper(object actualObject)
         {
@@ -124,7 +124,7 @@ namespace BRIVANIA.Interface.DynamicWrapper
                     return false;
 
                 // The path is written to the wrapped object only after the access check passes;
-                // the cached _path is not updated, so Path still returns the old value.
+                // the cached fields are then re-read from the wrapped object.
                 if (CheckAccess(path, "SaveLocationDynamicWrapper/UpdatePathAsync/IsAvailable"))
                 {
                     // IgnoreCase lets this set a member named path or PATH; it throws if the
@@ -135,6 +135,7 @@ namespace BRIVANIA.Interface.DynamicWrapper
                         null,
                         _actualObject,
                         new object[] { path });
+                    Initialize();
                     LogCtrl.WritelogInfo(@"SaveLocationDynamicWrapper/UpdatePathAsync/Path: " + path);
                     return !token.IsCancellationRequested;
                 }
@@ -167,6 +168,7 @@ namespace BRIVANIA.Interface.DynamicWrapper
                     null,
                     _actualObject,
                     new object[] { dispayPath });
+            Initialize();
             return true;
         }
 
@@ -218,11 +220,12 @@ namespace BRIVANIA.Interface.DynamicWrapper
                 {
                     LogCtrl.WritelogError(ex);
                     // result is only set when DeleteFile returns, so a throw from that call leaves
-                    // it at SUCCESS and the method returns true.
+                    // it at SUCCESS; the location is treated as not reachable.
                     if (result != BROWSEFILEERROR.SUCCESS)
                     {
                         LogCtrl.WritelogError(result.ToString());
                     }
+                    return false;
                 }
                 return (result == BROWSEFILEERROR.SUCCESS);
             }
