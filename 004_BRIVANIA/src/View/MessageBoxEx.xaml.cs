@@ -67,7 +67,7 @@ namespace BRIVANIA.View
                 }
                 else if (MessageType == MessageUtils.MessageType.RetryCancel)
                 {
-                    this.MessageResult = MessageUtils.MessageResult.OK;
+                    this.MessageResult = MessageUtils.MessageResult.Retry;
                 }
                 if (MessageType == MessageUtils.MessageType.YesNo)
                 {
@@ -83,13 +83,14 @@ namespace BRIVANIA.View
         }
 
         /// <summary>
-        /// This overload leaves the host window unset and does not run the localization step.
+        /// This overload takes the host window from the visual tree once loaded and does not run the localization step.
         /// </summary>
         public MessageBoxEx(double width, bool imageMsg)
         {
             this.InitializeComponent();
             this.KeyDown += new KeyEventHandler(MessageBoxEx_KeyDown);
             this.Width = width - 2;
+            this.Loaded += (s, e) => { m_window = Window.GetWindow(this); };
         }
         /// <summary>
         /// Text and button captions are filled on Loaded, so the Message properties must be set
