@@ -166,8 +166,9 @@ namespace QUAVIVIA.View
         }
 
         /// <summary>
-        /// Loaded once on first access. Returns null if construction or loading throws, which makes
-        /// SetUserSetting fall back to the default and every save return false.
+        /// Loaded on first access; a failed load is not kept and is tried again on the next access.
+        /// Returns null if construction or loading throws, which makes SetUserSetting fall back to
+        /// the default and every save return false.
         /// </summary>
         private SavePathUserSetting SavePathUserSetting
         {
@@ -177,8 +178,9 @@ namespace QUAVIVIA.View
                 {
                     if (_savePathUserSetting == null)
                     {
-                        _savePathUserSetting = new SavePathUserSetting();
-                        _savePathUserSetting.Load();
+                        var setting = new SavePathUserSetting();
+                        setting.Load();
+                        _savePathUserSetting = setting;
                     }
                     return _savePathUserSetting;
                 }
