@@ -395,6 +395,11 @@ namespace DLDPHSTS
             catch (Exception ex)
             {
                 LogCtrl.WritelogError(ex);
+                // The timer is restarted here so that an exception does not end polling.
+                if (m_timer != null)
+                {
+                    m_timer.Start();
+                }
             }
         }
         /// <summary>

@@ -777,9 +777,8 @@ namespace RENTAVEX.View
             {
                 if (m_timer != null)
                 {
-                    // The timer stays stopped while this check runs. It is restarted only at the
-                    // end of the try block, so an exception leaves polling stopped until a new
-                    // timer is created.
+                    // The timer stays stopped while this check runs. It is restarted at the end of
+                    // the try block and in the catch, so an exception does not end polling.
                     m_timer.Stop();
                 }
 
@@ -970,6 +969,10 @@ namespace RENTAVEX.View
             catch (Exception ex)
             {
                 LogCtrl.WritelogError(ex);
+                if (m_timer != null)
+                {
+                    m_timer.Start();
+                }
             }
             finally
             {
