@@ -220,6 +220,11 @@ namespace TALRETIX
                     // The setting is in seconds; for example 30 becomes a 30000 ms interval.
                     double freezeTimerInterval = TimeSpan.FromSeconds(freezeTime).TotalMilliseconds;
                     LogCtrl.WritelogInfo(LogMessage.SERVICE_FREEZE_TIME + freezeTimerInterval.ToString());
+                    if (freezeTimerInterval <= 0)
+                    {
+                        StartServiceWithoutFreezeTime();
+                        return;
+                    }
                     m_TimerFreezeService = new System.Timers.Timer(freezeTimerInterval);
                     m_TimerFreezeService.Elapsed += m_TimerFreezeService_Elapsed;
                     service.ServiceStartFreezeTime = "1";
@@ -262,6 +267,11 @@ namespace TALRETIX
 
             double hour = TimeSpan.FromSeconds(timeCheckBigUpdate).TotalMilliseconds;
 
+            if (m_TimerStartService != null)
+            {
+                m_TimerStartService.Stop();
+                m_TimerStartService.Dispose();
+            }
             m_TimerStartService = new System.Timers.Timer(hour);
             m_TimerStartService.Elapsed += m_timerStartService_Elapsed;
             // Called directly so the first turn runs now. The handler then starts the timer for
@@ -445,6 +455,11 @@ namespace TALRETIX
                 }
                 double hour = TimeSpan.FromSeconds(timeCheckAndDownload).TotalMilliseconds;
 
+                if (m_DownloadXML != null)
+                {
+                    m_DownloadXML.Stop();
+                    m_DownloadXML.Dispose();
+                }
                 m_DownloadXML = new System.Timers.Timer(hour);
                 m_DownloadXML.Elapsed += m_DownloadXML_Elapsed;
                 m_DownloadXML_Elapsed(null, null);
@@ -523,6 +538,11 @@ namespace TALRETIX
 
                 double testtime = TimeSpan.FromSeconds(time).TotalMilliseconds;
 
+                if (m_TimerFlagRQDownLoad != null)
+                {
+                    m_TimerFlagRQDownLoad.Stop();
+                    m_TimerFlagRQDownLoad.Dispose();
+                }
                 m_TimerFlagRQDownLoad = new System.Timers.Timer(testtime);
                 m_TimerFlagRQDownLoad.Elapsed += m_FlagDPM_Elapsed;
                 m_FlagDPM_Elapsed(null, null);

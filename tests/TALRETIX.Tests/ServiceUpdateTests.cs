@@ -59,8 +59,8 @@ namespace TALRETIX.Tests
         }
 
         /// <summary>Server data: the dashboard module at serverVersion (and the vendor module of the supported model MODEL-X100
-        /// at vendorVersion); settings with the installed version and mode.</summary>
-        private void Prepare(string serverVersion, string automatic, string vendorVersion = null)
+        /// at vendorVersion); settings with the installed version, mode and start delay.</summary>
+        private void Prepare(string serverVersion, string automatic, string vendorVersion = null, string freeze = "1")
         {
             const string head = "<?xml version=\"1.0\" encoding=\"utf-8\"?><root><header><format_version>1.0</format_version><file_type>{0}</file_type></header><body>{1}</body></root>";
             string www = Path.Combine(m_folders.Root, "www");
@@ -80,7 +80,7 @@ namespace TALRETIX.Tests
             File.WriteAllText(Path.Combine(www, "common", "setup.exe"), Installer);
             File.WriteAllText(BRATEVEXUtility.GetCurrentPathApp("RENTAVEX.ini"),
                 "[GENERAL]\r\nAppDataFolder=Printer Hub\r\nModuleID=" + ModuleId + "\r\nUpdateFileInfo=" + m_url + "top.xml\r\n" +
-                "DashVersion_UpdateCheckDuration=1\r\nService_StartFreezeTime=1\r\nService_TimeReadINI=1\r\n" +
+                "DashVersion_UpdateCheckDuration=1\r\nService_StartFreezeTime=" + freeze + "\r\nService_TimeReadINI=1\r\n" +
                 "[DEFAULT]\r\nSettingAutomaticallyCheckForUpdate=" + automatic + "\r\n[LATEST_VERSION]\r\nversion=1.0.0.0\r\n");
         }
 
@@ -174,6 +174,15 @@ namespace TALRETIX.Tests
             Assert.Equal("64", Read(module, "COMMONSOFTWARE", "Verify"));
             Assert.Equal("/S", Read(module, "COMMONSOFTWARE", "ExecPar"));
             Assert.False(File.Exists(ModuleFile));
+        }
+
+        [Fact]
+        public void A_start_delay_of_zero_runs_the_first_turn_at_once()
+        {
+            Prepare("2.0.0.0", "0", freeze: "0");
+            Start();
+            WaitFor(TurnEnded);
+            Assert.Equal("2.0.0.0", Read(ModuleFile, "COMMONSOFTWARE", "LastestVersion"));
         }
 
         [Fact]
