@@ -64,14 +64,17 @@ namespace TELRORIX.Common
                 int iAlertCount = 0;
                 if (!string.IsNullOrEmpty(sAlertCount))
                 {
-                    // A non-numeric count throws here, and the catch turns it into false.
-                    iAlertCount = Convert.ToInt32(sAlertCount);
+                    // A non-numeric count is taken as zero, so the read returns false below.
+                    int.TryParse(sAlertCount, out iAlertCount);
                 }
 
                 // Alert entries are loaded only when the count is positive and the setting is not
                 // ON.
                 if (iAlertCount <= 0 || PrinterController.PrinterUtil.CompareValue(alertINI.IsShowSettingAlert, "ON"))
+                {
+                    BRATEVEXUtility.DeleteFileINI(m_alertTmp, true);
                     return false;
+                }
 
                 for (int i = 0; i < iAlertCount; i++)
                 {
