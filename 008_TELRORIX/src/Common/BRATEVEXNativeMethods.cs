@@ -64,7 +64,7 @@ namespace TELRORIX.Common
         public static extern int GetGeoInfo(
             int geoId,
             SYSGEOTYPE geoType,
-            string lpGeoData,
+            StringBuilder lpGeoData,
             int cchData,
             int language);
 
