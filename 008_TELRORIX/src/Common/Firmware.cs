@@ -86,6 +86,8 @@ namespace TELRORIX.Common
                 if (noUpdateFW == 0)
                 {
                     BRATEVEXUtility.WriteFileINI(APPSETTINGTYPE.FIRMWAREUPDATE.ToString(), "SysFID_Count", noUpdateFW.ToString(), m_FirmwareTmp);
+                    BRATEVEXNativeMethods.EncodeXMLFile(m_FirmwareTmp, m_FirmWare);
+                    BRATEVEXUtility.DeleteFileINI(m_FirmwareTmp, true);
                     return true;
                 }
 
@@ -145,7 +147,10 @@ namespace TELRORIX.Common
                 }
 
                 if (noUpdateFW <= 0)
+                {
+                    BRATEVEXUtility.DeleteFileINI(m_FirmwareTmp, true);
                     return false;
+                }
 
                 for (int i = 0; i < noUpdateFW; i++)
                 {
@@ -197,7 +202,10 @@ namespace TELRORIX.Common
                 }
 
                 if (noLastCheck <= 0)
+                {
+                    BRATEVEXUtility.DeleteFileINI(m_FirmwareTmp, true);
                     return false;
+                }
 
                 for (int i = 0; i < noLastCheck; i++)
                 {
