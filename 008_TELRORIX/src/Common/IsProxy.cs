@@ -69,6 +69,7 @@ namespace TELRORIX.Common
                         retVal = SERVERSTATUS.SERVER_ERROR;
                         break;
                 }
+                errorResponse.Close();
             }
             return retVal;
         }
