@@ -28,8 +28,8 @@ namespace TELRORIX.Common
         /// </summary>
         private static string registryRoot = "SOFTWARE\\Torritix\\Torritix Printer Hub\\Plugins\\";
         /// <summary>
-        /// Only ReadRegistry uses this view; GetSubRegistry always lists key names from the 32-bit
-        /// view.
+        /// Plugin reads do not use this view; GetSubRegistry and ReadRegistry always use the
+        /// 32-bit view.
         /// </summary>
         public static RegistryView RegistryView = RegistryView.Default;
 
@@ -113,7 +113,7 @@ namespace TELRORIX.Common
             string result = string.Empty;
             try
             {
-                using (RegistryKey localKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView))
+                using (RegistryKey localKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32))
                 {
                     using (RegistryKey registryKey = localKey.OpenSubKey(root))
                     {
