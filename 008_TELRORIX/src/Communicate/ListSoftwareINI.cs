@@ -24,6 +24,7 @@ namespace TELRORIX.Communicate
         /// </summary>
         public List<SoftwareINI> _lstSoftwareINI = new List<SoftwareINI>();
         public SoftwareINI current = new SoftwareINI();
+        private readonly object _lockSoftwareINI = new object();
         public string Name;
         public string CurrentVersion;
         public string LastestVersion;
@@ -195,7 +196,7 @@ namespace TELRORIX.Communicate
         public void Clear()
         {
             // Clear resets the selected entry and replaces the entry list in one locked step.
-            lock (this._lstSoftwareINI)
+            lock (this._lockSoftwareINI)
             {
                 //set item empty
                 this.current.name = string.Empty;
@@ -222,8 +223,7 @@ namespace TELRORIX.Communicate
                 List<SoftwareINI> lsttemp = new List<SoftwareINI>();
                 this._lstSoftwareINI.Clear();
                 // The old list is emptied before the swap, so any code still holding the previous
-                // list instance sees it as empty too. The field then points to a fresh list, and
-                // later locks use that new instance.
+                // list instance sees it as empty too. The field then points to a fresh list.
                 SetProperty(ref _lstSoftwareINI, lsttemp);
             }
         }
@@ -232,7 +232,7 @@ namespace TELRORIX.Communicate
             // Each Add builds a new list holding the old entries plus the new one, so the field
             // always gets a new list instance. Code that kept the previous list does not see the
             // added entry.
-            lock (this._lstSoftwareINI)
+            lock (this._lockSoftwareINI)
             {
                 List<SoftwareINI> lsttemp = new List<SoftwareINI>();
                 if (this._lstSoftwareINI != null)
@@ -250,7 +250,7 @@ namespace TELRORIX.Communicate
             // once the field copy starts.
             set
             {
-                lock (this._lstSoftwareINI)
+                lock (this._lockSoftwareINI)
                 {
                     List<SoftwareINI> lsttemp = new List<SoftwareINI>();
                     if (this._lstSoftwareINI != null)

@@ -87,10 +87,10 @@ namespace TELRORIX.Entity
         }
 
         /// <summary>
-        /// Add replaces this list with a new instance instead of changing it, so the list object
-        /// used as the lock can change between calls.
+        /// Add replaces this list with a new instance instead of changing it.
         /// </summary>
         public List<AlertDescription> _lstAlertDescription = new List<AlertDescription>();
+        private readonly object _lockAlertDescription = new object();
 
         public List<AlertDescription> ListAlert
         {
@@ -104,9 +104,7 @@ namespace TELRORIX.Entity
         /// </summary>
         public void Add(AlertDescription temp)
         {
-            // The lock is taken on whichever list instance is current, so two threads can hold
-            // locks on different instances after a swap.
-            lock (_lstAlertDescription)
+            lock (_lockAlertDescription)
             {
 
                 List<AlertDescription> temp2 = new List<AlertDescription>();
@@ -130,7 +128,7 @@ namespace TELRORIX.Entity
             get { return this.current; }
             set
             {
-                lock (_lstAlertDescription)
+                lock (_lockAlertDescription)
                 {
                     // This copy of the list is built but never assigned.
                     List<AlertDescription> temp = new List<AlertDescription>();
@@ -180,7 +178,7 @@ namespace TELRORIX.Entity
         {
             // Resets current in place; model, driver and port names become empty strings while the
             // other text fields become null.
-            lock (_lstAlertDescription)
+            lock (_lockAlertDescription)
             {
                 //khoi tao
                 current.alert_code = null;

@@ -25,6 +25,7 @@ namespace RENTAVEX.Controller.BrowseFile
         public bool IsTokenExpired;
         private ListContainer containerDisplay = new ListContainer();
         private List<BrowseFilePage> listHistory = new List<BrowseFilePage>();
+        private readonly object lockHistory = new object();
         private List<ItemArrow> listItemArrow = new List<ItemArrow>();
         /// <summary>
         /// Column and direction are static, so every instance shares one sort choice, though only
@@ -44,9 +45,7 @@ namespace RENTAVEX.Controller.BrowseFile
         /// </summary>
         public void Add(BrowseFilePage temp)
         {
-            // Locks the old list object; once SetProperty swaps the field, later callers lock the
-            // new list, so this lock does not exclude a caller already holding the old one.
-            lock (this.listHistory)
+            lock (this.lockHistory)
             {
                 List<BrowseFilePage> list = new List<BrowseFilePage>();
                 if (this.listHistory != null)
@@ -100,7 +99,7 @@ namespace RENTAVEX.Controller.BrowseFile
 
         public void Clear()
         {
-            lock (this.listHistory)
+            lock (this.lockHistory)
             {
                 this.index = -1;
                 List<BrowseFilePage> list = new List<BrowseFilePage>();
@@ -370,7 +369,7 @@ namespace RENTAVEX.Controller.BrowseFile
             // and would throw when read; values at or past Count are ignored silently.
             set
             {
-                lock (this.listHistory)
+                lock (this.lockHistory)
                 {
                     if ((value == -1) || (value < this.listHistory.Count))
                     {

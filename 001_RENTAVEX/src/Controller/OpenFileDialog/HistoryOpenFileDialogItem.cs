@@ -37,7 +37,7 @@ namespace RENTAVEX.Controller.OpenFileDialog
             }
             set
             {
-                lock (listHistory)
+                lock (lockHistory)
                 {
                     if (value >= -1 && value < listHistory.Count)
                     {
@@ -105,6 +105,7 @@ namespace RENTAVEX.Controller.OpenFileDialog
         }
 
         List<BrowseFilePage> listHistory = new List<BrowseFilePage>();
+        private readonly object lockHistory = new object();
         public List<BrowseFilePage> ListHistory
         {
             get
@@ -143,7 +144,7 @@ namespace RENTAVEX.Controller.OpenFileDialog
         /// </summary>
         public void Add(BrowseFilePage temp)
         {
-            lock (listHistory)
+            lock (lockHistory)
             {
                 List<BrowseFilePage> retList = new List<BrowseFilePage>();
                 if (listHistory != null)
@@ -164,7 +165,7 @@ namespace RENTAVEX.Controller.OpenFileDialog
         /// </summary>
         public void Add(List<BrowseFilePage> temp)
         {
-            lock (listHistory)
+            lock (lockHistory)
             {
                 List<BrowseFilePage> retList = new List<BrowseFilePage>();
                 if (listHistory != null)
@@ -231,7 +232,7 @@ namespace RENTAVEX.Controller.OpenFileDialog
         /// </summary>
         public void Clear()
         {
-            lock (listHistory)
+            lock (lockHistory)
             {
                 index = -1;
                 List<BrowseFilePage> retList = new List<BrowseFilePage>();

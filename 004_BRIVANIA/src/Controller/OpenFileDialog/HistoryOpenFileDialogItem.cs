@@ -24,6 +24,7 @@ namespace BRIVANIA.Controller.OpenFileDialog
         private string serverName;
         private ListContainer containerDisplay = new ListContainer();
         private List<BrowseFilePage> listHistory = new List<BrowseFilePage>();
+        private readonly object lockHistory = new object();
         /// <summary>
         /// False while a background load runs; loads wait on this flag, so only one load touches
         /// the history at a time.
@@ -43,7 +44,7 @@ namespace BRIVANIA.Controller.OpenFileDialog
 
             set
             {
-                lock (listHistory)
+                lock (lockHistory)
                 {
                     // Accepts -1 or any position below the count; other values are ignored and
                     // leave the cursor as it was.
@@ -179,7 +180,7 @@ namespace BRIVANIA.Controller.OpenFileDialog
         {
             // Builds a new list instead of adding in place, so a caller holding the old list keeps
             // an unchanged copy. The cursor is not moved, and ServerName is not updated.
-            lock (listHistory)
+            lock (lockHistory)
             {
                 //// Add a browse file temp to history
                 List<BrowseFilePage> listTemp = new List<BrowseFilePage>();
@@ -200,7 +201,7 @@ namespace BRIVANIA.Controller.OpenFileDialog
         /// <param name="temp">browse file temp</param>
         public void Add(List<BrowseFilePage> temp)
         {
-            lock (listHistory)
+            lock (lockHistory)
             {
                 //// Add a browse file temp to history
                 List<BrowseFilePage> listTemp = new List<BrowseFilePage>();
@@ -273,7 +274,7 @@ namespace BRIVANIA.Controller.OpenFileDialog
         /// </summary>
         public void Clear()
         {
-            lock (listHistory)
+            lock (lockHistory)
             {
                 // Set directly, so no property-change notice is raised for the cursor here.
                 index = -1;
