@@ -64,6 +64,7 @@ namespace TELRORIX.Communicate
 
                 renvelin.Command = BRATEVEXUtility.GetAppSettingInfo(APPSETTINGTYPE.RENVELIN, Constant.COMMAND, m_renvelinTemp) ?? String.Empty;
                 var listSoftNeedUpdate = BRATEVEXUtility.GetAppSettingInfo(APPSETTINGTYPE.RENVELIN, Constant.LIST_SW_NEED_UPDATE, m_renvelinTemp) ?? String.Empty;
+                renvelin.ListSWNeedUpdate.Clear();
                 if (!string.IsNullOrEmpty(listSoftNeedUpdate))
                 {
                     var arrSplit = listSoftNeedUpdate.Split(Constant.CHAR_SPLIT);
