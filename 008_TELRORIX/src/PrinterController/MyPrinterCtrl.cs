@@ -248,6 +248,10 @@ namespace TELRORIX.PrinterController
                     }
 
                 }
+                if (printerList.Count == 0)
+                {
+                    return false;
+                }
                 //If Not found, Select first printer
                 PrinterUtil.SavePrinterDefault(printerList[0]);
                 printerList[0].statusDefault = "PrinterDefault";
