@@ -1938,11 +1938,11 @@ namespace TELRORIX.PrinterController
                 {
                     string currentLanguageAndLocation = BRATEVEXUtility.m_currentLanguageAndLocation;
                     LogCtrl.WritelogInfo(LogMessage.SUPPORT_URI + currentLanguageAndLocation);
-                    // A culture without a "-" makes strArray[1] throw IndexOutOfRange, which is
-                    // not caught here. The support link is built only for two-letter language and
-                    // region codes. Otherwise Process.Start gets an empty string.
+                    // A culture without a "-" gets no support link. The support link is built
+                    // only for two-letter language and region codes. Otherwise Process.Start gets
+                    // an empty string.
                     string[] strArray = currentLanguageAndLocation.Split(new char[] { '-' });
-                    if ((strArray[0].Length == 2) && (strArray[1].Length == 2))
+                    if ((strArray.Length > 1) && (strArray[0].Length == 2) && (strArray[1].Length == 2))
                     {
                         str = m_appSettings.About_Support_Link.Replace("<Location>", strArray[1].Trim().ToLower()).Replace("<Language>", strArray[0].Trim().ToLower());
                     }
@@ -1956,6 +1956,10 @@ namespace TELRORIX.PrinterController
             catch (ObjectDisposedException exception2)
             {
                 LogCtrl.WritelogError(exception2);
+            }
+            catch (InvalidOperationException exception4)
+            {
+                LogCtrl.WritelogError(exception4);
             }
             catch (FileNotFoundException exception3)
             {
