@@ -78,6 +78,7 @@ namespace TELRORIX.ProxyEx
                         break;
 
                 }
+                response.Close();
                 Common.LogCtrl.WritelogInfo(LogMessage.CHECK_PROXY_IS_NEED_PROXY_3 + retCode);
             }
             catch (Exception ex)
@@ -147,10 +148,7 @@ namespace TELRORIX.ProxyEx
                     string username = System.Environment.UserName;
                     Credential cred = new Credential(Proxy.Instance.UserName, Proxy.Instance.PassWord, username, CredentialType.Generic);
                     cred.PersistanceType = PersistanceType.Enterprise;
-                    if (cred.Exists() == false)
-                    {
-                        cred.Save();
-                    }
+                    cred.Save();
                     cred.Dispose();
                     return true;
                 }
