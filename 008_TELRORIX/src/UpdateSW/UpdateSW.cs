@@ -425,7 +425,7 @@ namespace TELRORIX.UpdateSW
                     }
 
                     status += Constant.SERVICE_SPORTCODE_13;
-                    if (File.Exists(fileLocal))
+                    if (byteRead >= byteLength && File.Exists(fileLocal))
                     {
                         LogCtrl.WritelogInfo(LogMessage.SERVICE_UPDATE_DOWNLOAD_FILE_INSTALL_SUCCESS);
                         status += Constant.SERVICE_SPORTCODE_14;
