@@ -15,17 +15,17 @@ namespace PrinterExtensionLibrary
     public class PreviewConverter : IMultiValueConverter
     {
         /// <summary>
-        /// Each value is cast directly, so a wrong type or an unset binding value throws instead of
-        /// falling back to a default picture.
+        /// A value of the wrong type or an unset binding value falls back to a default (null, false,
+        /// or one page per sheet) so that a default picture is chosen.
         /// </summary>
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            string orientation = (string)values[0];
-            bool duplex = (bool)values[1];
-            string duplexType = (string)values[2];
-            uint layout = (uint)values[3];
-            bool isPoster = (bool)values[4];
-            string posterType = (string)values[5];
+            string orientation = values[0] as string;
+            bool duplex = values[1] as bool? ?? false;
+            string duplexType = values[2] as string;
+            uint layout = values[3] as uint? ?? 1;
+            bool isPoster = values[4] as bool? ?? false;
+            string posterType = values[5] as string;
             // The comparison is exact and case-sensitive, so any other orientation, null included,
             // counts as landscape.
             bool isPortrait = orientation == "Portrait" ? true : false;
