@@ -44,6 +44,21 @@ namespace SetupCommonLib.Tests
         }
 
         [Fact]
+        public void ReinstallReplacesTheOldNumberedTwainFolder()
+        {
+            var run = new HostRun(Service);
+            string old = Path.Combine(run.Host, TwainDir + "1");
+            Directory.CreateDirectory(old);
+            File.WriteAllText(Path.Combine(old, "stale.txt"), "old install");
+
+            Assert.Equal(0, run.Run("ScnDrvInst.exe", "/ModelName=MODEL-X100 /IpAddress=127.0.0.1"));
+
+            Assert.False(Directory.Exists(Path.Combine(run.Host, TwainDir)));
+            Assert.False(File.Exists(Path.Combine(old, "stale.txt")));
+            Assert.True(File.Exists(Path.Combine(old, "TWMX100N.ini")));
+        }
+
+        [Fact]
         public void ModelWithoutSectionFailsAndStillOpensTheFirewall()
         {
             var run = new HostRun(Service);

@@ -366,12 +366,12 @@ namespace ScnDrvInst
             try
             {
                 Marshal.StructureToPtr(newSt, pNs, false);
-                // The HRESULT returned here is ignored, so this method always reports success once
-                // the call comes back. If the native side does not set scnNum, it is left at 0.
-                BrScnSetup_NetworkSetting(pNs, out scnNum, twainClassString);
+                // Success is reported only when the returned HRESULT is not a failure code. If the
+                // native side does not set scnNum, it is left at 0.
+                int settingRet = BrScnSetup_NetworkSetting(pNs, out scnNum, twainClassString);
                 twainClass = twainClassString.ToString();
 
-                result = true;
+                result = (settingRet >= 0);
             }
             finally
             {
@@ -432,14 +432,14 @@ namespace ScnDrvInst
             string scanTwainDir = dirPath + scnNum.ToString();
             twainPath = scanTwainDir;
 
-            // Directory.Delete without recursion removes only an empty folder. If the old folder
-            // is not empty, the delete fails silently and the following Move then fails too.
+            // The old folder is deleted together with its contents. If the delete fails, it fails
+            // silently and the following Move then fails too.
             if (Directory.Exists(scanTwainDir) == true)
             {
                 try
                 {
                     // 既存のフォルダを削除
-                    Directory.Delete(scanTwainDir);
+                    Directory.Delete(scanTwainDir, true);
                 }
                 catch
                 {
