@@ -27,10 +27,5 @@ namespace EvdaRel.Model.ImageAction
         /// Scan to ocr.
         /// </summary>
         ScanToOcr ,
-
-        /// <summary>
-        /// Scan to photo.
-        /// </summary>
-        ScanToPhoto,
     }
 }

@@ -45,7 +45,7 @@ namespace EvdaRel.Model.Job
                 {
                     case TaltaNor.ScanToFile: ActionDevice = ImageActionType.ScanToExplorer; break;
                     case TaltaNor.ScanToEmail: ActionDevice = ImageActionType.ScanToEmail; break;
-                    case TaltaNor.ScanToPhoto: ActionDevice = ImageActionType.ScanToImage; break;
+                    case TaltaNor.ScanToImage: ActionDevice = ImageActionType.ScanToImage; break;
                     case TaltaNor.ScanToOcr: ActionDevice = ImageActionType.ScanToRenvelin; break;
                 }
             }
