@@ -176,10 +176,10 @@ namespace EvdaRel.Model.SbmCommon {
       }
 
       public IList<IFileFormat> GetFileFormatsSyncWithCache( string type,CancellationToken token,bool useCache) {
-         // The cache is used only when it is non-empty, and it ignores type because only
+         // The cache is used only for "Document" when it is non-empty, because only
          // "Document" results are ever cached. ToList returns a copy, so callers cannot change the
          // cache.
-         if (useCache && this._cacheDocumentFormatList.Count != 0) {
+         if (useCache && type == "Document" && this._cacheDocumentFormatList.Count != 0) {
             return this._cacheDocumentFormatList.ToList( );
          } else {
             return TaskHelper.RunSync(
