@@ -95,16 +95,16 @@ namespace EvdaRel.Model.Wia.Device
                 {
 
                     int startIndex = outLaunchCommand.IndexOf("\"") + 1;
-                    // The offset of 3 plus the start index of 1 makes the Substring length reach
-                    // the end of "exe" only when the command opens with a quote.
+                    // The offset of 3 points at the final "e" of "exe"; the Substring length
+                    // counts from the start index through that character.
                     int index = outLaunchCommand.LastIndexOf(ExtensionExe) + 3;
-                    filePath = outLaunchCommand.Substring(startIndex, index);
+                    filePath = outLaunchCommand.Substring(startIndex, index - startIndex + 1);
 
                     try
                     {   
-                        // Skips ".exe", the closing quote and one space; when nothing follows,
-                        // Substring throws and the option stays empty.
-                        int optionStart = outLaunchCommand.LastIndexOf(ExtensionExe) + 6;
+                        // Skips ".exe", the closing quote (when the path was quoted) and one space;
+                        // when nothing follows, Substring throws and the option stays empty.
+                        int optionStart = outLaunchCommand.LastIndexOf(ExtensionExe) + (startIndex > 0 ? 6 : 5);
                         startupOption = outLaunchCommand.Substring(optionStart,
                             outLaunchCommand.Length - optionStart);
                     }
