@@ -17,7 +17,7 @@ namespace EvdaRel.Multilingual
 
         public string Culture
         {
-            get { return Resources.Culture.ToString(); }
+            get { return (Resources.Culture ?? System.Globalization.CultureInfo.CurrentUICulture).ToString(); }
             // The resource culture changes only when this list and SbmService both accept the
             // language; an invalid name or refusal is logged and leaves the language unchanged.
             set {
