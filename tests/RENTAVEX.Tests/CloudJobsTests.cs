@@ -141,6 +141,7 @@ namespace RENTAVEX.Tests
             Assert.Equal(SAVE_SCAN_STATUS.OK, DocHubManagerCtrl.ProcessDocument(url, "eng", false, false, false, "text/plain", string.Empty, ref taskId, ref error));
             Assert.True(DocHubManagerCtrl.WaitLoopbackProcess(taskId));
             string result = Path.Combine(Root, "page.txt");
+            File.WriteAllText(result, "an older and much longer recognised text");
             Assert.Equal(SAVE_SCAN_STATUS.OK, DocHubManagerCtrl.DownloadFile(taskId, result, ref error));
             Assert.Equal("%PDF page", File.ReadAllText(result));
 
@@ -226,7 +227,7 @@ namespace RENTAVEX.Tests
         {
             CYMERELFavoriteSettingsUtils favourites = CYMERELFavoriteSettingsUtils.Instance;
             ScanFavortiteItem item = new ScanFavortiteItem { ScanSettingName = "Office", ColorSetting = "Color", Resolution = "300", DocumentSize = "A4", FileType = ".pdf" };
-            item.ServiceSaveFile.Add(new ItemService { Name = "Document storage", PathName = "CYMEREL_ROOT_CONTAINER\\Scans\\", PathId = "CYMEREL_ROOT_CONTAINER\\scans\\", ServiceId = "storage1", Subject = string.Empty });
+            item.ServiceSaveFile.Add(new ItemService { Name = "Scans", PathName = "CYMEREL_ROOT_CONTAINER\\Scans\\", PathId = "CYMEREL_ROOT_CONTAINER\\scans\\", ServiceId = "storage1", Subject = string.Empty });
             favourites.ScanFavortiteItemSynData = item;
 
             Assert.Equal(USER_PROFILES_STATE.SYNC_SUCESS, favourites.SynUserProfile(false));
@@ -248,6 +249,7 @@ namespace RENTAVEX.Tests
             Assert.Equal("600", read.Single().Resolution);
             Assert.Equal("storage1", read.Single().ServiceSaveFile.Single().ServiceId);
             Assert.Equal("CYMEREL_ROOT_CONTAINER\\scans\\", read.Single().ServiceSaveFile.Single().PathId);
+            Assert.Equal("CYMEREL_ROOT_CONTAINER\\Scans\\", read.Single().ServiceSaveFile.Single().PathName);
 
             Assert.Equal(USER_PROFILES_STATE.SYNC_SUCESS, favourites.SynUserProfile(true));
             Assert.Equal(USER_PROFILES_STATE.SYNC_SUCESS, favourites.InitUserProfile());
