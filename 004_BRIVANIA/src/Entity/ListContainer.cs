@@ -27,11 +27,11 @@ namespace BRIVANIA.Entity
             // and raises change.
             lock (_addLock)
             {
-                List<Child> abc = new List<Child>();
+                List<Child> newList = new List<Child>();
                 if (_children != null)
-                    abc.AddRange(_children);
-                abc.Add(temp);
-                SetProperty(ref _children, abc);
+                    newList.AddRange(_children);
+                newList.Add(temp);
+                SetProperty(ref _children, newList);
             }
         }
 
@@ -40,11 +40,11 @@ namespace BRIVANIA.Entity
         {
             lock (_addLock)
             {
-                List<Child> abc = new List<Child>();
+                List<Child> newList = new List<Child>();
                 if (_children != null)
-                    abc.AddRange(_children);
-                abc.AddRange(temp);
-                SetProperty(ref _children, abc);
+                    newList.AddRange(_children);
+                newList.AddRange(temp);
+                SetProperty(ref _children, newList);
             }
         }
     }
