@@ -33,10 +33,8 @@ namespace RENTAVEX.View
         /// <param name="e"></param>
         private void cboFileType_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // Fixed #2921.
             ShowHideFeatureWithORC();
 
-            // Task #2761.
             var checkSelectServiceItem = defaultScanCtrl.m_ScanData.ItemServiceSource.Where(m => m.IsChecked);
             // Where never returns null, so in practice only the zero-count test decides whether
             // save and email are disabled.
@@ -57,7 +55,6 @@ namespace RENTAVEX.View
             SaveAsFileType itemType = cboFileType.SelectedItem as SaveAsFileType;
             if (itemType != null)
             {
-                // Task #3468.
                 if (itemType.IsOCR)
                 {
                     ScanUtils.IsSelectFileTypeOCR = true;
@@ -98,7 +95,6 @@ namespace RENTAVEX.View
                 // tick; the flag is set by sldRGB_ValueChanged.
                 if (m_RGBValueChange)
                 {
-                    // Task #2065.
                     ScanUtils.m_Enhance.EnhanceData.RaiseEventChangeValue();
                     m_RGBValueChange = false;
                 }
@@ -244,7 +240,6 @@ namespace RENTAVEX.View
                     // Unregister event.
                     UnRegisterEventInStaticClass();
 
-                    // Task #3471.
                     AdjustScanner.ListFileData.Clear();
 
                     // Reset data of cloud.
@@ -306,7 +301,6 @@ namespace RENTAVEX.View
                         txtFileName.Text = inputWord;
                         txtFileName.SelectionStart = indexSelectionText;
 
-                        // Task #2761.
                         var checkSelectServiceItem = defaultScanCtrl.m_ScanData.ItemServiceSource.Where(m => m.IsChecked);
                         if (checkSelectServiceItem != null && checkSelectServiceItem.ToList().Count > 0 && AdjustScanner.ListFileData.ListData.Count > 0)
                         {
@@ -354,7 +348,6 @@ namespace RENTAVEX.View
                 // ListFileData.Current.
                 if (lstPreviewImage.SelectedIndex != -1)
                 {
-                    // Task #4304.
                     if (expanderCrop.IsEnabled)
                     {
                         LogCtrl.WritelogInfo(string.Format(LogMessage.DEFAULT_SCAN_CALL_LOCK_CROP, "btnRevert_Click"));
@@ -441,7 +434,6 @@ namespace RENTAVEX.View
             bool flag = true;
             try
             {
-                // Task #4304.
                 if (expanderCrop.IsEnabled)
                 {
                     // WaitSave is raised together with the crop lock so that crop handling waits
@@ -464,11 +456,9 @@ namespace RENTAVEX.View
 
                 if (string.IsNullOrEmpty(fileName))
                 {
-                    // Task #3258.
                     fileName = Constant.VALUE_SCAN + DateTime.Now.ToString("yyyyMMddhhmmss");
                 }
 
-                // Task #2761.
                 ScanUtils.m_ScanUtilsData.IsEnable = false;
                 // v1.0.5 disable icon expand in action save to scan.
                 // Disable button save, button espandEnhance, button espandCrop
@@ -487,7 +477,6 @@ namespace RENTAVEX.View
 
                 // v1.0.6.5 fix bug 14433
                 defaultScanCtrl.m_ScanData.SettingsData.IsSaveEachFile = (chkIsSaveEachFile.IsChecked == true) ? Constant.ON : Constant.OFF;
-                // Task #4205.
                 DisplayButtonDelete(Visibility.Collapsed);
 
                 ThreadStart o_ThreadStart = () =>
@@ -511,7 +500,6 @@ namespace RENTAVEX.View
                 ScanUtils.m_ScanUtilsData.IsRevert = true;
                 ScanUtils.m_ScanUtilsData.IsEmail = true;
 
-                // Task #4092
                 if (AdjustScanner.ListFileData.ListData.Count() > 0)
                 {
                     DisplayButtonDelete(Visibility.Visible);
@@ -537,7 +525,6 @@ namespace RENTAVEX.View
         /// </summary>
         private void ThreadRevert()
         {
-            // Task #3258.
             string path = AdjustScanner.m_Path + Utility.GetFolderTemp(Constant.FOLDER_TEMP_SCAN);
             // Current is read here on a worker thread, so selection changes during revert could
             // mix up images; btnRevert_Click locks the form first.
@@ -550,8 +537,6 @@ namespace RENTAVEX.View
             //v1.0.3
             m_EnhanceIsBlackAndWhite = AdjustScanner.ListFileData.Current.EnhanceIsBlackAndWhite;
 
-            // Task #3258.
-            // Task #5181.
             AdjustScanner.ListFileData.Current.TempImageFile = tempimageSaveFile;
             AdjustScanner.ListFileData.Current.TempImageSaveFile = tempimageSaveFile;
             AdjustScanner.ListFileData.SetDislayCrop(originalImagePath);
@@ -561,19 +546,15 @@ namespace RENTAVEX.View
             double width = AdjustScanner.ListFileData.Width;
             double height = AdjustScanner.ListFileData.Height;
 
-            // Task #3258.
             AdjustScanner.ListFileData.Current.Height = height;
             AdjustScanner.ListFileData.Current.Width = width;
 
-            // Task #3258.
 
             ScanUtils.DeleteAllFileScanWhenRevert(Constant.REGEX_RULE_ORIGINAL);
 
             //Set Crop Default width and height when user click revert
-            // Task #3258.
             ScanUtils.CropImageSize.SetData(AdjustScanner.ListFileData.Current);
 
-            // Task #4348.
             this.Dispatcher.BeginInvoke(new ThreadStart(() =>
             {
                 // The enhance expander is shown disabled for black-and-white images, matching the
