@@ -60,8 +60,7 @@ namespace TELRORIX.ProxyEx
             catch (WebException ex)
             {
                 Common.LogCtrl.WritelogInfo(ex);
-                WebException webException = ex as WebException;
-                HttpWebResponse response = webException.Response as HttpWebResponse;
+                HttpWebResponse response = ex.Response as HttpWebResponse;
                 Common.LogCtrl.WritelogInfo(LogMessage.CHECK_PROXY_IS_NEED_PROXY_1);
                 if (response == null)
                 {
