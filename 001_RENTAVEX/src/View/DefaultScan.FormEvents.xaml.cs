@@ -475,7 +475,6 @@ namespace RENTAVEX.View
                 // Disable/Enable all items on form
                 LockControlWhenSaveOrDelete(false);
 
-                // v1.0.6.5 fix bug 14433
                 defaultScanCtrl.m_ScanData.SettingsData.IsSaveEachFile = (chkIsSaveEachFile.IsChecked == true) ? Constant.ON : Constant.OFF;
                 DisplayButtonDelete(Visibility.Collapsed);
 
@@ -867,7 +866,7 @@ namespace RENTAVEX.View
         #endregion
         #endregion
 
-        #region DEV-2: create common function to display button delete and save
+        #region create common function to display button delete and save
         /// <summary>
         /// Create event for checked Vcard
         /// </summary>

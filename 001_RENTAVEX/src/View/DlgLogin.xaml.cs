@@ -9,7 +9,6 @@ using System.Windows.Media;
 using MahApps.Metro.Controls;
 namespace RENTAVEX.View
 {
-    // REQN_DLDP-INT_2013040182けど4項目追加 -begin-
     /// <summary>
     /// ログイン画面クラス
     /// </summary>
@@ -127,7 +126,6 @@ namespace RENTAVEX.View
 
         #region Event Handler
         /// <summary>
-        /// [REQ002]
         /// 演算子  hplForgotPassword_Click
         /// [内容]   forgot passwordをクリックの場合。
         /// [槪要]   forgot passwordのリンクを開けれる。
@@ -154,7 +152,6 @@ namespace RENTAVEX.View
         }
 
         /// <summary>
-        /// [REQ002]
         /// 演算子  hplCreateAccount_Click
         /// [内容]   Create a Free Accountをクリックの場合。
         /// [槪要]   Create a Free Accountのリンクを開けれる。
@@ -216,7 +213,6 @@ namespace RENTAVEX.View
         }
 
         /// <summary>
-        /// [REQ002]
         /// 演算子  IDS_CANCEL_Click
         /// [内容]   IDS_CANCELをクリックの場合。
         /// [槪要]   IDS_CANCELを処理する。
@@ -240,7 +236,6 @@ namespace RENTAVEX.View
         }
 
         /// <summary>
-        /// [REQ002]
         /// 演算子  IDS_OK_Click
         /// [内容]   IDS_OKをクリックの場合。
         /// [槪要]   IDS_OKを処理する。
@@ -466,5 +461,4 @@ namespace RENTAVEX.View
         }
         #endregion
     }
-    // REQN_DLDP-INT_2013040182けど4項目追加 -end-
 }
