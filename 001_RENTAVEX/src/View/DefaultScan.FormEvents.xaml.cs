@@ -737,7 +737,7 @@ namespace RENTAVEX.View
                 {
                     // IsChecked.Value throws on an indeterminate, null state; the catch then
                     // returns false with the UI only partly updated.
-                    bool result = ((System.Windows.Controls.CheckBox)this.chkVcard).IsChecked.Value;
+                    bool result = this.chkVcard.IsChecked.Value;
 
                     if (result)
                     {

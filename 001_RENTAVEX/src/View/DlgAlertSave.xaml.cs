@@ -18,7 +18,7 @@ namespace RENTAVEX.View
             this.InitializeComponent();
             // Owner is set before showing, so the dialog stays above the main window and is
             // centred on it.
-            this.Owner = (Window)SwitchPage.Current.mainWindow;
+            this.Owner = SwitchPage.Current.mainWindow;
             this.Width = witdh;
             Closing += DlgAlertSave_Closing;
             // The overlay shown here is hidden only in the Closing handler, so every way this

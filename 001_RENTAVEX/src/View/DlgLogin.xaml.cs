@@ -423,7 +423,7 @@ namespace RENTAVEX.View
                         // Child index 1 of the auto-complete control's visual tree is taken to be
                         // its inner TextBox; if the template changes, tbx becomes null and the
                         // selection line throws, which is logged.
-                        TextBox tbx = VisualTreeHelper.GetChild((DependencyObject)this.txtEmail, 1) as TextBox;
+                        TextBox tbx = VisualTreeHelper.GetChild(this.txtEmail, 1) as TextBox;
 
                         if (nPos != -1)
                         {

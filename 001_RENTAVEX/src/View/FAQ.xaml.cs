@@ -27,7 +27,7 @@ namespace RENTAVEX.View
             InitializeComponent();
             // The owner must be set before the window is shown, because CenterOwner centers the
             // window on it. The window also takes the owner's size from MainInfo.
-            Owner = (Window)SwitchPage.Current.mainWindow;
+            Owner = SwitchPage.Current.mainWindow;
             Width = m_MainInfo.widthWin;
             Height = m_MainInfo.heightWin;
             showFAQ();

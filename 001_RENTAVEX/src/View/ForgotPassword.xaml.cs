@@ -36,7 +36,7 @@ namespace RENTAVEX.View
         {
             // The owner is assigned before InitializeComponent so CenterOwner can place the window
             // over the main window.
-            Owner = (Window)SwitchPage.Current.mainWindow;
+            Owner = SwitchPage.Current.mainWindow;
             InitializeComponent();
 
             //Initial Language
