@@ -954,8 +954,7 @@ namespace RENTAVEX.View
 
                 // This compares references, not contents. A change counts as an edit only when the
                 // working image is a different object from its temp copy.
-                bool result = AdjustScanner.ListFileData.Current.ImageFile != AdjustScanner.ListFileData.Current.TempImageFile;
-                return result;
+                return AdjustScanner.ListFileData.Current.ImageFile != AdjustScanner.ListFileData.Current.TempImageFile;
             }
             catch (Exception ex)
             {

@@ -699,8 +699,7 @@ namespace RENTAVEX.View
 
         public Boolean Initialize()
         {
-            var retValue = Utility.MultiLanguage(this);
-            return retValue;
+            return Utility.MultiLanguage(this);
         }
 
         private void InitializeLogin()
