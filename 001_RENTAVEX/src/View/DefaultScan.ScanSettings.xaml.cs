@@ -422,7 +422,7 @@ namespace RENTAVEX.View
                         // Favourites store brightness on a fixed ±1000 scale; this scales it down
                         // to the device range, so with a device range of -100..100 a stored 400
                         // loads as 40.
-                        double dRate = AdjustParam(Br, scanData.MinBrightness, scanData.MaxBrightness, 1000);
+                        double dRate = AdjustParam(Br, scanData.MinBrightness, scanData.MaxBrightness, favoriteBrightnessBase);
 
                         // Convert.ToInt32 rounds half to even, so 2.5 becomes 2 and 3.5 becomes 4.
                         scanData.SettingsData.Brightness = Convert.ToInt32(dRate).ToString();
@@ -430,7 +430,7 @@ namespace RENTAVEX.View
                     if (!String.IsNullOrEmpty(scanData.SettingsData.Contrast))
                     {
                         double Ct = Convert.ToDouble(scanData.SettingsData.Contrast);
-                        double dRate = AdjustParam(Ct, scanData.MinContrast, scanData.MaxContrast, 1000);
+                        double dRate = AdjustParam(Ct, scanData.MinContrast, scanData.MaxContrast, favoriteContrastBase);
 
                         scanData.SettingsData.Contrast = Convert.ToInt32(dRate).ToString();
                     }
@@ -457,14 +457,14 @@ namespace RENTAVEX.View
                     // The inverse of the load mapping: the device half-range becomes the base and
                     // ±1000 the bounds, so with a range of -100..100 a slider value of 40 is saved
                     // as 400. The result is clamped to ±1000.
-                    double dRate = AdjustParam(Br, -1000, 1000, _base);
+                    double dRate = AdjustParam(Br, -favoriteBrightnessBase, favoriteBrightnessBase, _base);
                     scanData.Brightness = Convert.ToInt32(dRate).ToString();
                 }
                 if (!String.IsNullOrEmpty(scanData.Contrast))
                 {
                     double Ct = Convert.ToDouble(scanData.Contrast);
                     double _base = Math.Min(Math.Abs(defaultScanCtrl.m_ScanData.MaxContrast), Math.Abs(defaultScanCtrl.m_ScanData.MinContrast));
-                    double dRate = AdjustParam(Ct, -1000, 1000, _base);
+                    double dRate = AdjustParam(Ct, -favoriteContrastBase, favoriteContrastBase, _base);
                     scanData.Contrast = Convert.ToInt32(dRate).ToString();
                 }
             }
