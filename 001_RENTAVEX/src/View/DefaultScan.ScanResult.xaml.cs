@@ -387,7 +387,7 @@ namespace RENTAVEX.View
                     }
                     // Here -15 is the code this handler treats as success; any other code is
                     // handled as "scanner not found".
-                    if (errorCode == -15)
+                    if (errorCode == (int)SCANNER_SUPPORTED.SCAN_COMPLETE)
                     {
                         LogCtrl.WritelogDebug(string.Format(LogMessage.INIT_SCAN, defaultScanCtrl.m_ScanData.Mode.ToString()));
                         //Load value with form
@@ -605,7 +605,7 @@ namespace RENTAVEX.View
 
                         // 100 is the cancel code here: the captured images are kept and the first
                         // one is selected.
-                        case 100:
+                        case (int)SCANERRORCODE.WIA_STOP_SCANNING:
                             {
                                 DisplayImageWhenCancelScan();
                                 VcardDisplay();
@@ -695,7 +695,7 @@ namespace RENTAVEX.View
                                 // Codes not in ARR_ERRORS, and 111, become 0. When a message is
                                 // shown, 0 becomes 122, which is the generic error in ShowMessage.
                                 if (!Constant.ARR_ERRORS.Contains(errorCode)
-                                    || errorCode == 111)
+                                    || errorCode == (int)SCANERRORCODE.WIA_SCANNER_STOPPED)
                                 {
                                     errorCode = 0;
                                 }
@@ -705,7 +705,7 @@ namespace RENTAVEX.View
                                 {
                                     if (errorCode == 0)
                                     {
-                                        errorCode = 122;
+                                        errorCode = (int)SCANERRORCODE.MSG_CANT_SCAN_NOW;
                                     }
                                     ShowMessage((SCANERRORCODE)errorCode);
                                 }
