@@ -1587,14 +1587,14 @@ namespace RENTAVEX.View
             {
                 try
                 {
-                    FrameworkElement ccc = (FrameworkElement)e.OriginalSource;
+                    FrameworkElement originalSource = (FrameworkElement)e.OriginalSource;
                     // A double-click on a row's check box only toggles it and never opens the
                     // item.
-                    System.Windows.Controls.CheckBox chk = ccc.TemplatedParent as System.Windows.Controls.CheckBox;
+                    System.Windows.Controls.CheckBox chk = originalSource.TemplatedParent as System.Windows.Controls.CheckBox;
 
                     if (null == chk)
                     {
-                        Child dataSource = ccc.DataContext as Child;
+                        Child dataSource = originalSource.DataContext as Child;
                         if (dataSource != null)
                         {
                             // Documents marked as unsupported are ignored on double-click. Folders

@@ -169,16 +169,16 @@ namespace RENTAVEX.View
                     {
                         if (i % 2 == 0)
                         {
-                            var arg1 = new Run();
-                            arg1.Text = Convert.ToString(arrStr[i]);
-                            tbl_AlertProxy.Inlines.Add(arg1);
+                            var run = new Run();
+                            run.Text = Convert.ToString(arrStr[i]);
+                            tbl_AlertProxy.Inlines.Add(run);
                         }
                         else
                         {
-                            var arg1 = new Run();
-                            arg1.FontWeight = FontWeights.Bold;
-                            arg1.Text = Convert.ToString(arrStr[i]);
-                            tbl_AlertProxy.Inlines.Add(arg1);
+                            var run = new Run();
+                            run.FontWeight = FontWeights.Bold;
+                            run.Text = Convert.ToString(arrStr[i]);
+                            tbl_AlertProxy.Inlines.Add(run);
                         }
                     }
                 }

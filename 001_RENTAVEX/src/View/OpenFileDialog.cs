@@ -195,8 +195,8 @@ namespace RENTAVEX.View
         {
             try
             {
-                string empty = string.Empty;
-                string str2 = string.Empty;
+                string namePath = string.Empty;
+                string idPath = string.Empty;
                 // Local history keeps two leading entries (root, then the service whose name is
                 // shown as the service label), while CYMEREL keeps one (the root), so folder segments
                 // start at index 2 or 1. Example for CYMEREL with [root, A(id a), B(id b)]: txtPath
@@ -204,13 +204,13 @@ namespace RENTAVEX.View
                 int num = (listHistory[0].BrowseFileType == BROWSEFILETYPE.LOCAL) ? 2 : 1;
                 for (int i = num; i <= (listHistory.Count() - 1); i++)
                 {
-                    empty = empty + @"\" + listHistory[i].ServerName;
-                    str2 = str2 + @"\" + listHistory[i].FolderCurrentId;
+                    namePath = namePath + @"\" + listHistory[i].ServerName;
+                    idPath = idPath + @"\" + listHistory[i].FolderCurrentId;
                 }
-                this.txtPath.Text = empty + @"\";
+                this.txtPath.Text = namePath + @"\";
                 // m_IdPath chains folder ids while m_Path chains display names; both keep the same
                 // prefix and trailing backslash.
-                this.m_IdPath = "CYMEREL_ROOT_CONTAINER" + str2 + @"\";
+                this.m_IdPath = "CYMEREL_ROOT_CONTAINER" + idPath + @"\";
                 this.m_Path = "CYMEREL_ROOT_CONTAINER" + this.txtPath.Text;
             }
             catch (Exception exception)
@@ -530,17 +530,17 @@ namespace RENTAVEX.View
                     {
                         // Same path building as CreatePath, with the selected child added as the
                         // last segment.
-                        string empty = string.Empty;
-                        string str2 = string.Empty;
+                        string namePath = string.Empty;
+                        string idPath = string.Empty;
                         List<BrowseFilePage> listHistory = historyOpenFileDialogItem.ListHistory;
                         int num = (listHistory[0].BrowseFileType == BROWSEFILETYPE.LOCAL) ? 2 : 1;
                         for (int i = num; i <= (listHistory.Count() - 1); i++)
                         {
-                            empty = empty + @"\" + listHistory[i].ServerName;
-                            str2 = str2 + @"\" + listHistory[i].FolderCurrentId;
+                            namePath = namePath + @"\" + listHistory[i].ServerName;
+                            idPath = idPath + @"\" + listHistory[i].FolderCurrentId;
                         }
-                        this.txtPath.Text = empty + @"\" + containers.name + @"\";
-                        this.m_IdPath = "CYMEREL_ROOT_CONTAINER" + str2 + @"\" + containers.id + @"\";
+                        this.txtPath.Text = namePath + @"\" + containers.name + @"\";
+                        this.m_IdPath = "CYMEREL_ROOT_CONTAINER" + idPath + @"\" + containers.id + @"\";
                         this.m_Path = "CYMEREL_ROOT_CONTAINER" + this.txtPath.Text;
                     }
                     // The selection overrides the loaded folder, so Select returns the highlighted

@@ -56,10 +56,10 @@ namespace RENTAVEX.View
                                 run2.MouseLeftButtonDown += run2_MouseLeftButtonDown;
                                 Hyperlink link2 = new Hyperlink(run2);
                                 txt_alertCode.Inlines.Add(link2);
-                                HyperlinkPDF upm = new HyperlinkPDF();
-                                upm.hyperLinkName = nameLnk;
-                                upm.hyperLinkContent = lnkContent;
-                                PrinterUtil.lstHyperLink.Add(upm);
+                                HyperlinkPDF hyperlinkPdf = new HyperlinkPDF();
+                                hyperlinkPdf.hyperLinkName = nameLnk;
+                                hyperlinkPdf.hyperLinkContent = lnkContent;
+                                PrinterUtil.lstHyperLink.Add(hyperlinkPdf);
                             }
                             else if (listTempAlertCode[0].Contains(TELRORIX.Constant.PDF_START) && listTempAlertCode[0].Contains(TELRORIX.Constant.PDF_END))
                             {
@@ -69,10 +69,10 @@ namespace RENTAVEX.View
                                 run2.MouseLeftButtonDown += run2_MouseLeftButtonDown;
                                 Hyperlink link2 = new Hyperlink(run2);
                                 txt_alertCode.Inlines.Add(link2);
-                                HyperlinkPDF upm = new HyperlinkPDF();
-                                upm.hyperLinkName = nameLnk;
-                                upm.hyperLinkContent = lnkContent;
-                                PrinterUtil.lstHyperLink.Add(upm);
+                                HyperlinkPDF hyperlinkPdf = new HyperlinkPDF();
+                                hyperlinkPdf.hyperLinkName = nameLnk;
+                                hyperlinkPdf.hyperLinkContent = lnkContent;
+                                PrinterUtil.lstHyperLink.Add(hyperlinkPdf);
                             }
 
                             if (listTempAlertCode.Length > 1)
