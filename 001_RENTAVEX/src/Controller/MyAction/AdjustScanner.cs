@@ -66,7 +66,7 @@ namespace RENTAVEX.Controller.MyAction
         /// <summary>
         /// Event Scan Done
         /// </summary>
-        private ScanCompleteDelegate mg;
+        private ScanCompleteDelegate m_ScanCompleted;
         /// <summary>
         /// Delegate Done
         /// </summary>
@@ -75,7 +75,7 @@ namespace RENTAVEX.Controller.MyAction
         /// <summary>
         /// Event First Image Done
         /// </summary>
-        private ScanCompleteDelegate mh;
+        private ScanCompleteDelegate m_FirstScanCompleted;
 
         public RENTAVEX.Entity.RangeOfScan m_RangeSupport;
         public static ScannerProperty m_ScannerProperty;
@@ -113,8 +113,8 @@ namespace RENTAVEX.Controller.MyAction
         #region Events
         /// <summary>
         /// Subscribers are added with a lock-free compare-and-swap loop. If another thread changed
-        /// mg between the read and the swap, the loop retries with the newer list, so no
-        /// subscription is lost. mg receives -1 when scanning finished, 0 when the scan call failed
+        /// m_ScanCompleted between the read and the swap, the loop retries with the newer list, so no
+        /// subscription is lost. m_ScanCompleted receives -1 when scanning finished, 0 when the scan call failed
         /// or threw, 100 when a page arrived after cancel, and any other value as an error code.
         /// </summary>
         public event ScanCompleteDelegate ScanCompleted
@@ -122,28 +122,28 @@ namespace RENTAVEX.Controller.MyAction
             add
             {
                 ScanCompleteDelegate a;
-                ScanCompleteDelegate b = mg;
+                ScanCompleteDelegate b = m_ScanCompleted;
                 do
                 {
                     a = b;
-                    // Delegate.Combine returns a new list. The swap only succeeds if mg still
+                    // Delegate.Combine returns a new list. The swap only succeeds if m_ScanCompleted still
                     // holds the list it was built from.
                     ScanCompleteDelegate c = (ScanCompleteDelegate)System.Delegate.Combine((System.Delegate)a,(System.Delegate)value);
-                    b = System.Threading.Interlocked.CompareExchange<ScanCompleteDelegate>(ref mg, c, a);
+                    b = System.Threading.Interlocked.CompareExchange<ScanCompleteDelegate>(ref m_ScanCompleted, c, a);
                 }
                 while ((object)b != (object)a);
             }
             remove
             {
                 ScanCompleteDelegate a;
-                ScanCompleteDelegate b = mg;
+                ScanCompleteDelegate b = m_ScanCompleted;
                 do
                 {
                     a = b;
                     // Delegate.Remove returns a new list, or null when value was the last
                     // subscriber.
                     ScanCompleteDelegate c = (ScanCompleteDelegate)System.Delegate.Remove((System.Delegate)a, (System.Delegate)value);
-                    b = System.Threading.Interlocked.CompareExchange<ScanCompleteDelegate>(ref mg, c, a);
+                    b = System.Threading.Interlocked.CompareExchange<ScanCompleteDelegate>(ref m_ScanCompleted, c, a);
                 }
                 while ((object)b != (object)a);
             }
@@ -157,24 +157,24 @@ namespace RENTAVEX.Controller.MyAction
             add
             {
                 ScanCompleteDelegate a;
-                ScanCompleteDelegate b = mh;
+                ScanCompleteDelegate b = m_FirstScanCompleted;
                 do
                 {
                     a = b;
                     ScanCompleteDelegate c = (ScanCompleteDelegate)System.Delegate.Combine((System.Delegate)a, (System.Delegate)value);
-                    b = System.Threading.Interlocked.CompareExchange<ScanCompleteDelegate>(ref mh, c, a);
+                    b = System.Threading.Interlocked.CompareExchange<ScanCompleteDelegate>(ref m_FirstScanCompleted, c, a);
                 }
                 while ((object)b != (object)a);
             }
             remove
             {
                 ScanCompleteDelegate a;
-                ScanCompleteDelegate b = mh;
+                ScanCompleteDelegate b = m_FirstScanCompleted;
                 do
                 {
                     a = b;
                     ScanCompleteDelegate c = (ScanCompleteDelegate)System.Delegate.Remove((System.Delegate)a, (System.Delegate)value);
-                    b = System.Threading.Interlocked.CompareExchange<ScanCompleteDelegate>(ref mh, c, a);
+                    b = System.Threading.Interlocked.CompareExchange<ScanCompleteDelegate>(ref m_FirstScanCompleted, c, a);
                 }
                 while ((object)b != (object)a);
             }
@@ -345,7 +345,7 @@ namespace RENTAVEX.Controller.MyAction
                     errorcode = "003";
 
                     // SetDataBeforeScan throws when no resolutions were loaded, because it reads
-                    // index 0 of an empty list. The outer catch then raises mg(0).
+                    // index 0 of an empty list. The outer catch then raises m_ScanCompleted(0).
                     m_ScanData = SetDataBeforeScan();
 
                     errorcode = "004";
@@ -360,9 +360,9 @@ namespace RENTAVEX.Controller.MyAction
                             LogCtrl.WritelogWarning(String.Format(LogMessage.DEFAULT_SCAN_SET_DATA_ERROR, errorcode));
                             // A false return ends the scan and subscribers receive 0.
                             Status = Constant.DEFAULT_SCAN_STATUS_SCAN_COMPLETE;
-                            if (mg != null)
+                            if (m_ScanCompleted != null)
                             {
-                                mg(0);
+                                m_ScanCompleted(0);
                             }
                             return;
                         }
@@ -371,9 +371,9 @@ namespace RENTAVEX.Controller.MyAction
                     {
                         LogCtrl.WritelogError(e);
                         Status = Constant.DEFAULT_SCAN_STATUS_SCAN_COMPLETE;
-                        if (mg != null)
+                        if (m_ScanCompleted != null)
                         {
-                            mg(0);
+                            m_ScanCompleted(0);
                         }
                         return;
                     }
@@ -404,9 +404,9 @@ namespace RENTAVEX.Controller.MyAction
                             errorcode = "014";
                             LogCtrl.WritelogWarning(String.Format(LogMessage.DEFAULT_SCAN_SET_DATA_ERROR, errorcode));
                             Status = Constant.DEFAULT_SCAN_STATUS_SCAN_COMPLETE;
-                            if (mg != null)
+                            if (m_ScanCompleted != null)
                             {
-                                mg(0);
+                                m_ScanCompleted(0);
                             }
                             return;
                         }
@@ -415,9 +415,9 @@ namespace RENTAVEX.Controller.MyAction
                     {
                         LogCtrl.WritelogError(e);
                         Status = Constant.DEFAULT_SCAN_STATUS_SCAN_COMPLETE;
-                        if (mg != null)
+                        if (m_ScanCompleted != null)
                         {
-                            mg(0);
+                            m_ScanCompleted(0);
                         }
                         return;
                     }
@@ -427,18 +427,18 @@ namespace RENTAVEX.Controller.MyAction
             {
                 LogCtrl.WritelogError(ave);
                 Status = Constant.DEFAULT_SCAN_STATUS_SCAN_COMPLETE;
-                if (mg != null)
+                if (m_ScanCompleted != null)
                 {
-                    mg(0);
+                    m_ScanCompleted(0);
                 }
             }
             catch (Exception exception)
             {
                 LogCtrl.WritelogError(exception);
                 Status = Constant.DEFAULT_SCAN_STATUS_SCAN_COMPLETE;
-                if (mg != null)
+                if (m_ScanCompleted != null)
                 {
-                    mg(0);
+                    m_ScanCompleted(0);
                 }
             }
         }
@@ -478,9 +478,9 @@ namespace RENTAVEX.Controller.MyAction
             {
                 ScanUtils.DeleteFileTemp(fileName);
                 LogCtrl.WritelogInfo(LogMessage.WIA_MESSAGE_GET_PATH_IMAGE);
-                if (mg != null)
+                if (m_ScanCompleted != null)
                 {
-                    mg(100);
+                    m_ScanCompleted(100);
                 }
                 return;
             }
@@ -542,9 +542,9 @@ namespace RENTAVEX.Controller.MyAction
                     {
                         errorcode = "002";
                         LogCtrl.WritelogInfo(String.Format(LogMessage.ERROR_CODE, code.ToString(), errorcode));
-                        if (mg != null)
+                        if (m_ScanCompleted != null)
                         {
-                            mg((int)code);
+                            m_ScanCompleted((int)code);
                         }
                     }
                     else
@@ -557,9 +557,9 @@ namespace RENTAVEX.Controller.MyAction
                             errorcode = "003";
                             Status = Constant.DEFAULT_SCAN_STATUS_SCAN_COMPLETE;
                             LogCtrl.WritelogInfo(String.Format(LogMessage.ERROR_CODE, code.ToString(), errorcode));
-                            if (mg != null)
+                            if (m_ScanCompleted != null)
                             {
-                                mg(-1); //Event Scan done
+                                m_ScanCompleted(-1); //Event Scan done
                             }
                         }
                     }
@@ -588,9 +588,9 @@ namespace RENTAVEX.Controller.MyAction
 
             if (iErrorCode == 121)
             {
-                if (mg != null)
+                if (m_ScanCompleted != null)
                 {
-                    mg(-1); //Event Scan done
+                    m_ScanCompleted(-1); //Event Scan done
                 }
                 return;
             }
@@ -613,17 +613,17 @@ namespace RENTAVEX.Controller.MyAction
             {
                 // Scan done if status error failed
                 Status = Constant.DEFAULT_SCAN_STATUS_SCAN_COMPLETE;
-                if (mg != null)
+                if (m_ScanCompleted != null)
                 {
-                    mg(-1); //Event Scan done
+                    m_ScanCompleted(-1); //Event Scan done
                 }
                 return;
             }
             else
             {
-                if (mg != null)
+                if (m_ScanCompleted != null)
                 {
-                    mg(iErrorCode);
+                    m_ScanCompleted(iErrorCode);
                 }
             }
 
@@ -704,9 +704,9 @@ namespace RENTAVEX.Controller.MyAction
                         fileData.Img = temp;
                         ListFileData.Add(fileData);
                         // Event nofitify after Tab created ContentImageView in ScanView
-                        if (mh != null && index == 1)
+                        if (m_FirstScanCompleted != null && index == 1)
                         {
-                            mh(-1);
+                            m_FirstScanCompleted(-1);
                         }
                     }
                     else
