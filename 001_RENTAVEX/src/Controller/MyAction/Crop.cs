@@ -49,17 +49,17 @@ namespace RENTAVEX.Controller.MyAction
                         Directory.CreateDirectory(path);
                     }
                     this.m_Path = path;
-                    long imageFileSize = 0L;
-                    long imageBitmapSize = 0L;
+                    long width = 0L;
+                    long height = 0L;
                     PIXELFORMAT pixelFormat = PIXELFORMAT.OTHER;
-                    int size = 0;
-                    if (!Utility.GetImageInfomation(path + fileName, ref imageFileSize, ref imageBitmapSize, ref pixelFormat, ref size))
+                    int resolution = 0;
+                    if (!Utility.GetImageInfomation(path + fileName, ref width, ref height, ref pixelFormat, ref resolution))
                     {
                         return false;
                     }
-                    // Files of 116 bytes or more are decoded at original pixel size, smaller ones
+                    // Images 116 pixels wide or more are decoded at original pixel size, smaller ones
                     // with the default decode.
-                    bool flag = imageFileSize >= 116L;
+                    bool flag = width >= 116L;
                     // Reflection finds DisplayImage and CurrentImage, so a new ScanImageData
                     // property gets the image too.
                     PropertyInfo[] properties = base.GetType().GetProperties();
@@ -176,18 +176,18 @@ namespace RENTAVEX.Controller.MyAction
                 {
                     flag2 = true;
                 }
-                long imageFileSize = 0L;
-                long imageBitmapSize = 0L;
+                long width = 0L;
+                long height = 0L;
                 PIXELFORMAT pixelFormat = PIXELFORMAT.OTHER;
-                int size = 0;
-                Utility.GetImageInfomation(srcPath, ref imageFileSize, ref imageBitmapSize, ref pixelFormat, ref size);
+                int resolution = 0;
+                Utility.GetImageInfomation(srcPath, ref width, ref height, ref pixelFormat, ref resolution);
                 // Scales from the on-screen element size to the image via the values
                 // GetImageInfomation returns; the return value is not checked, so failure leaves
                 // both at 0 and every crop value at 0.
-                double num7 = imageFileSize / this.With;
-                double num8 = imageBitmapSize / this.Height;
+                double scaleX = width / this.With;
+                double scaleY = height / this.Height;
 
-                num = NativeMethods.Wrc_CIP_Crop(srcPath, dstPath, (int)(this.cropX * num7), (int)(this.cropY * num8), (int)(this.cropWidth * num7), (int)(this.cropHeight * num8), 1f, 1f);
+                num = NativeMethods.Wrc_CIP_Crop(srcPath, dstPath, (int)(this.cropX * scaleX), (int)(this.cropY * scaleY), (int)(this.cropWidth * scaleX), (int)(this.cropHeight * scaleY), 1f, 1f);
                 // The native routine signals success with 1; any other code removes the partial
                 // output, and the code is kept in ScanUtils.m_ErrorCode.
                 if (num == 1)
