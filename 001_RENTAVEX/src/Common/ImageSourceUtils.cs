@@ -183,9 +183,9 @@ namespace RENTAVEX.Common
             ImageSource imgSrc = null;
             try
             {
-                using (Icon deimo = IconsUtils.GetFileIcon(extension, iconSize, false))
+                using (Icon icon = IconsUtils.GetFileIcon(extension, iconSize, false))
                 {
-                    var bitmap1 = deimo.ToBitmap();
+                    var bitmap1 = icon.ToBitmap();
                     // Only the ExtraLarge size is passed the DECODEPIXEL.BROWSE_FILE setting; the
                     // other sizes use the converter's default.
                     if (iconSize == IconsUtils.IconSize.ExtraLarge)
