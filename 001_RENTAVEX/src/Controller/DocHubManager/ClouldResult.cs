@@ -25,7 +25,7 @@ namespace RENTAVEX.Controller.DocHubManager
             get
             {
                 if (Response != null)
-                    return ((RENTAVEX.Entity.ClouldResponse)Response).HttpResponse.StatusCode;
+                    return Response.HttpResponse.StatusCode;
 
                 return HttpStatusCode.OK;
             }
@@ -36,8 +36,8 @@ namespace RENTAVEX.Controller.DocHubManager
             get
             {
                 if (Response != null
-                    && ((RENTAVEX.Entity.ClouldResponse)Response).HttpResponse != null
-                    && ((RENTAVEX.Entity.ClouldResponse)Response).HttpResponse.StatusCode == HttpStatusCode.OK)
+                    && Response.HttpResponse != null
+                    && Response.HttpResponse.StatusCode == HttpStatusCode.OK)
                 {
                     return true;
                 }
