@@ -206,10 +206,10 @@ namespace RENTAVEX.Controller.MyAction
  		private static string m_Path=string.Empty;
 	 	private static Crop m_Crop =new Crop();
   		private static DocumentSize m_DocumentSize=new DocumentSize();
-		private static FrameworkElement m_FrameworkElement=(FrameworkElement)null;
+		private static FrameworkElement m_FrameworkElement=null;
 		private static Resize m_Resize =new Resize();
 		private static double m_Resolution=0.0;
- 		private static Rotate rotate =(Rotate)null;
+ 		private static Rotate rotate =null;
 
 
 
