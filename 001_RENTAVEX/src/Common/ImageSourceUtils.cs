@@ -95,8 +95,7 @@ namespace RENTAVEX.Common
                 // added to the cache.
                 LogCtrl.WritelogError(ex);
                 System.Windows.Media.ImageSource source = Utility.ConvertUriImageToBitmapImage(new System.Uri(Constant.IMG_DEFAULT_ICON), DECODEPIXEL.BROWSE_FILE);
-                var result = new ImageSources() { ImageID = "temp", Bitmap = source };
-                return result;
+                return new ImageSources() { ImageID = "temp", Bitmap = source };
             }
             return null;
         }
@@ -164,8 +163,7 @@ namespace RENTAVEX.Common
             {
                 LogCtrl.WritelogError(ex);
                 System.Windows.Media.ImageSource source = Utility.ConvertUriImageToBitmapImage(new System.Uri(Constant.IMG_DEFAULT_ICON), DECODEPIXEL.BROWSE_FILE);
-                var result = new ImageSources() { ImageID = "temp", Bitmap = source };
-                return result;
+                return new ImageSources() { ImageID = "temp", Bitmap = source };
             }
         }
 

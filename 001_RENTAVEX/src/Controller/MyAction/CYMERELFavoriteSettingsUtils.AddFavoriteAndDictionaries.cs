@@ -123,8 +123,7 @@ namespace RENTAVEX.Controller.MyAction
           
             // A single-element list is returned because callers index [0] and pass the list
             // straight to CreateDictionaryGoupSaveTo.
-            List<ItemService> defaultFavoriteAsList = new List<ItemService>() { defaultFavorite };
-            return defaultFavoriteAsList;
+            return new List<ItemService>() { defaultFavorite };
         }
 
         /// <summary>

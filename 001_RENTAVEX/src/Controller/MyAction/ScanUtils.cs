@@ -1747,8 +1747,7 @@ namespace RENTAVEX.Controller.MyAction
                     {
                         return false;
                     }
-                    bool isConmpare = ((AdjustScanner.ListFileData.Current.ImageFile != AdjustScanner.ListFileData.Current.TempImageFile)) ? true : false;
-                    return isConmpare;
+                    return ((AdjustScanner.ListFileData.Current.ImageFile != AdjustScanner.ListFileData.Current.TempImageFile)) ? true : false;
                 }
             catch (Exception exc)
                 {

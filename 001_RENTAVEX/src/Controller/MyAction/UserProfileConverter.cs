@@ -17,8 +17,7 @@ namespace RENTAVEX.Controller.MyAction
             // Only requests for object are handled; any other target type yields null.
             if ( type == typeof( object ) )
             {
-                var dj = new DHDataJsonObject( dictionary );
-                return dj;
+                return new DHDataJsonObject( dictionary );
             }
 
             return null;
