@@ -45,8 +45,7 @@ namespace RENTAVEX.Controller.MyAction
 						//Has new save items
 						if (list.Count > 0)
 						{
-							var toSave = CreateDictionaryGoupSaveTo(list);
-							cymerelData.InsertItems(Constant.STR_SAVE_TO, toSave);
+							cymerelData.InsertItems(Constant.STR_SAVE_TO, CreateDictionaryGoupSaveTo(list));
 						}
 					}
 					//Has not listSave
@@ -54,8 +53,7 @@ namespace RENTAVEX.Controller.MyAction
 					{
 						// With no service destinations, a default built from root is added
 						// instead.
-						var toSave1 = CreateDictionaryGoupSaveTo(GetDefaultSaveTo(root));
-						cymerelData.InsertItems(Constant.STR_SAVE_TO, toSave1);
+						cymerelData.InsertItems(Constant.STR_SAVE_TO, CreateDictionaryGoupSaveTo(GetDefaultSaveTo(root)));
 					}
 				}
 				// Sorting has its own try so a sort failure still keeps the merged items.
