@@ -252,9 +252,7 @@ namespace RENTAVEX.Controller.BrowseFile
                     children = current.Container.children;
                     this.isDisplayMax = false;
                 }
-                string displaySeverName = current.DisplaySeverName;
-                string str2 = current.Container.children.Count.ToString();
-                LogCtrl.WritelogInfo(string.Format("HistoryBrowseFileItem/ server name = {0} Total Number file of Could =  {1}", displaySeverName, str2));
+                LogCtrl.WritelogInfo(string.Format("HistoryBrowseFileItem/ server name = {0} Total Number file of Could =  {1}", current.DisplaySeverName, current.Container.children.Count.ToString()));
                 // Location sort is turned off when all children share one location; isSort keeps
                 // that value for later columns until something sets it again.
                 if (typeColumn == BROWSEFILECOLUMN.LOCATION)
