@@ -14,8 +14,8 @@ namespace RENTAVEX.Controller.MyAction
         {
             try
             {
-                ItemService itemxS = x as ItemService;
-                ItemService itemyS = y as ItemService;
+                ItemService itemxS = x;
+                ItemService itemyS = y;
 
                 // Null sorts before any item.
                 if (itemxS == null)
@@ -39,12 +39,12 @@ namespace RENTAVEX.Controller.MyAction
 
                 if (propertyx == "CYMEREL")
                 {
-                    string retEmailx = itemxS.ServiceId as String;
+                    string retEmailx = itemxS.ServiceId;
                     if (retEmailx == TELRORIX.Entity.AppSettings.CreateInstance().ScanEmailLink)
                     {
                         if (propertyy == "CYMEREL")
                         {
-                            string retEmaily = itemyS.ServiceId as String;
+                            string retEmaily = itemyS.ServiceId;
                             if (retEmaily == TELRORIX.Entity.AppSettings.CreateInstance().ScanEmailLink)
                             {
                                 return 0;
@@ -63,7 +63,7 @@ namespace RENTAVEX.Controller.MyAction
                     {
                         if (propertyy == "CYMEREL")
                         {
-                            string retEmaily = itemyS.ServiceId as String;
+                            string retEmaily = itemyS.ServiceId;
                             if (retEmaily == TELRORIX.Entity.AppSettings.CreateInstance().ScanEmailLink)
                             {
                                 return -1;
@@ -85,7 +85,7 @@ namespace RENTAVEX.Controller.MyAction
                     {
                         if (propertyy == "CYMEREL")
                         {
-                            string retEmaily = itemyS.ServiceId as String;
+                            string retEmaily = itemyS.ServiceId;
                             if (retEmaily == TELRORIX.Entity.AppSettings.CreateInstance().ScanEmailLink)
                             {
                                 return -1;
