@@ -652,8 +652,8 @@ namespace BRIVANIA.Controller.DocHubManager
 						{
 							string ret = streamResponse.ReadToEnd();
 
-							StoreDocumentResult ret1 = JsonParser.Parse<StoreDocumentResult>(ret);
-							string taskId = ret1.taskId;
+							StoreDocumentResult storeDocumentResult = JsonParser.Parse<StoreDocumentResult>(ret);
+							string taskId = storeDocumentResult.taskId;
 							if (!WaitLoopbackProcess(taskId, token))
 							{
 								return false;
@@ -787,8 +787,8 @@ namespace BRIVANIA.Controller.DocHubManager
 						using (StreamReader streamResponse = new StreamReader(httpResponse.GetResponseStream()))
 						{
 							string ret = streamResponse.ReadToEnd();
-							StoreDocumentResult ret1 = JsonParser.Parse<StoreDocumentResult>(ret);
-							string taskId = ret1.taskId;
+							StoreDocumentResult storeDocumentResult = JsonParser.Parse<StoreDocumentResult>(ret);
+							string taskId = storeDocumentResult.taskId;
 							if (!WaitLoopbackProcess(taskId, token))
 							{
 								return false;
