@@ -143,15 +143,15 @@ namespace BRIVANIA.View
             try
             {
                 string text = string.Empty;
-                string text2 = string.Empty;
+                string idPath = string.Empty;
                 for (int i = 1; i <= listHistory.Count() - 1; i++)
                 {
                     text = text + "\\" + listHistory[i].ServerName + "";
-                    text2 = text2 + "\\" + listHistory[i].FolderCurrentId + "";
+                    idPath = idPath + "\\" + listHistory[i].FolderCurrentId + "";
                 }
                 txtPath.Text = text + "\\";
                 m_IdPath = 
-                    "CYMEREL_ROOT_CONTAINER" + text2 + "\\";
+                    "CYMEREL_ROOT_CONTAINER" + idPath + "\\";
                 m_Path = 
                     "CYMEREL_ROOT_CONTAINER" + txtPath.Text;
             }
@@ -207,13 +207,13 @@ namespace BRIVANIA.View
                 // empty part, so index i lines up in both arrays only when DisplayPath starts with
                 // a backslash and has no root name.
                 string[] array = source.Where((o) =>  !string.IsNullOrEmpty(o)).ToArray<string>();
-                string[] array2 = current.DisplayPath.Split('\\');
+                string[] displayNames = current.DisplayPath.Split('\\');
                 for (int i = 1; i < array.Count(); i++)
                 {
                     BrowseFilePage browseFilePage = new BrowseFilePage();
                     browseFilePage.ServerID = current.ServerID.ToString();
                     browseFilePage.FolderCurrentId = array[i];
-                    browseFilePage.ServerName = array2[i];
+                    browseFilePage.ServerName = displayNames[i];
                     browseFilePage.Container = new ListContainer();
                     list.Add(browseFilePage);
                 }
@@ -395,15 +395,15 @@ namespace BRIVANIA.View
                     else
                     {
                         string text = string.Empty;
-                        string text2 = string.Empty;
+                        string idPath = string.Empty;
                         List<BrowseFilePage> listHistory = historyOpenFileDialogItem.ListHistory;
                         for (int i = 1; i <= listHistory.Count() - 1; i++)
                         {
                             text = text + "\\" + listHistory[i].ServerName + "";
-                            text2 = text2 + "\\" + listHistory[i].FolderCurrentId + "";
+                            idPath = idPath + "\\" + listHistory[i].FolderCurrentId + "";
                         }
                         txtPath.Text = text + "\\" + child.name + "\\";
-                        m_IdPath = "CYMEREL_ROOT_CONTAINER" + text2 + "\\" + child.id + "\\";
+                        m_IdPath = "CYMEREL_ROOT_CONTAINER" + idPath + "\\" + child.id + "\\";
                         m_Path = "CYMEREL_ROOT_CONTAINER" + txtPath.Text;
                     }
                     m_FolderID = child.id;
