@@ -23,7 +23,7 @@ namespace BRIVANIA.View
 
         public static event ShowOrHideOverLayUi EventShowOrHideOverLayUi;
 
-        private Window m_Infor;
+        private Window m_Owner;
         private OpenFileDialogCtrl m_OpenFileDialogCtrl;
         private CancellationToken m_RequestToken;
         private DataCommon dataCommon = DataCommon.CreateInstance();
@@ -37,7 +37,7 @@ namespace BRIVANIA.View
             Initialize();
             Owner = owner;
             WindowStartupLocation = WindowStartupLocation.CenterOwner;
-            m_Infor = owner;
+            m_Owner = owner;
             m_RequestToken = token;
             m_OpenFileDialogCtrl = new OpenFileDialogCtrl(browseFilePage);
             m_OpenFileDialogCtrl.OnLoadDocumentComplete += OnLoadDocumentComplete;
