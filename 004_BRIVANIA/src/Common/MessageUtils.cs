@@ -59,9 +59,9 @@ namespace BRIVANIA.Common
         {
             // Stays OK if the close dialog does not set its own result.
             MessageResult result = MessageResult.OK;
-            DlgAlertClose carlMessager = new DlgAlertClose(oner);
-            carlMessager.ShowDialog();
-            result = carlMessager.MessageResult;
+            DlgAlertClose ctrlMessage = new DlgAlertClose(oner);
+            ctrlMessage.ShowDialog();
+            result = ctrlMessage.MessageResult;
             return result;
         }
         #endregion
