@@ -33,10 +33,10 @@ namespace BRIVANIA.Common
         /// it is shown modally, so it must not already be shown and cannot be reused for another
         /// dialog after closing.
         /// </summary>
-        private static MessageResult CreateMessage(System.Windows.Window window, MessageType messageType, string headerContent, string messageContent, bool b = false)
+        private static MessageResult CreateMessage(System.Windows.Window window, MessageType messageType, string headerContent, string messageContent, bool imageMsg = false)
         {
             MessageResult result = new MessageResult();
-            MessageBoxEx ctrlMessage = new MessageBoxEx(window, b);
+            MessageBoxEx ctrlMessage = new MessageBoxEx(window, imageMsg);
             ctrlMessage.MessageHeader = headerContent;
             ctrlMessage.MessageContent = messageContent;
             ctrlMessage.MessageType = messageType;
@@ -78,7 +78,7 @@ namespace BRIVANIA.Common
         /// <summary>
         /// Show message
         /// </summary>
-        public static MessageResult ShowMessage(System.Windows.Window window, MessageType messageType, string headerId, string messageId, bool b = false)
+        public static MessageResult ShowMessage(System.Windows.Window window, MessageType messageType, string headerId, string messageId, bool imageMsg = false)
         {
             string headerContent = LocalizeHelper.Content(headerId);
             string messageContent = LocalizeHelper.Content(messageId);
@@ -92,7 +92,7 @@ namespace BRIVANIA.Common
                     messageContent = Constants.STR_ERROR_LOAD_CONFIG;
                 }
             }
-            return CreateMessage(window, messageType, headerContent, messageContent, b);
+            return CreateMessage(window, messageType, headerContent, messageContent, imageMsg);
         }
 
         /// <summary>
