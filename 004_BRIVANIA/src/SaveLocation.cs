@@ -189,7 +189,7 @@ namespace BRIVANIA
             // Only the "Name" attribute is requested; the success flag and the return code must
             // both report success before the result is read.
             DOCHUBERROR retcode = DocHubManagerCtrl.GetContainerAttribute(this.LocationId, cId, out result, "Name");
-            if (result.IsSuccess && retcode == 0)
+            if (result.IsSuccess && retcode == DOCHUBERROR.SUCCESS)
             {
                 DocumentResource docRS = result.ReadObject();
                 // Attribute names are matched on their third colon-separated part, so "NAME" here
@@ -504,7 +504,7 @@ namespace BRIVANIA
             var result = new ClouldResult<DocumentResource>();
             // Only the deepest container is checked; ancestors are assumed to exist if it does.
             DOCHUBERROR retcode = DocHubManagerCtrl.GetContainerAttribute(this.LocationId, containerIds.Last(), out result, "Name");
-            if (result.IsSuccess && retcode == 0)
+            if (result.IsSuccess && retcode == DOCHUBERROR.SUCCESS)
             {
                 if (result != null && result.Response != null)
                 {
