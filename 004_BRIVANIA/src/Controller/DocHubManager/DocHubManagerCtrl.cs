@@ -1320,8 +1320,7 @@ namespace BRIVANIA.Controller.DocHubManager
                     result = -3;
                     break;
                 case WebExceptionStatus.ProtocolError:
-                    WebException webException = ex;
-                    HttpWebResponse errorResponse = (HttpWebResponse)webException.Response;
+                    HttpWebResponse errorResponse = (HttpWebResponse)ex.Response;
                     if (errorResponse != null && errorResponse.StatusCode.Equals(HttpStatusCode.ProxyAuthenticationRequired))
                     {
                         result = 1;
