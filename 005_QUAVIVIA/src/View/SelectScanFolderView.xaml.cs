@@ -17,7 +17,7 @@ namespace QUAVIVIA.View
         private void BrowseButton_Click(object sender, RoutedEventArgs e)
         {
             var vm = this.DataContext as SelectScanFolderVm;
-            Window window = Window.GetWindow(this) as Window;
+            Window window = Window.GetWindow(this);
             // Nothing happens unless the DataContext is a SelectScanFolderVm.
             if (this.DataContext is SelectScanFolderVm)
             {
