@@ -85,11 +85,11 @@ namespace EvdaRel.View.ScanToRenvelinSetting
             // The file-format list is fetched through a task passed to the same helper as the two
             // save-location tasks, so all three lists are filled the same way before the
             // empty-list check below.
-            var task1 = new Task<IList<IFileFormat>>(() =>
+            var fileFormatTask = new Task<IList<IFileFormat>>(() =>
             {
                 return SbmService.Current.GetFileFormatsSyncWithCache(FILEFORMAT_TYPE_OCR, _token,true);
             });
-            AddCollectionFromTask<IFileFormat>(task1, fileFormats);
+            AddCollectionFromTask<IFileFormat>(fileFormatTask, fileFormats);
 
             // Get SaveLocations.
             var saveLocations = new List<ISaveLocation>();
