@@ -83,11 +83,11 @@ namespace EvdaRel.Common.Converter
             TextBlock objTextBlck = new TextBlock();
             objTextBlck.Text = setStr;
             objTextBlck.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
-            double set = System.Math.Round(objTextBlck.DesiredSize.Width, 1);
+            double textWidth = System.Math.Round(objTextBlck.DesiredSize.Width, 1);
 
             // Uses the same 240 limit and 0.1 rounding as StringToLeftTrimmedStringConverter, so a
             // tooltip appears whenever that converter shortens the path.
-            if( set > MAX_TEXT_WIDTH){
+            if( textWidth > MAX_TEXT_WIDTH){
                 return setStr;
             }
             else
