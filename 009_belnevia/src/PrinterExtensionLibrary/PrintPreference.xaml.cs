@@ -135,9 +135,8 @@ namespace PrinterExtensionLibrary
             IPrintSchemaFeature featureToEdit = this.displayedPrintTicket.GetFeatureByKeyName(featureName);
             IPrintSchemaFeature defaultFeature = printerCapabilities.GetFeatureByKeyName(featureName);
 
-            PrintSchemaFeatureHelper retFeature = new PrintSchemaFeatureHelper(featureToEdit,
+            return new PrintSchemaFeatureHelper(featureToEdit,
                 printerCapabilities, defaultFeature);
-            return retFeature;
         }
 
         private DocumentNUpFeatureHelper DocumentNUpFeatureHelperCreator(string featureName)
@@ -146,9 +145,8 @@ namespace PrinterExtensionLibrary
             IPrintSchemaFeature featureToEdit = this.displayedPrintTicket.GetFeatureByKeyName(featureName);
             IPrintSchemaFeature defaultFeature = printerCapabilities.GetFeatureByKeyName(featureName);
 
-            DocumentNUpFeatureHelper retFeature = new DocumentNUpFeatureHelper(featureToEdit,
+            return new DocumentNUpFeatureHelper(featureToEdit,
                 printerCapabilities, defaultFeature);
-            return retFeature;
         }
 
         private DocumentInputBinFeatureHelper DocumentInputBinFeatureHelperCreator(string featureName)
@@ -157,10 +155,8 @@ namespace PrinterExtensionLibrary
             IPrintSchemaFeature featureToEdit = this.displayedPrintTicket.GetFeatureByKeyName(featureName);
             IPrintSchemaFeature defaultFeature = printerCapabilities.GetFeatureByKeyName(featureName);
 
-            DocumentInputBinFeatureHelper retFeature = new DocumentInputBinFeatureHelper(featureToEdit,
+            return new DocumentInputBinFeatureHelper(featureToEdit,
                 printerCapabilities, defaultFeature);
-
-            return retFeature;
         }
 
         private DocumentCollateFeatureHelper DocumentCollateFeatureHelperCreator(string featureName)
@@ -169,10 +165,8 @@ namespace PrinterExtensionLibrary
             IPrintSchemaFeature featureToEdit = this.displayedPrintTicket.GetFeatureByKeyName(featureName);
             IPrintSchemaFeature defaultFeature = printerCapabilities.GetFeatureByKeyName(featureName);
 
-            DocumentCollateFeatureHelper retFeature = new DocumentCollateFeatureHelper(featureToEdit,
+            return new DocumentCollateFeatureHelper(featureToEdit,
                 printerCapabilities, defaultFeature);
-
-            return retFeature;
         }
 
         private PrintSchemaToggleUIFeatureHelper DocumentDuplexFeatureHelperCreator(string featureName)
@@ -183,10 +177,8 @@ namespace PrinterExtensionLibrary
 
             // Unlike the other creators, the toggle helper also takes an option name, which is
             // OneSided for duplex.
-            PrintSchemaToggleUIFeatureHelper retFeature = new PrintSchemaToggleUIFeatureHelper(featureToEdit,
+            return new PrintSchemaToggleUIFeatureHelper(featureToEdit,
                 printerCapabilities, defaultFeature, "OneSided");
-
-            return retFeature;
         }
 
         private PrintSchemaToggleUIFeatureHelper PageBrPosterPrivateFeatureHelperCreator(string featureName, string nameSpaceUri)
@@ -198,18 +190,14 @@ namespace PrinterExtensionLibrary
             IPrintSchemaFeature featureToEdit = this.displayedPrintTicket.GetFeature(featureName, nameSpaceUri);
             IPrintSchemaFeature defaultFeature = printerCapabilities.GetFeature(featureName, nameSpaceUri);
 
-            PrintSchemaToggleUIFeatureHelper retFeature = new PrintSchemaToggleUIFeatureHelper(featureToEdit,
+            return new PrintSchemaToggleUIFeatureHelper(featureToEdit,
                 printerCapabilities, defaultFeature, "Normal");
-
-            return retFeature;
         }
 
         private PrintSchemaParameterHelper PrintSchemaParameterHelperCreator(string featureName)
         {
             // Parameters are read straight from the ticket, with no capabilities lookup.
-            PrintSchemaParameterHelper retFeature = new PrintSchemaParameterHelper(this.displayedPrintTicket, featureName);
-
-            return retFeature;
+            return new PrintSchemaParameterHelper(this.displayedPrintTicket, featureName);
         }
 
         // PrintSchemaFeatureHelper object declaration
