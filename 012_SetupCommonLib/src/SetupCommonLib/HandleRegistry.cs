@@ -112,8 +112,7 @@ namespace SetupCommonLib
             {
                 if (rkey != null)
                 {
-                    var values = rkey.GetSubKeyNames();
-                    sl.AddRange(values);
+                    sl.AddRange(rkey.GetSubKeyNames());
                 }
             }
             return sl;
@@ -131,8 +130,7 @@ namespace SetupCommonLib
             {
                 if (rkey != null)
                 {
-                    var values = rkey.GetValueNames();
-                    sl.AddRange(values);
+                    sl.AddRange(rkey.GetValueNames());
                 }
             }
             return sl;
