@@ -172,10 +172,10 @@ namespace TELRORIX.Common
         /// <summary>
         /// Đọc thông tin cảnh báo
         /// </summary>
-        /// <param name="obj01"></param>
+        /// <param name="objPrinter"></param>
         /// <param name="name"></param>
         /// <param name="tempFile"></param>
-        private static void GetAlertINI(ref PrinterInforINI obj01, string name, string tempFile)
+        private static void GetAlertINI(ref PrinterInforINI objPrinter, string name, string tempFile)
         {
             try
             {
@@ -198,7 +198,7 @@ namespace TELRORIX.Common
                     alertINI.Add(alert);
                     i++;
                 }
-                obj01.AlertINI = alertINI;
+                objPrinter.AlertINI = alertINI;
             }
             catch (Exception ex)
             {
@@ -209,10 +209,10 @@ namespace TELRORIX.Common
         /// <summary>
         /// Đọc thông tin Firmware/Driver/Software
         /// </summary>
-        /// <param name="obj01"></param>
+        /// <param name="objPrinter"></param>
         /// <param name="name"></param>
         /// <param name="tempFile"></param>
-        private static void GetUpdateInfor(ref PrinterInforINI obj01, string name, string tempFile)
+        private static void GetUpdateInfor(ref PrinterInforINI objPrinter, string name, string tempFile)
         {
             try
             {
@@ -220,14 +220,14 @@ namespace TELRORIX.Common
                 var vendorDLLer = BRATEVEXUtility.ReadFileINI(name, "vendorDLL", tempFile).Trim();
                 if (!string.IsNullOrEmpty(vendorDLLer))
                 {
-                    obj01.vendorDLL = vendorDLLer;
+                    objPrinter.vendorDLL = vendorDLLer;
                 }
                 if (!string.IsNullOrEmpty(fwVerList))
                 {
                     var arrFwVerList = fwVerList.Split(';');
                     foreach (var item in arrFwVerList)
                     {
-                        obj01.firmwareVersionNameList.Add(item);
+                        objPrinter.firmwareVersionNameList.Add(item);
                     }
                 }
 
@@ -244,7 +244,7 @@ namespace TELRORIX.Common
                     moduleINIList.Add(module);
                     i++;
                 }
-                obj01.Modules = moduleINIList;
+                objPrinter.Modules = moduleINIList;
             }
             catch (Exception ex)
             {
