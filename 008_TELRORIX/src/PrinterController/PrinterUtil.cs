@@ -1117,13 +1117,13 @@ namespace TELRORIX.PrinterController
             {
                 if (!string.IsNullOrEmpty(ipAddressDefaultPrinter))
                 {
-                    string b = string.Empty;
-                    getPortAddress(ref b, setting2);
+                    string portAddress = string.Empty;
+                    getPortAddress(ref portAddress, setting2);
                     // Both addresses are re-resolved on every loop pass, and each resolution may
                     // ping a host name.
                     ipAddressDefaultPrinter = GetIPAddressPrinterDHCP(ipAddressDefaultPrinter);
-                    b = GetIPAddressPrinterDHCP(b);
-                    if (CompareValue(setting2.nameOS, printerName) && CompareValue(b, ipAddressDefaultPrinter))
+                    portAddress = GetIPAddressPrinterDHCP(portAddress);
+                    if (CompareValue(setting2.nameOS, printerName) && CompareValue(portAddress, ipAddressDefaultPrinter))
                     {
                         // Writes the resolved address back into whichever family slot the printer
                         // already uses. IPv6 is used when there is no IPv4 address.
@@ -1400,11 +1400,11 @@ namespace TELRORIX.PrinterController
                 {
                     return false;
                 }
-                string a = Path.Combine(folderIcon, printer.PrinterModelName + ".png");
+                string iconPath = Path.Combine(folderIcon, printer.PrinterModelName + ".png");
                 // An existing file for this model is reused and the new bitmap is discarded.
-                if (!string.IsNullOrEmpty(a) && File.Exists(a))
+                if (!string.IsNullOrEmpty(iconPath) && File.Exists(iconPath))
                 {
-                    printer.iconPath = a;
+                    printer.iconPath = iconPath;
                     return true;
                 }
                 if (realIcon != null)
@@ -1414,16 +1414,16 @@ namespace TELRORIX.PrinterController
                         // The icon is saved only when CheckDiskSpace returns false.
                         // BmpToBytes_MemStream disposes the bitmap it is given, so realIcon is
                         // already disposed once this size check has run.
-                        if (!BRATEVEXUtility.CheckDiskSpace(a, BmpToBytes_MemStream(realIcon).Length.ToString()))
+                        if (!BRATEVEXUtility.CheckDiskSpace(iconPath, BmpToBytes_MemStream(realIcon).Length.ToString()))
                         {
                             try
                             {
                                 Bitmap bitmap = new Bitmap(bitmap2);
                                 bitmap2.Dispose();
-                                bitmap.Save(a, ImageFormat.Png);
+                                bitmap.Save(iconPath, ImageFormat.Png);
                                 bitmap.Dispose();
                                 bitmap = null;
-                                printer.iconPath = a;
+                                printer.iconPath = iconPath;
                                 return true;
                             }
                             catch (ArgumentNullException exception)
