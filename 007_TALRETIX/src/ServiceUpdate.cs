@@ -536,14 +536,14 @@ namespace TALRETIX
                 // Defaults to polling every 10 s (10000 ms).
                 time = (time <= 0) ? 10 : time;
 
-                double testtime = TimeSpan.FromSeconds(time).TotalMilliseconds;
+                double timerInterval = TimeSpan.FromSeconds(time).TotalMilliseconds;
 
                 if (m_TimerFlagRQDownLoad != null)
                 {
                     m_TimerFlagRQDownLoad.Stop();
                     m_TimerFlagRQDownLoad.Dispose();
                 }
-                m_TimerFlagRQDownLoad = new System.Timers.Timer(testtime);
+                m_TimerFlagRQDownLoad = new System.Timers.Timer(timerInterval);
                 m_TimerFlagRQDownLoad.Elapsed += m_FlagDPM_Elapsed;
                 m_FlagDPM_Elapsed(null, null);
                 LogCtrl.WritelogInfo(LogMessage.SERVICE_UPDATE_TIMER_END_CHECK_FLAG_DPM);
