@@ -265,14 +265,14 @@ namespace TALRETIX
                 timeCheckBigUpdate = 3600;
             }
 
-            double hour = TimeSpan.FromSeconds(timeCheckBigUpdate).TotalMilliseconds;
+            double timerInterval = TimeSpan.FromSeconds(timeCheckBigUpdate).TotalMilliseconds;
 
             if (m_TimerStartService != null)
             {
                 m_TimerStartService.Stop();
                 m_TimerStartService.Dispose();
             }
-            m_TimerStartService = new System.Timers.Timer(hour);
+            m_TimerStartService = new System.Timers.Timer(timerInterval);
             m_TimerStartService.Elapsed += m_timerStartService_Elapsed;
             // Called directly so the first turn runs now. The handler then starts the timer for
             // later turns.
@@ -453,14 +453,14 @@ namespace TALRETIX
                 {
                     timeCheckAndDownload = 3600;
                 }
-                double hour = TimeSpan.FromSeconds(timeCheckAndDownload).TotalMilliseconds;
+                double timerInterval = TimeSpan.FromSeconds(timeCheckAndDownload).TotalMilliseconds;
 
                 if (m_DownloadXML != null)
                 {
                     m_DownloadXML.Stop();
                     m_DownloadXML.Dispose();
                 }
-                m_DownloadXML = new System.Timers.Timer(hour);
+                m_DownloadXML = new System.Timers.Timer(timerInterval);
                 m_DownloadXML.Elapsed += m_DownloadXML_Elapsed;
                 m_DownloadXML_Elapsed(null, null);
                 LogCtrl.WritelogInfo(LogMessage.SERVICE_UPDATE_END_TIMER_DOWNLOAD_XML);
