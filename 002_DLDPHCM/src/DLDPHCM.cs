@@ -164,8 +164,7 @@ namespace DLDPHCM
                 {
                     timeToCheckUpdate = 3600;
                 }
-                var p = TimeSpan.FromSeconds(timeToCheckUpdate).TotalMilliseconds;
-                this.m_CallInstall = new System.Timers.Timer(p);
+                this.m_CallInstall = new System.Timers.Timer(TimeSpan.FromSeconds(timeToCheckUpdate).TotalMilliseconds);
                 this.m_CallInstall.Elapsed += this.m_CallInstall_Elapsed;
                 this.m_CallInstall_Elapsed(null, null);
                 result = true;
@@ -391,8 +390,7 @@ namespace DLDPHCM
                     sw.moduleID = software.ModuleID;
                     SoftwareVendorAPI.Current.SiSetVerify(sw);
                     var exit = -100;
-                    var result = SoftwareVendorAPI.Current.SiSwUpdate(software.PathEXE, software.ModuleID,ref exit);
-                    return result;
+                    return SoftwareVendorAPI.Current.SiSwUpdate(software.PathEXE, software.ModuleID,ref exit);
                 }
             }
             catch (Exception ex)
