@@ -493,10 +493,10 @@ namespace DLDPHCM
         }
         private void MessageBoxEx_Loaded(object sender, RoutedEventArgs e)
         {
-            var ampersand = "_";
+            var accessKeyPrefix = "_";
             this.tbMsgHeader.Text = LocalizeHelper.Content(MessageID.MSG_CONFIRM_CLOSE_HEADER).Trim();
             this.tbMsgContent.Text = LocalizeHelper.Content(MessageID.MSG_CONFIRM_CLOSE_CONTENT).Trim();
-            this.btnLeft.Content = ampersand + LocalizeHelper.Content(LocalizeID.IDS_OK).Trim();
+            this.btnLeft.Content = accessKeyPrefix + LocalizeHelper.Content(LocalizeID.IDS_OK).Trim();
         }
 
         private void btnLeft_Click(object sender, RoutedEventArgs e)
