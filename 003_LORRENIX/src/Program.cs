@@ -47,7 +47,7 @@ namespace LORRENIX
                 // A failure on one device is logged and the loop moves on to the next.
                 try
                 {
-                    DeviceThumbnail screenshot = await device.GetThumbnailAsync();
+                    DeviceThumbnail thumbnail = await device.GetThumbnailAsync();
                     // The file is named after the device name, so two devices with the same name
                     // write to the same file.
                     string fileName = Path.Combine(folderIcon, device.Name + ".png");
@@ -57,12 +57,12 @@ namespace LORRENIX
                     StorageFile fileSave = await StorageFile.GetFileFromPathAsync(fileName);
                     // The buffer is sized to the whole thumbnail stream so a single read takes the
                     // full image.
-                    Windows.Storage.Streams.Buffer buffer = new Windows.Storage.Streams.Buffer(Convert.ToUInt32(screenshot.Size));
-                    IBuffer capacity = await screenshot.ReadAsync(buffer, buffer.Capacity, InputStreamOptions.None);
+                    Windows.Storage.Streams.Buffer buffer = new Windows.Storage.Streams.Buffer(Convert.ToUInt32(thumbnail.Size));
+                    IBuffer thumbnailData = await thumbnail.ReadAsync(buffer, buffer.Capacity, InputStreamOptions.None);
                     IRandomAccessStream memStream = await fileSave.OpenAsync(FileAccessMode.ReadWrite);
                     using (var outputStream = memStream)
                     {
-                        await outputStream.WriteAsync(capacity);
+                        await outputStream.WriteAsync(thumbnailData);
                     }
                 }
                 catch (Exception ex)
