@@ -662,20 +662,20 @@ namespace DLDPHSTS
                             AlertFileInformation objAlert = new AlertFileInformation();
                             objAlert.AlertDescription = alertCodeString.AlertString;
                             objAlert.TimeLastCheck = DateTime.Now.ToString();
-                            bool isNewObject = false;
-                            // isNewObject becomes true when the alert already has a history entry.
+                            bool isInHistory = false;
+                            // isInHistory becomes true when the alert already has a history entry.
                             // That entry's time is refreshed instead of a duplicate being added.
                             foreach (AlertFileInformation item in m_alertINI.AlertFileInfor)
                             {
                                 if (PrinterUtil.CompareValue(objAlert.AlertDescription, item.AlertDescription))
                                 {
                                     item.TimeLastCheck = objAlert.TimeLastCheck;
-                                    isNewObject = true;
+                                    isInHistory = true;
                                     break;
                                 }
                             }
 
-                            if (!isNewObject)
+                            if (!isInHistory)
                             {
                                 m_alertINI.AlertFileInfor.Add(objAlert);
                             }
