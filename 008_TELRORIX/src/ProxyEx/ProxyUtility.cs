@@ -31,7 +31,7 @@ namespace TELRORIX.ProxyEx
             try
             {
                 WebProxy myProxy;
-                System.Net.ServicePointManager.ServerCertificateValidationCallback = (p1, p2, p3, p4) => { return p4 == System.Net.Security.SslPolicyErrors.None; };
+                System.Net.ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, sslPolicyErrors) => { return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None; };
                 HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(Url);
                 webRequest.Credentials = CredentialCache.DefaultCredentials;
                 webRequest.KeepAlive = false;
