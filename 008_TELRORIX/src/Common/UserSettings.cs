@@ -102,10 +102,10 @@ namespace TELRORIX.Common
                 }
 
                 BRATEVEXNativeMethods.DecodeXMLFile(filePath, filePathTemp);
-                var usersettingss  = BRATEVEXUtility.ConvertXmlToObject<UserSettings>(filePathTemp);
-                if (usersettingss != null)
+                var decodedSettings  = BRATEVEXUtility.ConvertXmlToObject<UserSettings>(filePathTemp);
+                if (decodedSettings != null)
                 {
-                    usersettings = usersettingss;
+                    usersettings = decodedSettings;
                 }
                 BRATEVEXUtility.DeleteFile(filePathTemp);
             }
