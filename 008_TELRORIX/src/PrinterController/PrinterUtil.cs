@@ -500,8 +500,8 @@ namespace TELRORIX.PrinterController
                         }
                         if (lstWSDAndIPPort.ContainsKey(portName))
                         {
-                            string str6 = lstWSDAndIPPort[portName];
-                            CheckIpAddressPrinter(str6, ref printer);
+                            string cachedAddress = lstWSDAndIPPort[portName];
+                            CheckIpAddressPrinter(cachedAddress, ref printer);
                             return true;
                         }
                         if (isShowLog)
@@ -515,11 +515,11 @@ namespace TELRORIX.PrinterController
                     // A port with no registry key falls through to "Other" and false.
                     if (key != null)
                     {
-                        string str4 = (string)key.GetValue("HostName", string.Empty, Microsoft.Win32.RegistryValueOptions.DoNotExpandEnvironmentNames);
-                        string str5 = (string)key.GetValue("IPAddress", string.Empty, Microsoft.Win32.RegistryValueOptions.DoNotExpandEnvironmentNames);
+                        string hostName = (string)key.GetValue("HostName", string.Empty, Microsoft.Win32.RegistryValueOptions.DoNotExpandEnvironmentNames);
+                        string storedAddress = (string)key.GetValue("IPAddress", string.Empty, Microsoft.Win32.RegistryValueOptions.DoNotExpandEnvironmentNames);
                         // A configured host name is preferred over the stored IP address. It is
                         // resolved to an address by GetIPAddressPrinterDHCP.
-                        portName = !string.IsNullOrEmpty(str4) ? str4 : str5;
+                        portName = !string.IsNullOrEmpty(hostName) ? hostName : storedAddress;
                         portName = GetIPAddressPrinterDHCP(portName);
                         CheckIpAddressPrinter(portName, ref printer);
                         return true;
@@ -531,9 +531,9 @@ namespace TELRORIX.PrinterController
                 LogCtrl.WritelogError(exception);
                 return false;
             }
-            catch (Exception exception2)
+            catch (Exception exception)
             {
-                LogCtrl.WritelogError(exception2);
+                LogCtrl.WritelogError(exception);
                 return false;
             }
             printer.modeConnect = "Other";
