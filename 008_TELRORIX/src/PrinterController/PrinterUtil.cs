@@ -167,7 +167,7 @@ namespace TELRORIX.PrinterController
             {
                 return new List<AlertString>();
             }
-            List<AlertString> list2 = new List<AlertString>();
+            List<AlertString> alertStrings = new List<AlertString>();
             foreach (AlertCodeString str in alertDescription)
             {
                 AlertString item = new AlertString();
@@ -186,9 +186,9 @@ namespace TELRORIX.PrinterController
                 item.alert_text = str.AlertString;
                 item.alert_link = m_findOutMoreStr;
                 item.alert_icon = "pack://application:,,,/Image/alert1.png";
-                list2.Add(item);
+                alertStrings.Add(item);
             }
-            return list2;
+            return alertStrings;
         }
 
         public static void ConvertListAlertDescription(PrinterSetting printer, ref ListAlertDescription alertDescription, List<string> m_lstAlertErrorText, bool isClosedAlert, double maxWidth)
