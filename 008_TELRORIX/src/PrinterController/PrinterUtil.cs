@@ -207,9 +207,9 @@ namespace TELRORIX.PrinterController
                     item.alert_isWarning = str.IsWarning;
                     if (!string.IsNullOrEmpty(str.AlertString))
                     {
-                        string str2 = str.AlertString.Trim();
-                        string str3 = str2.Substring(str2.Length - 1);
-                        if (!str3.Equals("."))
+                        string trimmedText = str.AlertString.Trim();
+                        string lastChar = trimmedText.Substring(trimmedText.Length - 1);
+                        if (!lastChar.Equals("."))
                         {
                             str.AlertString = str.AlertString + ".";
                         }
@@ -221,9 +221,9 @@ namespace TELRORIX.PrinterController
                     if (isClosedAlert && (m_lstAlertErrorText.Count > 0))
                     {
                         bool flag = false;
-                        foreach (string str4 in m_lstAlertErrorText)
+                        foreach (string alertErrorText in m_lstAlertErrorText)
                         {
-                            if (CompareValue(str4, item.alert_text))
+                            if (CompareValue(alertErrorText, item.alert_text))
                             {
                                 flag = true;
                                 break;
