@@ -312,20 +312,20 @@ namespace TELRORIX.PrinterController
                     string sysOName = LstCurrentPrinter[i].SysOName;
                     if ((sysODriverName != null) && (sysODriverName.Count > 0) && ((lstDriverName != null) && (lstDriverName.Count > 0)))
                     {
-                        foreach (string str2 in lstDriverName)
+                        foreach (string driverName in lstDriverName)
                         {
                             for (int j = 0; j < sysODriverName.Count; j++)
                             {
                                 try
                                 {
-                                    string str3 = sysODriverName[j];
+                                    string configuredDriverName = sysODriverName[j];
                                     // Driver names match when they are equal ignoring case, or
                                     // when either one contains the other. This loose match lets a
                                     // short configured name match longer OS driver names.
-                                    if (CompareValue(str3, str2) || str3.Contains(str2) || str2.Contains(str3))
+                                    if (CompareValue(configuredDriverName, driverName) || configuredDriverName.Contains(driverName) || driverName.Contains(configuredDriverName))
                                     {
                                         printer.PrinterModelName = sysOName;
-                                        printer.driverName = str2;
+                                        printer.driverName = driverName;
                                         if (isShowLog)
                                         {
                                             LogCtrl.WritelogInfo(string.Format(LogMessage.COMPARE_DRIVER_2, printer.nameOS, printer.driverName));
@@ -352,9 +352,9 @@ namespace TELRORIX.PrinterController
                 // contain "dell", and the device must also be confirmed over the network or USB.
                 // lstDriverName is not null-checked here, so a null list makes foreach throw, and
                 // the catch returns false.
-                foreach (string str4 in lstDriverName)
+                foreach (string driverName in lstDriverName)
                 {
-                    if (str4.Trim().ToLower().IndexOf("dell") <= -1)
+                    if (driverName.Trim().ToLower().IndexOf("dell") <= -1)
                     {
                         if (isShowLog)
                         {
@@ -366,7 +366,7 @@ namespace TELRORIX.PrinterController
                     {
                         continue;
                     }
-                    printer.driverName = str4;
+                    printer.driverName = driverName;
                     lstPrinters.Add(printer);
                     return true;
                 }
