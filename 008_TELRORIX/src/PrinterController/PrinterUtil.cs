@@ -691,20 +691,20 @@ namespace TELRORIX.PrinterController
             {
                 return str;
             }
-            bool flag = false;
-            bool flag2 = false;
-            foreach (AlertCodeString str2 in lstAlert.AlertDescription)
+            bool hasWarning = false;
+            bool hasError = false;
+            foreach (AlertCodeString alert in lstAlert.AlertDescription)
             {
-                if (str2.IsWarning)
+                if (alert.IsWarning)
                 {
-                    flag = true;
+                    hasWarning = true;
                     continue;
                 }
-                flag2 = true;
+                hasError = true;
             }
             // The warning icon is used only when every alert is a warning. A single error, or a
             // null list, keeps the red icon.
-            if (flag && !flag2)
+            if (hasWarning && !hasError)
             {
                 str = "pack://application:,,,/Image/alert1.png";
             }
