@@ -723,29 +723,29 @@ namespace TELRORIX.PrinterController
                 string str = string.Empty;
                 PNPUSB item;
                 string[] propertyValue;
-                foreach (ManagementObject obj2 in searcher.Get())
+                foreach (ManagementObject pnpEntity in searcher.Get())
                 {
                     item = new PNPUSB();
                     propertyValue = null;
-                    if (obj2.GetPropertyValue("PNPDeviceID") != null)
+                    if (pnpEntity.GetPropertyValue("PNPDeviceID") != null)
                     {
-                        str = obj2.GetPropertyValue("PNPDeviceID").ToString();
+                        str = pnpEntity.GetPropertyValue("PNPDeviceID").ToString();
                         // Keeps every PnP entity whose device ID contains "USB" and has hardware
                         // IDs, whether or not it is a printer. The matching by port happens later,
                         // in CheckConnectPrinterUSB.
                         if (str.IndexOf("USB") > -1)
                         {
                             item.pnpDeviceID = str;
-                            if (obj2.GetPropertyValue("HardwareID") != null)
+                            if (pnpEntity.GetPropertyValue("HardwareID") != null)
                             {
-                                propertyValue = obj2.GetPropertyValue("HardwareID") as string[];
+                                propertyValue = pnpEntity.GetPropertyValue("HardwareID") as string[];
                                 item.hardWareID = propertyValue;
                                 lstPNPUSBprinterUtil.Add(item);
                                 flag = true;
                             }
                         }
                     }
-                    obj2.Dispose();
+                    pnpEntity.Dispose();
                 }
             }
             catch (Exception exception)
