@@ -778,10 +778,10 @@ namespace TELRORIX.PrinterController
                     }
                     // A printer is supported only when its SNMP sysObjectID exactly matches one
                     // configured model. The matching model name is then copied onto the printer.
-                    foreach (CurrentPrinter printer2 in TELRORIX.Entity.AppSettings.CreateInstance().LstCurrentPrinter)
+                    foreach (CurrentPrinter configuredModel in TELRORIX.Entity.AppSettings.CreateInstance().LstCurrentPrinter)
                     {
-                        string sysOName = printer2.SysOName;
-                        if (printer.sysOID.Equals(printer2.SysOid))
+                        string sysOName = configuredModel.SysOName;
+                        if (printer.sysOID.Equals(configuredModel.SysOid))
                         {
                             printer.PrinterModelName = sysOName;
                             return true;
@@ -827,16 +827,16 @@ namespace TELRORIX.PrinterController
                 {
                     foreach (string str in printer.hardWareID)
                     {
-                        foreach (CurrentPrinter printer2 in TELRORIX.Entity.AppSettings.CreateInstance().LstCurrentPrinter)
+                        foreach (CurrentPrinter configuredModel in TELRORIX.Entity.AppSettings.CreateInstance().LstCurrentPrinter)
                         {
-                            List<string> sysOPNPHardwareID = printer2.SysOPNPHardwareID;
-                            string sysOName = printer2.SysOName;
-                            foreach (string str3 in sysOPNPHardwareID)
+                            List<string> sysOPNPHardwareID = configuredModel.SysOPNPHardwareID;
+                            string sysOName = configuredModel.SysOName;
+                            foreach (string configuredID in sysOPNPHardwareID)
                             {
                                 // The equality and StartsWith tests are already covered by
                                 // IndexOf. In effect, any hardware ID that contains the configured
                                 // ID counts as a match.
-                                if (str.Equals(str3) || str.StartsWith(str3) || (str.IndexOf(str3) > -1))
+                                if (str.Equals(configuredID) || str.StartsWith(configuredID) || (str.IndexOf(configuredID) > -1))
                                 {
                                     printer.PrinterModelName = sysOName;
                                     return true;
