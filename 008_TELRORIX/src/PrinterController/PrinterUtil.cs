@@ -961,10 +961,10 @@ namespace TELRORIX.PrinterController
                 {
                     properties = defaultPrinter.GetType().GetProperties();
                 }
-                foreach (PropertyInfo info2 in properties)
+                foreach (PropertyInfo property in properties)
                 {
-                    object obj2 = info2.GetValue(defaultPrinter, null) ?? "(null)";
-                    LogCtrl.WritelogInfo(info2.Name + ": " + obj2.ToString());
+                    object value = property.GetValue(defaultPrinter, null) ?? "(null)";
+                    LogCtrl.WritelogInfo(property.Name + ": " + value.ToString());
                 }
                 LogCtrl.WritelogInfo(LogMessage.LOG_ALL_PROPERTIES_3);
                 return true;
