@@ -985,8 +985,8 @@ namespace TELRORIX.PrinterController
                 int count = 0;
                 // The value is accepted only when the native call returns 1 and the byte count is
                 // positive. Every other outcome returns an empty string.
-                int num2 = TELRORIX.Common.BRATEVEXNativeMethods.Printer_GetMib_From_Address(ipAddressDefaultPrinter, communityName, inputOID, bytes, ref count);
-                if ((num2 == 1) && (count > 0))
+                int result = TELRORIX.Common.BRATEVEXNativeMethods.Printer_GetMib_From_Address(ipAddressDefaultPrinter, communityName, inputOID, bytes, ref count);
+                if ((result == 1) && (count > 0))
                 {
                     // The bytes are decoded with the system ANSI code page, not UTF-8.
                     str = Encoding.Default.GetString(bytes, 0, count);
@@ -1018,15 +1018,15 @@ namespace TELRORIX.PrinterController
                 while (true)
                 {
                     ListOID item = new ListOID();
-                    int num2 = TELRORIX.Common.BRATEVEXNativeMethods.Printer_GetNextMib_From_Address(ipAddressDefaultPrinter, communityName, inputOID, buf_szOut_oid, buf_szOut_snmpValue, ref buf_szOut_snmpValue_len);
+                    int result = TELRORIX.Common.BRATEVEXNativeMethods.Printer_GetNextMib_From_Address(ipAddressDefaultPrinter, communityName, inputOID, buf_szOut_oid, buf_szOut_snmpValue, ref buf_szOut_snmpValue_len);
                     inputOID = buf_szOut_oid.ToString();
-                    if (num2 <= 0)
+                    if (result <= 0)
                     {
                         break;
                     }
                     item.oid = inputOID;
-                    string str2 = Encoding.Default.GetString(buf_szOut_snmpValue, 0, buf_szOut_snmpValue_len);
-                    item.value = str2;
+                    string snmpValue = Encoding.Default.GetString(buf_szOut_snmpValue, 0, buf_szOut_snmpValue_len);
+                    item.value = snmpValue;
                     // The row index is the last OID component. For example,
                     // "1.3.6.1.2.1.43.5.1.1.2.1" gives index "1".
                     item.index = inputOID.Substring(inputOID.LastIndexOf(".") + 1);
