@@ -1046,16 +1046,16 @@ namespace TELRORIX.PrinterController
             // Each hex digit holds four bits, and bit 0 is the most significant bit of the first
             // digit. For example, "A0" with bit 2 reads digit 'A' (1010), masks it with 8>>2=2,
             // and returns true.
-            int num = bitPosition / 4;
-            int num2 = bitPosition % 4;
+            int digitIndex = bitPosition / 4;
+            int bitInDigit = bitPosition % 4;
             // A bit position beyond the end of the string returns false instead of throwing. A
             // character that is not a hex digit still throws from int.Parse.
-            if (num >= hexString.Length)
+            if (digitIndex >= hexString.Length)
             {
                 return false;
             }
-            int num3 = int.Parse(hexString.Substring(num, 1), NumberStyles.HexNumber);
-            return ((num3 & (8 >> num2)) != 0);
+            int digitValue = int.Parse(hexString.Substring(digitIndex, 1), NumberStyles.HexNumber);
+            return ((digitValue & (8 >> bitInDigit)) != 0);
         }
 
         public static bool getPortAddress(ref string strTmp, PrinterSetting printer)
