@@ -1099,11 +1099,11 @@ namespace TELRORIX.PrinterController
             // Throws when timeShow is not a date or durationTime is not a number, because there is
             // no catch. Returns true once at least durationTime seconds have passed since
             // timeShow.
-            DateTime time2 = Convert.ToDateTime(timeShow);
+            DateTime shownTime = Convert.ToDateTime(timeShow);
             double totalSeconds = Convert.ToDouble(durationTime);
-            TimeSpan span = TimeSpan.FromSeconds(totalSeconds);
-            TimeSpan span2 = now.Subtract(time2) - span;
-            if (span2.TotalSeconds < 0.0)
+            TimeSpan duration = TimeSpan.FromSeconds(totalSeconds);
+            TimeSpan timePastDuration = now.Subtract(shownTime) - duration;
+            if (timePastDuration.TotalSeconds < 0.0)
             {
                 return false;
             }
