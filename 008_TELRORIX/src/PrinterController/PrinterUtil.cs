@@ -1113,34 +1113,34 @@ namespace TELRORIX.PrinterController
         public static PrinterSetting GetPrinterUtilWithNameAndIP(string ipAddressDefaultPrinter, string printerName, bool callFromDefault)
         {
             PrinterSetting setting = new PrinterSetting();
-            foreach (PrinterSetting setting2 in m_printerListUtil)
+            foreach (PrinterSetting printer in m_printerListUtil)
             {
                 if (!string.IsNullOrEmpty(ipAddressDefaultPrinter))
                 {
                     string portAddress = string.Empty;
-                    getPortAddress(ref portAddress, setting2);
+                    getPortAddress(ref portAddress, printer);
                     // Both addresses are re-resolved on every loop pass, and each resolution may
                     // ping a host name.
                     ipAddressDefaultPrinter = GetIPAddressPrinterDHCP(ipAddressDefaultPrinter);
                     portAddress = GetIPAddressPrinterDHCP(portAddress);
-                    if (CompareValue(setting2.nameOS, printerName) && CompareValue(portAddress, ipAddressDefaultPrinter))
+                    if (CompareValue(printer.nameOS, printerName) && CompareValue(portAddress, ipAddressDefaultPrinter))
                     {
                         // Writes the resolved address back into whichever family slot the printer
                         // already uses. IPv6 is used when there is no IPv4 address.
-                        if (string.IsNullOrEmpty(setting2.ipv4Address))
+                        if (string.IsNullOrEmpty(printer.ipv4Address))
                         {
-                            setting2.ipv6Address = ipAddressDefaultPrinter;
+                            printer.ipv6Address = ipAddressDefaultPrinter;
                         }
                         else
                         {
-                            setting2.ipv4Address = ipAddressDefaultPrinter;
+                            printer.ipv4Address = ipAddressDefaultPrinter;
                         }
                         if (callFromDefault)
                         {
-                            SavePrinterDefault(setting2);
+                            SavePrinterDefault(printer);
                             m_defaultPrinterPort = ipAddressDefaultPrinter;
                         }
-                        setting = setting2;
+                        setting = printer;
                         break;
                     }
                 }
@@ -1189,11 +1189,11 @@ namespace TELRORIX.PrinterController
         public static PrinterSetting GetPrinterUtilWithName(string printerName)
         {
             PrinterSetting setting = new PrinterSetting();
-            foreach (PrinterSetting setting2 in m_printerListUtil)
+            foreach (PrinterSetting printer in m_printerListUtil)
             {
-                if (!string.IsNullOrEmpty(printerName) && printerName.Equals(setting2.nameOS))
+                if (!string.IsNullOrEmpty(printerName) && printerName.Equals(printer.nameOS))
                 {
-                    setting = setting2;
+                    setting = printer;
                     break;
                 }
             }
