@@ -1246,9 +1246,9 @@ namespace TELRORIX.PrinterController
             {
                 LogCtrl.WritelogError(exception);
             }
-            catch (Exception exception2)
+            catch (Exception exception)
             {
-                LogCtrl.WritelogError(exception2);
+                LogCtrl.WritelogError(exception);
             }
             finally
             {
@@ -1430,18 +1430,18 @@ namespace TELRORIX.PrinterController
                             {
                                 LogCtrl.WritelogError(exception);
                             }
-                            catch (ExternalException exception2)
+                            catch (ExternalException exception)
                             {
-                                LogCtrl.WritelogError(exception2);
+                                LogCtrl.WritelogError(exception);
                             }
                         }
                     }
                 }
                 return false;
             }
-            catch (Exception exception3)
+            catch (Exception exception)
             {
-                LogCtrl.WritelogError(exception3);
+                LogCtrl.WritelogError(exception);
                 return false;
             }
             finally
