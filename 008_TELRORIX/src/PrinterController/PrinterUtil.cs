@@ -1409,7 +1409,7 @@ namespace TELRORIX.PrinterController
                 }
                 if (realIcon != null)
                 {
-                    using (Bitmap bitmap2 = new Bitmap(realIcon))
+                    using (Bitmap iconCopy = new Bitmap(realIcon))
                     {
                         // The icon is saved only when CheckDiskSpace returns false.
                         // BmpToBytes_MemStream disposes the bitmap it is given, so realIcon is
@@ -1418,8 +1418,8 @@ namespace TELRORIX.PrinterController
                         {
                             try
                             {
-                                Bitmap bitmap = new Bitmap(bitmap2);
-                                bitmap2.Dispose();
+                                Bitmap bitmap = new Bitmap(iconCopy);
+                                iconCopy.Dispose();
                                 bitmap.Save(iconPath, ImageFormat.Png);
                                 bitmap.Dispose();
                                 bitmap = null;
