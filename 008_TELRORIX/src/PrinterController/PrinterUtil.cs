@@ -1400,11 +1400,11 @@ namespace TELRORIX.PrinterController
                 {
                     return false;
                 }
-                string iconPath = Path.Combine(folderIcon, printer.PrinterModelName + ".png");
+                string iconFile = Path.Combine(folderIcon, printer.PrinterModelName + ".png");
                 // An existing file for this model is reused and the new bitmap is discarded.
-                if (!string.IsNullOrEmpty(iconPath) && File.Exists(iconPath))
+                if (!string.IsNullOrEmpty(iconFile) && File.Exists(iconFile))
                 {
-                    printer.iconPath = iconPath;
+                    printer.iconPath = iconFile;
                     return true;
                 }
                 if (realIcon != null)
@@ -1414,16 +1414,16 @@ namespace TELRORIX.PrinterController
                         // The icon is saved only when CheckDiskSpace returns false.
                         // BmpToBytes_MemStream disposes the bitmap it is given, so realIcon is
                         // already disposed once this size check has run.
-                        if (!BRATEVEXUtility.CheckDiskSpace(iconPath, BmpToBytes_MemStream(realIcon).Length.ToString()))
+                        if (!BRATEVEXUtility.CheckDiskSpace(iconFile, BmpToBytes_MemStream(realIcon).Length.ToString()))
                         {
                             try
                             {
                                 Bitmap bitmap = new Bitmap(iconCopy);
                                 iconCopy.Dispose();
-                                bitmap.Save(iconPath, ImageFormat.Png);
+                                bitmap.Save(iconFile, ImageFormat.Png);
                                 bitmap.Dispose();
                                 bitmap = null;
-                                printer.iconPath = iconPath;
+                                printer.iconPath = iconFile;
                                 return true;
                             }
                             catch (ArgumentNullException exception)
