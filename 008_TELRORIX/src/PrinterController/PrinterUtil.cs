@@ -1271,14 +1271,14 @@ namespace TELRORIX.PrinterController
                 // The cached file is looked up by the OS printer name but copied under the model
                 // name. PrinterModelName is not null-checked, so a null value throws into the
                 // catch.
-                string str = printer.PrinterModelName.Trim() + ".png";
-                string str2 = printer.nameOS + ".png";
+                string modelFileName = printer.PrinterModelName.Trim() + ".png";
+                string cachedFileName = printer.nameOS + ".png";
                 foreach (FileData data in FastDirectoryEnumerator.GetFiles(folderIconWin8Temp, "*.png", SearchOption.TopDirectoryOnly).ToList<FileData>())
                 {
-                    if (data.Name.Equals(str2))
+                    if (data.Name.Equals(cachedFileName))
                     {
                         printer.iconPath = data.Path;
-                        string destFileName = Path.Combine(folderIconWin8, str);
+                        string destFileName = Path.Combine(folderIconWin8, modelFileName);
                         if (BRATEVEXUtility.CopyFile(data.Path, destFileName))
                         {
                             printer.iconPath = destFileName;
