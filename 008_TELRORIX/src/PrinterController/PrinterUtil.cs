@@ -1305,19 +1305,19 @@ namespace TELRORIX.PrinterController
             {
                 Bitmap realIcon = null;
                 string printerName = printer.nameOS;
-                string str2 = string.Empty;
+                string iconLocation = string.Empty;
                 bool ok = BRATEVEXNativeMethods.getIconPath(printerName, Constant.KEY_ICONPATH, iconPath);
                 LogCtrl.WritelogInfo(LogMessage.FUNC_DISCOVERY_1 + ok.ToString());
-                LogCtrl.WritelogInfo(LogMessage.FUNC_DISCOVERY_2 + str2);
+                LogCtrl.WritelogInfo(LogMessage.FUNC_DISCOVERY_2 + iconLocation);
                 if (ok)
                 {
-                    Bitmap bitmap2;
-                    str2 = iconPath.ToString();
+                    Bitmap extractedIcon;
+                    iconLocation = iconPath.ToString();
                     // A path without ".dll" is loaded as an image file. A DLL path must have the
                     // form "file,index" with exactly one comma, or no icon is produced.
-                    if (str2.IndexOf(".dll") == -1)
+                    if (iconLocation.IndexOf(".dll") == -1)
                     {
-                        realIcon = ResizeImage(str2);
+                        realIcon = ResizeImage(iconLocation);
                         if (realIcon != null)
                         {
                             return SaveIcon(ref realIcon, printer, folderIconWin7);
@@ -1326,16 +1326,16 @@ namespace TELRORIX.PrinterController
                     else
                     {
                         string[] strArray = new string[0];
-                        if (str2.Contains(","))
+                        if (iconLocation.Contains(","))
                         {
-                            strArray = str2.Split(new char[] { ',' });
+                            strArray = iconLocation.Split(new char[] { ',' });
                         }
                         if (strArray.Length == 2)
                         {
-                            bitmap2 = ExtractImage(strArray[0], strArray[1]);
-                            if (bitmap2 != null)
+                            extractedIcon = ExtractImage(strArray[0], strArray[1]);
+                            if (extractedIcon != null)
                             {
-                                realIcon = ResizeImageWithSize(bitmap2, 160, 160);
+                                realIcon = ResizeImageWithSize(extractedIcon, 160, 160);
                             }
                             if (realIcon != null)
                             {
