@@ -1369,20 +1369,20 @@ namespace TELRORIX.PrinterController
             try
             {
                 Icon bigIcon = null;
-                int num = Convert.ToInt32(number);
+                int iconIndex = Convert.ToInt32(number);
                 using (IconExtractor extractor = new IconExtractor(file))
                 {
-                    bigIcon = extractor.CreateIcon(num);
+                    bigIcon = extractor.CreateIcon(iconIndex);
                 }
                 List<Icon> icons = IconExtractor.SplitIcon(bigIcon);
-                var item1 = from x in icons
-                            select x.Width;
+                var widths = from x in icons
+                             select x.Width;
                 // Concatenating an empty array does not help with an empty icon list: Max throws,
                 // and the catch returns null.
-                int num2 = Enumerable.Concat(item1, new int[0]).Max();
-                LogCtrl.WritelogInfo(LogMessage.EXTRACT_IMAGE + num2);
+                int maxWidth = Enumerable.Concat(widths, new int[0]).Max();
+                LogCtrl.WritelogInfo(LogMessage.EXTRACT_IMAGE + maxWidth);
                 // Keeps the widest frame from the icon resource.
-                bigIcon = icons.Where<Icon>(x => x.Width == num2).FirstOrDefault();
+                bigIcon = icons.Where<Icon>(x => x.Width == maxWidth).FirstOrDefault();
                 return Bitmap.FromHicon(bigIcon.Handle);
             }
             catch (Exception exception)
