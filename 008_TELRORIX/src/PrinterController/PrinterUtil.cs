@@ -1504,12 +1504,12 @@ namespace TELRORIX.PrinterController
             {
                 // 0xa0 is 160, the same size as resizedW and resizedH.
                 Bitmap image = new Bitmap(0xa0, 0xa0);
-                Image image2 = Image.FromFile(inputPath);
+                Image sourceImage = Image.FromFile(inputPath);
                 using (Graphics graphics = Graphics.FromImage(image))
                 {
-                    graphics.DrawImage(image2, 0, 0, 0xa0, 0xa0);
+                    graphics.DrawImage(sourceImage, 0, 0, 0xa0, 0xa0);
                 }
-                image2.Dispose();
+                sourceImage.Dispose();
                 return image;
             }
             catch (Exception exception)
