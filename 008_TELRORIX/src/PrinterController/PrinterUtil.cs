@@ -1591,11 +1591,11 @@ namespace TELRORIX.PrinterController
 
         public static string StringEncodingConvert(string strText, string strSrcEncoding, string strDestEncoding)
         {
-            Encoding encoding = Encoding.GetEncoding(strSrcEncoding);
-            Encoding encoding2 = Encoding.GetEncoding(strDestEncoding);
-            byte[] bytes = encoding.GetBytes(strText);
-            byte[] buffer = Encoding.Convert(encoding, encoding2, bytes);
-            return encoding2.GetString(buffer);
+            Encoding srcEncoding = Encoding.GetEncoding(strSrcEncoding);
+            Encoding destEncoding = Encoding.GetEncoding(strDestEncoding);
+            byte[] bytes = srcEncoding.GetBytes(strText);
+            byte[] buffer = Encoding.Convert(srcEncoding, destEncoding, bytes);
+            return destEncoding.GetString(buffer);
         }
 
         public static string ConvertMIBNumberToString(string mibNum)
