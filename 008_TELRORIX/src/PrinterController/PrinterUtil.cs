@@ -1794,20 +1794,20 @@ namespace TELRORIX.PrinterController
             {
                 // The key is driver name plus port name joined with no separator, so different
                 // pairs can form the same string.
-                string str = infor.DriverName + infor.PortName;
-                foreach (UpdateFwINI infor2 in UpdateFwINI.Instance.UpdateFW)
+                string key = infor.DriverName + infor.PortName;
+                foreach (UpdateFwINI entry in UpdateFwINI.Instance.UpdateFW)
                 {
-                    string str2 = infor2.DriverName + infor2.PortName;
-                    if (str2.Equals(str))
+                    string entryKey = entry.DriverName + entry.PortName;
+                    if (entryKey.Equals(key))
                     {
-                        if (infor2.IsUpdating)
+                        if (entry.IsUpdating)
                         {
                             // FirstOrDefault followed by a member access throws when no configured
                             // model lists the driver. The catch then returns false.
                             string strOSTimeOutUpdate = (from x in m_appSettings.LstCurrentPrinter
                                                          where x.SysODriverName.Contains(infor.DriverName)
                                                          select x).FirstOrDefault<CurrentPrinter>().SysOSTimeOutUpdate;
-                            DateTime time = Convert.ToDateTime(infor2.LastTimeUpdate) + TimeSpan.FromSeconds((double)Convert.ToInt32(strOSTimeOutUpdate));
+                            DateTime time = Convert.ToDateTime(entry.LastTimeUpdate) + TimeSpan.FromSeconds((double)Convert.ToInt32(strOSTimeOutUpdate));
                             // Milliseconds is only the 0–999 millisecond part of the difference,
                             // not the total time, so this comparison does not measure the whole
                             // interval.
@@ -1849,16 +1849,16 @@ namespace TELRORIX.PrinterController
             {
                 // Entries are identified by driver, port and current user. A match is replaced by
                 // removing it and appending the new entry, which moves it to the end.
-                string str = infor.DriverName + infor.PortName + infor.CurrentUser;
+                string key = infor.DriverName + infor.PortName + infor.CurrentUser;
                 List<UpdateFwINI> updateFW = UpdateFwINI.Instance.UpdateFW;
-                foreach (UpdateFwINI infor2 in updateFW)
+                foreach (UpdateFwINI entry in updateFW)
                 {
-                    string str2 = infor2.DriverName + infor2.PortName + infor2.CurrentUser;
-                    if (str2.Equals(str))
+                    string entryKey = entry.DriverName + entry.PortName + entry.CurrentUser;
+                    if (entryKey.Equals(key))
                     {
                         // The loop returns right after changing the list, so the enumerator is
                         // never advanced past the change.
-                        updateFW.Remove(infor2);
+                        updateFW.Remove(entry);
                         updateFW.Add(infor);
                         return true;
                     }
