@@ -1832,9 +1832,9 @@ namespace TELRORIX.PrinterController
                 string strOSTimeOutUpdate = (from x in m_appSettings.LstCurrentPrinter
                                              where x.SysODriverName.Contains(BRATEVEXUtility.infor.DriverName)
                                              select x).FirstOrDefault<CurrentPrinter>().SysOSTimeOutUpdate;
-                DateTime time2 = Convert.ToDateTime(BRATEVEXUtility.infor.LastTimeUpdate) + TimeSpan.FromSeconds((double)Convert.ToInt32(strOSTimeOutUpdate));
+                DateTime timeOutAt = Convert.ToDateTime(BRATEVEXUtility.infor.LastTimeUpdate) + TimeSpan.FromSeconds((double)Convert.ToInt32(strOSTimeOutUpdate));
                 // This uses the same millisecond part as CheckPrinterIsUpdate.
-                return (DateTime.Now.Subtract(time2).Milliseconds > 0);
+                return (DateTime.Now.Subtract(timeOutAt).Milliseconds > 0);
             }
             catch (Exception exception)
             {
