@@ -1903,24 +1903,24 @@ namespace TELRORIX.PrinterController
                 LogCtrl.WritelogError(exception);
                 return false;
             }
-            catch (InvalidOperationException exception2)
+            catch (InvalidOperationException exception)
             {
-                LogCtrl.WritelogError(exception2);
+                LogCtrl.WritelogError(exception);
                 return false;
             }
-            catch (FileNotFoundException exception3)
+            catch (FileNotFoundException exception)
             {
-                LogCtrl.WritelogError(exception3);
+                LogCtrl.WritelogError(exception);
                 return false;
             }
-            catch (Win32Exception exception4)
+            catch (Win32Exception exception)
             {
-                LogCtrl.WritelogError(exception4);
+                LogCtrl.WritelogError(exception);
                 return false;
             }
-            catch (Exception exception5)
+            catch (Exception exception)
             {
-                LogCtrl.WritelogError(exception5);
+                LogCtrl.WritelogError(exception);
                 return false;
             }
         }
@@ -1953,17 +1953,17 @@ namespace TELRORIX.PrinterController
             {
                 LogCtrl.WritelogError(exception);
             }
-            catch (ObjectDisposedException exception2)
+            catch (ObjectDisposedException exception)
             {
-                LogCtrl.WritelogError(exception2);
+                LogCtrl.WritelogError(exception);
             }
-            catch (InvalidOperationException exception4)
+            catch (InvalidOperationException exception)
             {
-                LogCtrl.WritelogError(exception4);
+                LogCtrl.WritelogError(exception);
             }
-            catch (FileNotFoundException exception3)
+            catch (FileNotFoundException exception)
             {
-                LogCtrl.WritelogError(exception3);
+                LogCtrl.WritelogError(exception);
             }
         }
 
