@@ -2419,14 +2419,14 @@ namespace TELRORIX.PrinterController
                             if ((!string.IsNullOrEmpty(alert.alert_code_string)) || (implPrtAlertSeverityWarningLevelInt == 3) || (implPrtAlertSeverityWarningLevelInt == 4) || (implPrtAlertSeverityWarningLevelInt == 5) || (implPrtAlertSeverityCriticalLevelInt == 3) || (implPrtAlertSeverityCriticalLevelInt == 4) || (implPrtAlertSeverityCriticalLevelInt == 5))
                             {
                                 string item = alert.alert_string;
-                                string str2 = alert.alert_code_string;
-                                if (!string.IsNullOrEmpty(str2))
+                                string alertCode = alert.alert_code_string;
+                                if (!string.IsNullOrEmpty(alertCode))
                                 {
-                                    item = string.Format("{0} [{1}]", item, str2);
+                                    item = string.Format("{0} [{1}]", item, alertCode);
                                 }
                                 lstArlert.Add(new AlertCodeString
                                 {
-                                    AlertCode = str2,
+                                    AlertCode = alertCode,
                                     AlertString = item,
                                     IsWarning = isWarning,
                                 });
