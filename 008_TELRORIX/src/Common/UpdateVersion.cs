@@ -65,27 +65,27 @@ namespace TELRORIX.Common
 
                     return null;
                 }
-                catch (NotSupportedException exception2)
+                catch (NotSupportedException exception)
                 {
-                    LogCtrl.WritelogError(exception2);
+                    LogCtrl.WritelogError(exception);
 
                     return null;
                 }
-                catch (ArgumentNullException exception3)
+                catch (ArgumentNullException exception)
                 {
-                    LogCtrl.WritelogError(exception3);
+                    LogCtrl.WritelogError(exception);
 
                     return null;
                 }
-                catch (System.Security.SecurityException exception4)
+                catch (System.Security.SecurityException exception)
                 {
-                    LogCtrl.WritelogError(exception4);
+                    LogCtrl.WritelogError(exception);
 
                     return null;
                 }
-                catch (UriFormatException exception5)
+                catch (UriFormatException exception)
                 {
-                    LogCtrl.WritelogError(exception5);
+                    LogCtrl.WritelogError(exception);
 
                     return null;
                 }
