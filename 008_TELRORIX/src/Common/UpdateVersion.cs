@@ -100,7 +100,7 @@ namespace TELRORIX.Common
         public static bool DownLoadFile(string url, string filePath)
         {
             Stream responseStream = null;
-            Stream stream2 = null;
+            Stream fileStream = null;
 
             try
             {
@@ -117,7 +117,7 @@ namespace TELRORIX.Common
                 }
 
                 // FileMode.Create truncates any existing content before writing.
-                stream2 = new FileStream(filePath, FileMode.Create, FileAccess.Write, FileShare.None);
+                fileStream = new FileStream(filePath, FileMode.Create, FileAccess.Write, FileShare.None);
 
                 int count;
 
@@ -140,7 +140,7 @@ namespace TELRORIX.Common
                 // Copies in 2048-byte chunks until Read returns 0 at end of stream.
                 while ((count = responseStream.Read(buffer, 0, buffer.Length)) > 0)
                 {
-                    stream2.Write(buffer, 0, count);
+                    fileStream.Write(buffer, 0, count);
                 }
             }
             catch (Exception exception)
@@ -156,9 +156,9 @@ namespace TELRORIX.Common
                     responseStream.Close();
                 }
 
-                if (stream2 != null)
+                if (fileStream != null)
                 {
-                    stream2.Close();
+                    fileStream.Close();
                 }
             }
 
