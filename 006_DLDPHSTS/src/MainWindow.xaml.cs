@@ -518,8 +518,8 @@ namespace DLDPHSTS
                 List<AlertCodeString> AlertDes = new List<AlertCodeString>();
                 // deviceStatus is marked as error only when alerts were found. The return value is
                 // true exactly when AlertDes is non-empty.
-                bool result2 = PrinterUtil.GetAlertDescription(pStatusFromDll, ref AlertDes);
-                if (result2 && AlertDes.Count > 0)
+                bool hasAlerts = PrinterUtil.GetAlertDescription(pStatusFromDll, ref AlertDes);
+                if (hasAlerts && AlertDes.Count > 0)
                 {
                     printer.AlertDescription = AlertDes;
                     printer.deviceStatus = (Int32)EnumDeviceStatus.deviceStatusError;                    
