@@ -107,15 +107,15 @@ namespace TELRORIX.Entity
             lock (_lockAlertDescription)
             {
 
-                List<AlertDescription> temp2 = new List<AlertDescription>();
+                List<AlertDescription> newList = new List<AlertDescription>();
                 //tao 1 instance moi
                 if (this._lstAlertDescription != null)
                 {
-                    temp2.AddRange(this._lstAlertDescription);
+                    newList.AddRange(this._lstAlertDescription);
                 }
-                temp2.Add(temp);
+                newList.Add(temp);
 
-                this.SetProperty(ref this._lstAlertDescription, temp2);
+                this.SetProperty(ref this._lstAlertDescription, newList);
             }
         }
         public AlertDescription current = new AlertDescription();
