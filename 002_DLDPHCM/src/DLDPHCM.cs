@@ -337,9 +337,9 @@ namespace DLDPHCM
         {
             try
             {
-                var v1 = new Version(current.ToString());
-                var v2 = new Version(lastest.ToString());
-                return v1.CompareTo(v2) < 0;
+                var currentVersion = new Version(current.ToString());
+                var latestVersion = new Version(lastest.ToString());
+                return currentVersion.CompareTo(latestVersion) < 0;
             }
             catch (Exception ex)
             {
