@@ -65,10 +65,10 @@ namespace RENTAVEX.Controller.MyAction
                     PropertyInfo[] properties = base.GetType().GetProperties();
                     for (int i = 0; i < properties.Length; i++)
                     {
-                        object obj2 = properties[i].GetValue(this, null);
-                        if ((obj2 != null) && (obj2 is ScanImageData))
+                        object propertyValue = properties[i].GetValue(this, null);
+                        if ((propertyValue != null) && (propertyValue is ScanImageData))
                         {
-                            ScanImageData data = (ScanImageData) obj2;
+                            ScanImageData data = (ScanImageData) propertyValue;
                             data.Img = flag ? Utility.BitmapFromUri(path + fileName, DECODEPIXEL.ORIGINAL) : Utility.BitmapFromUri(path + fileName);
                             // Frozen so the bitmap can be read from other threads.
                             data.Img.Freeze();
@@ -107,15 +107,15 @@ namespace RENTAVEX.Controller.MyAction
                 LogCtrl.WritelogError(exception);
                 throw exception;
             }
-            catch (InvalidOperationException exception2)
+            catch (InvalidOperationException exception)
             {
-                LogCtrl.WritelogError(exception2);
-                throw exception2;
+                LogCtrl.WritelogError(exception);
+                throw exception;
             }
-            catch (Exception exception3)
+            catch (Exception exception)
             {
-                LogCtrl.WritelogError(exception3);
-                throw exception3;
+                LogCtrl.WritelogError(exception);
+                throw exception;
             }
         }
 
@@ -152,7 +152,7 @@ namespace RENTAVEX.Controller.MyAction
         {
             int num = 0;
             bool flag = true;
-            bool flag2 = false;
+            bool isTempCopy = false;
             string srcPath = string.Empty;
             string dstPath = string.Empty;
             string editPath = string.Empty;
@@ -174,7 +174,7 @@ namespace RENTAVEX.Controller.MyAction
                 }
                 else
                 {
-                    flag2 = true;
+                    isTempCopy = true;
                 }
                 long width = 0L;
                 long height = 0L;
@@ -205,14 +205,14 @@ namespace RENTAVEX.Controller.MyAction
                 flag = false;
                 LogCtrl.WritelogError(exception);
             }
-            catch (Exception exception2)
+            catch (Exception exception)
             {
                 flag = false;
-                LogCtrl.WritelogError(exception2);
+                LogCtrl.WritelogError(exception);
             }
             finally
             {
-                if (flag2)
+                if (isTempCopy)
                 {
                     ScanUtils.DeleteFileTemp(srcPath);
                 }
