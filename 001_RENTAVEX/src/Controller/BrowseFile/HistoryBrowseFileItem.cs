@@ -165,9 +165,9 @@ namespace RENTAVEX.Controller.BrowseFile
                     }
                     else
                     {
-                        BrowseFilePage page2 = this.listHistory[i];
-                        folder.Name = folder.Name + @"\" + page2.ServerName;
-                        folder.Path = folder.Path + @"\" + page2.FolderCurrentId;
+                        BrowseFilePage page = this.listHistory[i];
+                        folder.Name = folder.Name + @"\" + page.ServerName;
+                        folder.Path = folder.Path + @"\" + page.FolderCurrentId;
                     }
                 }
             }
@@ -199,8 +199,8 @@ namespace RENTAVEX.Controller.BrowseFile
             {
                 for (int i = 0; i <= (this.index - 1); i++)
                 {
-                    BrowseFilePage page2 = this.listHistory[i];
-                    listItemArrow.Add(new ItemArrow { Name = page2.ServerName, Path = page2.FolderCurrentId });
+                    BrowseFilePage page = this.listHistory[i];
+                    listItemArrow.Add(new ItemArrow { Name = page.ServerName, Path = page.FolderCurrentId });
                 }
             }
             base.SetProperty<List<ItemArrow>>(ref this.listItemArrow, listItemArrow, null);
