@@ -277,7 +277,7 @@ namespace RENTAVEX.View
                 strArray = (from o in strArray
                             where !string.IsNullOrEmpty(o)
                             select o).ToArray();
-                string[] strArray2 = current.DisplayPath.Split(new char[] { '\\' });
+                string[] displayNames = current.DisplayPath.Split(new char[] { '\\' });
                 // Starts at 1 so the first id segment, taken as the root, is not added again; the
                 // history already holds a root entry at index 0.
                 for (int i = 1; i < strArray.Count(); i++)
@@ -285,7 +285,7 @@ namespace RENTAVEX.View
                     BrowseFilePage browseFilePage = new BrowseFilePage();
                     browseFilePage.ServerID = current.ServerID.ToString();
                     browseFilePage.FolderCurrentId = strArray[i];
-                    browseFilePage.ServerName = strArray2[i];
+                    browseFilePage.ServerName = displayNames[i];
                     browseFilePage.BrowseFileType = BROWSEFILETYPE.CSBSERVICE;
                     browseFilePage.Container = new ListContainer();
                     browseFilePages.Add(browseFilePage);
