@@ -145,19 +145,19 @@ namespace TELRORIX.PrinterController
         public static string GetCurrentLocalization(string ipAddressDefaultPrinter, string communityName)
         {
             List<ListOID> nextMIBWithIPAddress = new List<ListOID>();
-            string str = string.Empty;
-            string str2 = string.Empty;
-            string str3 = string.Empty;
+            string language = string.Empty;
+            string country = string.Empty;
+            string characterSet = string.Empty;
             // Only the first row returned by the walk is used. Its index becomes the suffix of the
             // three column OIDs read below. Only the last of the three reads is returned.
             nextMIBWithIPAddress = GetNextMIBWithIPAddress(ipAddressDefaultPrinter, communityName, "1.3.6.1.2.1.43.5.1.1.2");
             if (nextMIBWithIPAddress.Count > 0)
             {
-                str = GetMIBWithIPAddress(ipAddressDefaultPrinter, communityName, "1.3.6.1.2.1.43.7.1.1.2.1." + nextMIBWithIPAddress[0].index);
-                str2 = GetMIBWithIPAddress(ipAddressDefaultPrinter, communityName, "1.3.6.1.2.1.43.7.1.1.3.1." + nextMIBWithIPAddress[0].index);
-                str3 = GetMIBWithIPAddress(ipAddressDefaultPrinter, communityName, "1.3.6.1.2.1.43.7.1.1.4.1." + nextMIBWithIPAddress[0].index);
+                language = GetMIBWithIPAddress(ipAddressDefaultPrinter, communityName, "1.3.6.1.2.1.43.7.1.1.2.1." + nextMIBWithIPAddress[0].index);
+                country = GetMIBWithIPAddress(ipAddressDefaultPrinter, communityName, "1.3.6.1.2.1.43.7.1.1.3.1." + nextMIBWithIPAddress[0].index);
+                characterSet = GetMIBWithIPAddress(ipAddressDefaultPrinter, communityName, "1.3.6.1.2.1.43.7.1.1.4.1." + nextMIBWithIPAddress[0].index);
             }
-            return str3;
+            return characterSet;
         }
 
         public static List<AlertString> ConvertListAlertErrorString(PrinterSetting printer)
