@@ -480,7 +480,7 @@ namespace RENTAVEX.Controller.MyAction
                 LogCtrl.WritelogInfo(LogMessage.WIA_MESSAGE_GET_PATH_IMAGE);
                 if (m_ScanCompleted != null)
                 {
-                    m_ScanCompleted(100);
+                    m_ScanCompleted((int)SCANERRORCODE.WIA_STOP_SCANNING);
                 }
                 return;
             }
