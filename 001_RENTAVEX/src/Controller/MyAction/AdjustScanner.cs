@@ -121,31 +121,31 @@ namespace RENTAVEX.Controller.MyAction
         {
             add
             {
-                ScanCompleteDelegate a;
-                ScanCompleteDelegate b = m_ScanCompleted;
+                ScanCompleteDelegate check;
+                ScanCompleteDelegate handler = m_ScanCompleted;
                 do
                 {
-                    a = b;
+                    check = handler;
                     // Delegate.Combine returns a new list. The swap only succeeds if m_ScanCompleted still
                     // holds the list it was built from.
-                    ScanCompleteDelegate c = (ScanCompleteDelegate)System.Delegate.Combine((System.Delegate)a,(System.Delegate)value);
-                    b = System.Threading.Interlocked.CompareExchange<ScanCompleteDelegate>(ref m_ScanCompleted, c, a);
+                    ScanCompleteDelegate combine = (ScanCompleteDelegate)System.Delegate.Combine(check,value);
+                    handler = System.Threading.Interlocked.CompareExchange<ScanCompleteDelegate>(ref m_ScanCompleted, combine, check);
                 }
-                while ((object)b != (object)a);
+                while ((object)handler != (object)check);
             }
             remove
             {
-                ScanCompleteDelegate a;
-                ScanCompleteDelegate b = m_ScanCompleted;
+                ScanCompleteDelegate check;
+                ScanCompleteDelegate handler = m_ScanCompleted;
                 do
                 {
-                    a = b;
+                    check = handler;
                     // Delegate.Remove returns a new list, or null when value was the last
                     // subscriber.
-                    ScanCompleteDelegate c = (ScanCompleteDelegate)System.Delegate.Remove((System.Delegate)a, (System.Delegate)value);
-                    b = System.Threading.Interlocked.CompareExchange<ScanCompleteDelegate>(ref m_ScanCompleted, c, a);
+                    ScanCompleteDelegate remove = (ScanCompleteDelegate)System.Delegate.Remove(check, value);
+                    handler = System.Threading.Interlocked.CompareExchange<ScanCompleteDelegate>(ref m_ScanCompleted, remove, check);
                 }
-                while ((object)b != (object)a);
+                while ((object)handler != (object)check);
             }
         }
 
@@ -156,27 +156,27 @@ namespace RENTAVEX.Controller.MyAction
         {
             add
             {
-                ScanCompleteDelegate a;
-                ScanCompleteDelegate b = m_FirstScanCompleted;
+                ScanCompleteDelegate check;
+                ScanCompleteDelegate handler = m_FirstScanCompleted;
                 do
                 {
-                    a = b;
-                    ScanCompleteDelegate c = (ScanCompleteDelegate)System.Delegate.Combine((System.Delegate)a, (System.Delegate)value);
-                    b = System.Threading.Interlocked.CompareExchange<ScanCompleteDelegate>(ref m_FirstScanCompleted, c, a);
+                    check = handler;
+                    ScanCompleteDelegate combine = (ScanCompleteDelegate)System.Delegate.Combine(check, value);
+                    handler = System.Threading.Interlocked.CompareExchange<ScanCompleteDelegate>(ref m_FirstScanCompleted, combine, check);
                 }
-                while ((object)b != (object)a);
+                while ((object)handler != (object)check);
             }
             remove
             {
-                ScanCompleteDelegate a;
-                ScanCompleteDelegate b = m_FirstScanCompleted;
+                ScanCompleteDelegate check;
+                ScanCompleteDelegate handler = m_FirstScanCompleted;
                 do
                 {
-                    a = b;
-                    ScanCompleteDelegate c = (ScanCompleteDelegate)System.Delegate.Remove((System.Delegate)a, (System.Delegate)value);
-                    b = System.Threading.Interlocked.CompareExchange<ScanCompleteDelegate>(ref m_FirstScanCompleted, c, a);
+                    check = handler;
+                    ScanCompleteDelegate remove = (ScanCompleteDelegate)System.Delegate.Remove(check, value);
+                    handler = System.Threading.Interlocked.CompareExchange<ScanCompleteDelegate>(ref m_FirstScanCompleted, remove, check);
                 }
-                while ((object)b != (object)a);
+                while ((object)handler != (object)check);
             }
         }
         #endregion
