@@ -96,6 +96,19 @@ namespace TELRORIX.Tests
             Assert.InRange(DateTime.Now - Convert.ToDateTime(General.Instance.UpdateServiceLastCheck), TimeSpan.Zero, TimeSpan.FromMinutes(1));
         }
 
+        [Fact]
+        public void ReadingTheLastCheckAgainKeepsOneEntryAPrinter()
+        {
+            Assert.True(Firmware.SetPathFirmWare());
+            LastCheckINI.Instance.LastCheck.Clear();
+            LastCheckINI.Instance.LastCheck.Add(new LastCheckINI { PrinterID = "printer1", NeedUpdate = "0" });
+            Assert.True(Firmware.WriteLastCheckIni());
+
+            Assert.True(Firmware.ReadLastCheck());
+            Assert.True(Firmware.ReadLastCheck());
+            Assert.Equal("printer1", Assert.Single(LastCheckINI.Instance.LastCheck).PrinterID);
+        }
+
         /// <summary>The log lines that end an automatic check, read beside the program, which goes on appending.</summary>
         private int CompletedChecks()
         {

@@ -121,7 +121,7 @@ namespace TELRORIX.Common
         }
 
         /// <summary>
-        /// Replaces the shared update list as a whole, unlike ReadLastCheck, which appends. A
+        /// Replaces the shared update list as a whole, as ReadLastCheck replaces its own. A
         /// missing, empty or zero count returns false and leaves the list as it was. A non-numeric
         /// count throws, and the catch returns false.
         /// </summary>
@@ -207,6 +207,7 @@ namespace TELRORIX.Common
                     return false;
                 }
 
+                LastCheck.LastCheck.Clear();
                 for (int i = 0; i < noLastCheck; i++)
                 {
                     TELRORIX.Entity.LastCheckINI lastCheckINI = new TELRORIX.Entity.LastCheckINI();
@@ -219,8 +220,8 @@ namespace TELRORIX.Common
                     lastCheckINI.LatestServerFWversionName = BRATEVEXUtility.GetAppSettingInfo(APPSETTINGTYPE.LASTCHECKINI, "SysLID_" + i.ToString() + "_LatestServerFWversionName", m_FirmwareTmp);
                     lastCheckINI.LatestServerFWversion = BRATEVEXUtility.GetAppSettingInfo(APPSETTINGTYPE.LASTCHECKINI, "SysLID_" + i.ToString() + "_LatestServerFWversion", m_FirmwareTmp);
 
-                    // Entries are appended to the shared list without clearing it, so each call
-                    // adds the file's entries again.
+                    // The shared list was cleared before the loop, so a second call does not
+                    // add the file's entries again.
                     LastCheck.LastCheck.Add(lastCheckINI);
                 }
 
