@@ -47,15 +47,14 @@ namespace BRIVANIA.View
                 token.ThrowIfCancellationRequested();
             }
             InitializeComponent();
-            // When Initialize fails, nothing is prefilled and LoginComplete is never subscribed.
-            // ShowLearnMore still runs.
+            LoginComplete += new EventCompleteLogin(Login_Complete);
+            // When Initialize fails, nothing is prefilled. ShowLearnMore still runs.
             if (Initialize())
             {
                 if (token.IsCancellationRequested)
                 {
                     token.ThrowIfCancellationRequested();
                 }
-                LoginComplete += new EventCompleteLogin(Login_Complete);
                 m_initSetting.InitUserSettings();
                 // Re-read after InitUserSettings so this field refers to the instance that was
                 // just loaded.
