@@ -58,8 +58,8 @@ namespace BRIVANIA
         }
 
         /// <summary>
-        /// Returns true whenever the dialog closes without throwing, whatever button was pressed,
-        /// unless the token was cancelled.
+        /// Returns true when the user signed in through the dialog, unless the token was
+        /// cancelled; closing or cancelling the dialog returns false.
         /// </summary>
         public bool ShowLoginDialog(Window window, CancellationToken token)
         {
@@ -77,8 +77,8 @@ namespace BRIVANIA
             {
                 if (loginDialog.ShowDialog() == true)
                 {
+                    success = true;
                 }
-                success = true;
             }
             catch (Exception ex)
             {

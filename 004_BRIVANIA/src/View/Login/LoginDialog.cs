@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Threading;
 using System.Windows;
 
@@ -17,6 +18,19 @@ namespace BRIVANIA.View.Login
             ResizeMode = ResizeMode.NoResize;
             m_login = new DialogLogin(this, CancellationToken.None);
             Content = m_login;
+        }
+
+        /// <summary>
+        /// The login view closes this window after a successful login; that close gives
+        /// ShowDialog true.
+        /// </summary>
+        protected override void OnClosing(CancelEventArgs e)
+        {
+            if (m_login.Result)
+            {
+                DialogResult = true;
+            }
+            base.OnClosing(e);
         }
 
         public void Dispose()
