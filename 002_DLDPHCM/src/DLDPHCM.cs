@@ -257,6 +257,10 @@ namespace DLDPHCM
                         {
                             this.m_CallInstall.Start();
                         }
+                        else if (this.m_TimerReCheck != null)
+                        {
+                            this.m_TimerReCheck.Start();
+                        }
                     }
                     ));
                 }
