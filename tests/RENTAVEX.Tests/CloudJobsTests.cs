@@ -128,7 +128,11 @@ namespace RENTAVEX.Tests
         {
             SaveAsFileCollectionData.Reset();
             SaveAsFileCollectionData.IsInitOCR = true;
+            // The screen walks the list it was given while the load adds the cloud's formats.
+            IEnumerator<SaveAsFileType> shown = SaveAsFileCollectionData.GetListData().GetEnumerator();
+            Assert.True(shown.MoveNext());
             SaveAsFileCollectionData.Instance.InitDataOCR();
+            Assert.True(shown.MoveNext());
             Assert.Contains("application/pdf;searchable", SaveAsFileCollectionData.GetListData().Where(t => t.IsOCR).Select(t => t.FileType));
             Assert.True(SaveAsFileCollectionData.IsVcardAvaiable);
 

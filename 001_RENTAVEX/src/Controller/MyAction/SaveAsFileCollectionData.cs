@@ -111,8 +111,8 @@ namespace RENTAVEX.Controller.MyAction
                                                                       };
 
         /// <summary>
-        /// Both lists are static and shared by every instance. InitLocal clears and refills them
-        /// whenever an instance is created.
+        /// Both lists are static and shared by every instance. InitLocal refills them, listData in
+        /// a new list, whenever an instance is created.
         /// </summary>
         private static List<SaveAsFileType> listData = new List<SaveAsFileType>();
         private static List<SaveAsFileType> listVcard = new List<SaveAsFileType>();
@@ -138,8 +138,8 @@ namespace RENTAVEX.Controller.MyAction
 
         /// <summary>
         /// While IsLoadVcard is true, only the vCard list is returned. Otherwise, the first read
-        /// after start or Reset starts the OCR load, and the returned list may still grow;
-        /// OnCreateOCRComplete signals the end.
+        /// after start or Reset starts the OCR load, which replaces the list as it adds to it;
+        /// OnCreateOCRComplete signals the end, and GetListData then gives the whole list.
         /// </summary>
         public static List<SaveAsFileType> ListData
         {
@@ -204,7 +204,7 @@ namespace RENTAVEX.Controller.MyAction
 
         private void InitLocal()
         {
-            listData.Clear();
+            listData = new List<SaveAsFileType>();
 
             foreach (var item in this.LocalSettings)
             {
@@ -279,7 +279,9 @@ namespace RENTAVEX.Controller.MyAction
                                             item.IsOCR = true;
                                             item.VisibilityOCR = Visibility.Visible;
                                             item.IsSaveEachDocument = false;
-                                            listData.Add(item);
+                                            // Added to a copy that then replaces the list, so a
+                                            // list that the screen holds is not changed under it.
+                                            listData = new List<SaveAsFileType>(listData) { item };
                                         }
                                     }
                                 }
