@@ -230,7 +230,7 @@ namespace RENTAVEX.Tests
         public void Favourites_AreAddedToTheCloudProfile_ReadBack_Updated_AndDeleted()
         {
             CYMERELFavoriteSettingsUtils favourites = CYMERELFavoriteSettingsUtils.Instance;
-            ScanFavortiteItem item = new ScanFavortiteItem { ScanSettingName = "Office", ColorSetting = "Color", Resolution = "300", DocumentSize = "A4", FileType = ".pdf" };
+            ScanFavortiteItem item = new ScanFavortiteItem { ScanSettingName = "Office", ColorSetting = "Color", Resolution = "300", DocumentSize = "A4", FileType = ".pdf", PDFPassword = "pdf-secret" };
             item.ServiceSaveFile.Add(new ItemService { Name = "Scans", PathName = "CYMEREL_ROOT_CONTAINER\\Scans\\", PathId = "CYMEREL_ROOT_CONTAINER\\scans\\", ServiceId = "storage1", Subject = string.Empty });
             favourites.ScanFavortiteItemSynData = item;
 
@@ -251,6 +251,7 @@ namespace RENTAVEX.Tests
             }
             Assert.Equal("Office", read.Single().ScanSettingName);
             Assert.Equal("600", read.Single().Resolution);
+            Assert.Equal("pdf-secret", read.Single().PDFPassword);
             Assert.Equal("storage1", read.Single().ServiceSaveFile.Single().ServiceId);
             Assert.Equal("CYMEREL_ROOT_CONTAINER\\scans\\", read.Single().ServiceSaveFile.Single().PathId);
             Assert.Equal("CYMEREL_ROOT_CONTAINER\\Scans\\", read.Single().ServiceSaveFile.Single().PathName);
