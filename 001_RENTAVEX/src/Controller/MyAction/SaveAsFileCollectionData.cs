@@ -116,6 +116,7 @@ namespace RENTAVEX.Controller.MyAction
         /// </summary>
         private static List<SaveAsFileType> listData = new List<SaveAsFileType>();
         private static List<SaveAsFileType> listVcard = new List<SaveAsFileType>();
+        private static readonly object listDataLock = new object();
         private readonly string ocrType = "OCR";
         public static bool IsVcardAvaiable = false;
 
@@ -148,7 +149,7 @@ namespace RENTAVEX.Controller.MyAction
                 if (!IsLoadVcard)
                 {
                     // The lock ensures only one thread sees IsInitOCR false and starts the load.
-                    lock (listData)
+                    lock (listDataLock)
                     {
                         if (!IsInitOCR)
                         {
